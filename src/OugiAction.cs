@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class OugiAction : Action {
+	/// <summary>
+	/// Number of hits this special art deals.
+	/// </summary>
+	public int hitCount;
+}
