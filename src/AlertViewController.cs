@@ -24,9 +24,9 @@ public class AlertViewController : ViewController
 
     /** Deleget */
 
-    Action onConfirm;
+    System.Action onConfirm;
 
-    Action onCancel;
+    System.Action onCancel;
 
     // Use this for initialization
     void Start()
@@ -47,7 +47,7 @@ public class AlertViewController : ViewController
     /// Passing no cancel action turns the dialog into a single centred OK button; passing one shows
     /// a Yes/Cancel pair.
     /// </summary>
-    public void Initialize(Action onConfirm, Action onCancel = null)
+    public void Initialize(System.Action onConfirm, System.Action onCancel = null)
     {
         Debug.Log("AlertViewController.Initialize : ");
 

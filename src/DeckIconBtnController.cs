@@ -19,7 +19,7 @@ public class DeckIconBtnController : MonoBehaviour
     private int _badgenum = -1;
 
     private bool initialized = false;
-    private Action PressRenderFunc = null;
+    private System.Action PressRenderFunc = null;
     public int count = 0;
 
     public bool isLocked = false;
@@ -301,7 +301,7 @@ public class DeckIconBtnController : MonoBehaviour
         
         // Runs every frame while pressed and adds up the absolute movement per axis, so
         // back-and-forth motion still adds to the totals.
-        Action render_func = delegate() {
+        System.Action render_func = delegate() {
             // Stops tracking when the icon is deactivated mid-press.
             if (this.gameObject != null && this.gameObject.activeSelf == false) {
                 EnterFrameController.markAsRemovalFunc(PressRenderFunc);

@@ -18,7 +18,7 @@ public class DeckIconBtnControllerData
     private int _badgenum = -1;
 
     private bool initialized = false;
-    private Action PressRenderFunc = null;
+    private System.Action PressRenderFunc = null;
     public int count = 0;
     
     public bool isLocked = false;

@@ -117,7 +117,7 @@ public class DeckSalePageViewController : DeckKyoukaPageViewController
 	/// <summary>
 	/// スロットの装備品を売却
 	/// </summary>
-	public void Sell(Action onCancel)
+	public void Sell(System.Action onCancel)
 	{
 		// The back key stays blocked until OnCompleteSale turns it back on.
 		isBackKeyAcceptable = false;

@@ -455,7 +455,7 @@ public class DeckSinkaPageViewController : DeckKyoukaPageViewController
 		if (mixable == true)
 			return;
 
-		Action confirmOK = delegate() {
+		System.Action confirmOK = delegate() {
 			deckview.root.alert.HideAlert(null);
 		};
 
@@ -496,7 +496,7 @@ public class DeckSinkaPageViewController : DeckKyoukaPageViewController
 			label_goldRequire.text  = "0";
 
 			print ("Sinka.OnDropComplete");
-			Action resolve = delegate {
+			System.Action resolve = delegate {
 				deckview.root.tutorial.Next(null);
 			};
 			
@@ -621,7 +621,7 @@ public class DeckSinkaPageViewController : DeckKyoukaPageViewController
 	/// <summary>
 	/// 「合成」ボタンを押した時のイベント。
 	/// </summary>
-	public override void DoGousei(Action onCancel)
+	public override void DoGousei(System.Action onCancel)
 	{
 		isBackKeyAcceptable = false;
 		DeckPocket material = dropareas[0].btn.pocketdata;

@@ -43,6 +43,7 @@ public class ExpPanel : ResultPartsBase
     private int cntnum;//獲得経験値
 
     public int levelup_state { get; set; }
+    public enum upphase { NOT_LEVELUP, LEVELUP_ALLPROPERTY, LEVELUP_COSTONLY, LEVELUP_STAMINAONLY, LEVELUP_NONE }
     public bool nextaddexp_state { get; set; }
     private bool leveluptext_state;
 

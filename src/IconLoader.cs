@@ -10,7 +10,7 @@ public class IconLoader : MonoBehaviour {
     }
 
 
-    public void Load(Action onComplete)
+    public void Load(System.Action onComplete)
     {
         StartCoroutine(_Load(onComplete));
     }
@@ -18,7 +18,7 @@ public class IconLoader : MonoBehaviour {
     /// <summary>
     /// Needs a scene object named RootManager that carries a RootManager component.
     /// </summary>
-    public IEnumerator _Load(Action onComplete)
+    public IEnumerator _Load(System.Action onComplete)
     {
         RootManager root = GameObject.Find("RootManager").GetComponent<RootManager>();
         yield return StartCoroutine(

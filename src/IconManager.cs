@@ -14,7 +14,7 @@ public class IconManager :UnityEngine.Object {
     /// Attaches a one-off IconLoader to RootManager, or to an object named GameObject when
     /// RootManager is absent. One of the two must exist.
     /// </summary>
-    public static void Load(Action onComplete)
+    public static void Load(System.Action onComplete)
     {
         IconLoader loader;
         GameObject go = GameObject.Find("RootManager");
@@ -27,7 +27,7 @@ public class IconManager :UnityEngine.Object {
         {
             loader = go.AddComponent<IconLoader>();
         }
-        Action complete = () =>
+        System.Action complete = () =>
         {
             loader = null;
             // Each gray atlas is a clone that shares its colour atlas's texture through a

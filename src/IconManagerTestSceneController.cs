@@ -113,7 +113,7 @@ public class IconManagerTestSceneController : MonoBehaviour {
     /// </summary>
     void Start()
     {
-        Action complete = () =>
+        System.Action complete = () =>
         {
             Test();
         };

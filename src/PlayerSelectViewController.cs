@@ -357,7 +357,7 @@ public class PlayerSelectViewController : ViewController {
 
 	// シリアルコード入力
 	private void showSerialCodeInput() {
-		Action showSerialCodeAlert = () => {
+		System.Action showSerialCodeAlert = () => {
 			root.alert.ShowAlert(
 				AlertType.SERIAL_CODE_INPUT,
 				string.Empty,

@@ -409,7 +409,7 @@ public class PopupManager : MonoBehaviour
     /// <param name="type"></param>
     /// <param name="url"></param>
     /// <param name="onClose"></param>
-    public void WebViewWillAppear(WebViewType type, string url, Action onClose)
+    public void WebViewWillAppear(WebViewType type, string url, System.Action onClose)
     {
         // isOpened stays true until WebViewWillDisappear completes; closing via onClose alone does
         // not clear it.
@@ -498,7 +498,7 @@ public class PopupManager : MonoBehaviour
     /// LoginBonusViewを表示
     /// </summary>
     /// <param name="onClose"></param>
-    public void LoginBonusWillAppear(Action onClose)
+    public void LoginBonusWillAppear(System.Action onClose)
     {
         isOpened = true;
         loginBonusView.gameObject.SetActive(true);
@@ -532,7 +532,7 @@ public class PopupManager : MonoBehaviour
     /// <summary>
     /// LoginBonusViewを非表示
     /// </summary>
-    public void LoginBonusWillDisappear(Action callback = null)
+    public void LoginBonusWillDisappear(System.Action callback = null)
     {
         // 非表示終了時
         ViewController.onCompleteDelegate onComplete = null;
@@ -562,7 +562,7 @@ public class PopupManager : MonoBehaviour
     /// UnitArtTutorialを表示
     /// </summary>
     /// <param name="onClose"></param>
-    public void UnitArtTutorialWillAppear(Action onClose)
+    public void UnitArtTutorialWillAppear(System.Action onClose)
     {
         if (unitArtTutorial == null)
         {
@@ -603,7 +603,7 @@ public class PopupManager : MonoBehaviour
     /// <summary>
     /// UnitArtTutorialを非表示
     /// </summary>
-    public void UnitArtTutorialWillDisappear(Action callback = null)
+    public void UnitArtTutorialWillDisappear(System.Action callback = null)
     {
         // 非表示終了時
         ViewController.onCompleteDelegate onComplete = null;

@@ -232,7 +232,7 @@ public class PresentViewController : ViewController
 	/// </summary>
 	public void ShowDidReceive ()
 	{
-		Action onCancel = () => {
+		System.Action onCancel = () => {
 			root.alert.HideAlert();
 		};
 
@@ -337,7 +337,7 @@ public class PresentViewController : ViewController
 		// gifts with attachments.
 		receivedPresentCount = strip.data.attachList.Count;
 
-		Action onCancel = () => {
+		System.Action onCancel = () => {
 			print ("通信エラーによるキャンセル処理:プレゼントうけとり");
 
 			root.api.onCompleteRecievePresent -= OnCompleteReceivePresent;	// 一応このアクションを解除する。
@@ -403,7 +403,7 @@ public class PresentViewController : ViewController
 		receivedPresentCount = 9999;	// 一括受け取りのメッセージを出す
 
 		isConnecting = true;
-		Action onCancel = () => {
+		System.Action onCancel = () => {
 			print ("通信エラーによるキャンセル処理:プレゼント一括受け取り");
 
 			root.api.onCompleteRecievePresent -= OnCompleteReceivePresent;	// 一応このアクションを解除する。

@@ -36,7 +36,7 @@ public class QuestViewController : ViewController
 	/// Popup steps run one at a time; each step must call nextAction itself or the chain stops
 	/// there.
 	/// </summary>
-	private List<Action> actions = new List<Action>();
+	private List<System.Action> actions = new List<System.Action>();
 	private int actionIndex = 0;
 	
 	public event onCompleteDelegate onCompleteTransition;
@@ -117,7 +117,7 @@ public class QuestViewController : ViewController
 		}
 	}
 
-	public void checkState(Action callback)
+	public void checkState(System.Action callback)
 	{
 		APIManager.onCompleteDelegate onComplete = null;
 		// The handler removes itself before the callback runs, so one CheckState reply fires the
@@ -131,7 +131,7 @@ public class QuestViewController : ViewController
 		root.api.CheckState();
 	}
 
-	public void loadEventSchedule(Action callback)
+	public void loadEventSchedule(System.Action callback)
 	{
 		APIManager.onCompleteDelegate onComplete = null;
 		onComplete = () => {

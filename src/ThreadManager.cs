@@ -8,7 +8,7 @@ public class ThreadManager : MonoBehaviour
     /// </summary>
     public class Job
     {
-        public Job(Action action, Action<Job> callback = null)
+        public Job(System.Action action, Action<Job> callback = null)
         {
             IsEnd = false;
             Action = action;
@@ -21,7 +21,7 @@ public class ThreadManager : MonoBehaviour
             set;
         }
 
-        public Action Action
+        public System.Action Action
         {
             get;
             set;
@@ -38,7 +38,7 @@ public class ThreadManager : MonoBehaviour
     private Thread thread;
     public int jobCount;
     private List<Job> jobList = new List<Job>();
-    private List<Action> queueList = new List<Action>();
+    private List<System.Action> queueList = new List<System.Action>();
     private System.Object syncObj = new System.Object();
 
     void Awake()
@@ -60,7 +60,7 @@ public class ThreadManager : MonoBehaviour
         // Only one callback runs per frame; three finished jobs take three frames to deliver.
         if (queueList.Count > 0)
         {
-            Action actBuff = queueList[0];
+            System.Action actBuff = queueList[0];
             actBuff();
             queueList.Remove(actBuff);
         }
@@ -117,7 +117,7 @@ public class ThreadManager : MonoBehaviour
         }
     }
 
-    public void RequestWork(Action action, Action<Job> callback = null)
+    public void RequestWork(System.Action action, Action<Job> callback = null)
     {
         lock (syncObj)
         {

@@ -1,0 +1,13 @@
+/// <summary>
+/// A drop's or attack's type. ZAN to GEKI match the weapons' atkTypeId and the skills' needed
+/// attack ids (1 to 4); MEI is the heal drop.
+/// </summary>
+public enum ActionType
+{
+	NONE = 0,
+	ZAN = 1,
+	TOTSU = 2,
+	SAI = 3,
+	GEKI = 4,
+	MEI = 5,
+}

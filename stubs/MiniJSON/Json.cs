@@ -1,0 +1,92 @@
+// Stand-in for the MiniJSON library (JSON text to and from dictionaries and lists); the work is done by System.Text.Json.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+
+namespace MiniJSON
+{
+	public static class Json
+	{
+		// Objects become Dictionary<string, object>, arrays List<object>, numbers long or double;
+		// text that is not JSON gives null.
+		public static object Deserialize(string json)
+		{
+			if (json == null) return null;
+			try {
+				using (JsonDocument doc = JsonDocument.Parse(json)) {
+					return ToObject(doc.RootElement);
+				}
+			} catch (JsonException) {
+				return null;
+			}
+		}
+
+		static object ToObject(JsonElement e)
+		{
+			switch (e.ValueKind) {
+			case JsonValueKind.Object:
+				var dict = new Dictionary<string, object>();
+				foreach (JsonProperty p in e.EnumerateObject()) dict[p.Name] = ToObject(p.Value);
+				return dict;
+			case JsonValueKind.Array:
+				var list = new List<object>();
+				foreach (JsonElement item in e.EnumerateArray()) list.Add(ToObject(item));
+				return list;
+			case JsonValueKind.String: return e.GetString();
+			case JsonValueKind.Number:
+				long l;
+				if (e.TryGetInt64(out l)) return l;
+				return e.GetDouble();
+			case JsonValueKind.True: return true;
+			case JsonValueKind.False: return false;
+			default: return null;
+			}
+		}
+
+		public static string Serialize(object obj)
+		{
+			using (var stream = new MemoryStream()) {
+				using (var writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping })) {
+					Write(writer, obj);
+				}
+				return Encoding.UTF8.GetString(stream.ToArray());
+			}
+		}
+
+		static void Write(Utf8JsonWriter w, object value)
+		{
+			switch (value) {
+			case null: w.WriteNullValue(); break;
+			case string s: w.WriteStringValue(s); break;
+			case bool b: w.WriteBooleanValue(b); break;
+			case char c: w.WriteStringValue(c.ToString()); break;
+			case float f: w.WriteNumberValue(f); break;
+			case double d: w.WriteNumberValue(d); break;
+			case decimal m: w.WriteNumberValue(m); break;
+			case ulong u: w.WriteNumberValue(u); break;
+			case Enum en: w.WriteStringValue(en.ToString()); break;
+			case sbyte _: case byte _: case short _: case ushort _: case int _: case uint _: case long _:
+				w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture)); break;
+			case IDictionary dict:
+				w.WriteStartObject();
+				foreach (DictionaryEntry entry in dict) {
+					w.WritePropertyName(Convert.ToString(entry.Key, CultureInfo.InvariantCulture));
+					Write(w, entry.Value);
+				}
+				w.WriteEndObject();
+				break;
+			case IEnumerable list:
+				w.WriteStartArray();
+				foreach (object item in list) Write(w, item);
+				w.WriteEndArray();
+				break;
+			default: w.WriteStringValue(Convert.ToString(value, CultureInfo.InvariantCulture)); break;
+			}
+		}
+	}
+}

@@ -1,0 +1,226 @@
+// Part of the game engine stand-in (see DESIGN.md): builds what a scene or a prefab would have held, from the classes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class SceneBuilder
+	{
+		// How many levels of objects the builder makes below the object it starts from.
+		const int MaxDepth = 5;
+		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		// What the scenes held beyond the builder's rule, a line each: the scene name (path under the scene's root
+		// object) or "Class.field" of a prefab or child field (path under the object made for it, "" for that object),
+		// the path of names separated by '/', and the component classes to put on the object at that path.
+		public static readonly List<(string owner, string path, string[] components)> Extra = new List<(string, string, string[])>();
+
+		// What LoadLevel* build: a root object named after the scene with a child named by the game's rule
+		// (QuestScene -> QuestViewController) carrying that class, the Extra lines, references filled, then Awake.
+		public static GameObject BuildScene(string sceneName)
+		{
+			Engine.SuspendAwake();
+			try
+			{
+				GameObject root = new GameObject(sceneName);
+				string vcName = sceneName.Replace("Scene", "ViewController");
+				GameObject vc = new GameObject(vcName);
+				vc.transform.SetParentRaw(root.transform);
+				Type vcType = Engine.FindType(vcName);
+				if (vcType != null) vc.AddComponent(vcType);
+				ApplyExtra(sceneName, root);
+				Fill(root);
+				return root;
+			}
+			finally
+			{
+				Engine.ResumeAwake();
+			}
+		}
+
+		// An object with these components (class names over the loaded assemblies), references filled. It is an
+		// asset, as a prefab or an asset bundle's GameObject is: outside the scene until Instantiate copies it.
+		public static GameObject CreateObject(string name, string[] componentTypeNames)
+		{
+			Engine.SuspendAwake();
+			try
+			{
+				GameObject go = new GameObject(name);
+				go.isAsset = true;
+				foreach (string c in componentTypeNames) go.AddComponent(c);
+				ApplyExtra(name, go);
+				Fill(go);
+				return go;
+			}
+			finally
+			{
+				Engine.ResumeAwake();
+			}
+		}
+
+		static void ApplyExtra(string owner, GameObject at)
+		{
+			foreach (var line in Extra)
+			{
+				if (line.owner != owner) continue;
+				GameObject go = at;
+				foreach (string part in (line.path ?? "").Split('/'))
+					if (part.Length > 0) go = Child(go, part);
+				go.placed = true;
+				foreach (string c in line.components ?? new string[0])
+				{
+					Type t = Engine.FindType(c);
+					if (t == null) Engine.LogError("SceneBuilder: no component class named '" + c + "'");
+					else if (go.GetComponent(t) == null) go.AddComponent(t);
+				}
+			}
+		}
+
+		// The direct child with this name, made if there is none (an asset's children are assets too).
+		static GameObject Child(GameObject parent, string name)
+		{
+			foreach (Transform c in parent.transform.children)
+				if (c.name == name) return c.gameObject;
+			GameObject go = new GameObject(name);
+			go.isAsset = parent.isAsset;
+			go.transform.SetParentRaw(parent.transform);
+			return go;
+		}
+
+		static bool Own(Type t)
+		{
+			return t.Assembly != typeof(Object).Assembly;
+		}
+
+		// Breadth first over the game's components below top: null serialized references get what the scene held.
+		static void Fill(GameObject top)
+		{
+			Queue<(Component, int)> queue = new Queue<(Component, int)>();
+			Enqueue(top, 0, queue);
+			while (queue.Count > 0)
+			{
+				(Component c, int depth) = queue.Dequeue();
+				for (Type t = c.GetType(); t != null && Own(t); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(Flags))
+						if (Cloner.Serialized(f) && f.GetValue(c) == null) FillField(c, f, depth, top, queue);
+			}
+		}
+
+		// The game's components on go and below it, with their depth below the object the build started from.
+		static void Enqueue(GameObject go, int depth, Queue<(Component, int)> queue)
+		{
+			foreach (Component c in go.components)
+				if (!(c is Transform) && Own(c.GetType())) queue.Enqueue((c, depth));
+			foreach (Transform ch in go.transform.children.ToArray()) Enqueue(ch.gameObject, depth + 1, queue);
+		}
+
+		static void FillField(Component owner, FieldInfo f, int depth, GameObject top, Queue<(Component, int)> queue)
+		{
+			Type ft = f.FieldType;
+			if (ft == typeof(string)) { f.SetValue(owner, ""); return; }
+			if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0)); return; }
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(owner, Activator.CreateInstance(ft)); return; }
+			if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
+			{
+				if (Own(ft) && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					f.SetValue(owner, Activator.CreateInstance(ft));
+				return;
+			}
+			bool isComponent = ft != typeof(GameObject);
+			if (isComponent && (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))) return;
+			string lower = f.Name.ToLowerInvariant();
+			bool prefab = lower.Contains("prefab") || lower.Contains("prefub");
+			GameObject holder = null;
+			if (!prefab)
+			{
+				foreach (Transform ch in owner.transform.children)
+					if (ch.name == f.Name) { holder = ch.gameObject; break; }
+				if (holder == null && isComponent && Own(ft))
+				{
+					Component found = FindExisting(owner, ft, top);
+					if (found != null) { f.SetValue(owner, found); return; }
+				}
+			}
+			if (holder == null)
+			{
+				if (depth >= MaxDepth) return;
+				if (prefab)
+				{
+					holder = new GameObject(f.Name);
+					holder.isAsset = true;
+				}
+				else holder = Child(owner.gameObjectRef, f.Name);
+				ApplyExtra(f.DeclaringType.Name + "." + f.Name, holder);
+			}
+			Component value = null;
+			if (isComponent)
+			{
+				value = holder.GetComponent(ft);
+				if (value == null) value = holder.AddComponent(ft);
+			}
+			f.SetValue(owner, isComponent ? (object)value : holder);
+			Enqueue(holder, depth + 1, queue);
+		}
+
+		// The nearest instance of an own class: the owner's object and its ancestors (their components, then the
+		// objects their fields hold), then the objects the Extra lines placed, then the running RootScene's managers.
+		static Component FindExisting(Component owner, Type type, GameObject top)
+		{
+			for (Transform t = owner.transform; t != null; t = t.parentRef)
+			{
+				foreach (Component c in t.gameObject.components)
+					if (c != owner && type.IsInstanceOfType(c)) return c;
+				foreach (Component c in t.gameObject.components)
+				{
+					if (c == owner) continue;
+					Component held = Held(c, type, owner);
+					if (held != null) return held;
+				}
+			}
+			foreach (GameObject go in top.transform.Walk())
+				{ Component p = go.placed ? go.GetComponent(type) : null; if (p != null && p != owner) return p; }
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				if (go.tag != "RootManager") continue;
+				foreach (Component c in go.components)
+				{
+					if (type.IsInstanceOfType(c)) return c;
+					Component held = Held(c, type, owner);
+					if (held != null) return held;
+				}
+				foreach (Component c in go.components)
+					foreach (Component h in HeldAll(c))
+					{
+						Component deeper = Held(h, type, owner);
+						if (deeper != null) return deeper;
+					}
+			}
+			return null;
+		}
+
+		static IEnumerable<Component> HeldAll(Component c)
+		{
+			if (!Own(c.GetType())) yield break;
+			for (Type t = c.GetType(); t != null && Own(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Flags))
+				{
+					if (f.IsStatic) continue;
+					object v = f.GetValue(c);
+					Component vc = v as Component;
+					if (vc != null && !vc.destroyed) yield return vc;
+					GameObject vg = v as GameObject;
+					if (vg != null && !vg.destroyed)
+						foreach (Component x in vg.components) yield return x;
+				}
+		}
+
+		static Component Held(Component c, Type type, Component owner)
+		{
+			foreach (Component h in HeldAll(c))
+				if (h != owner && type.IsInstanceOfType(h)) return h;
+			return null;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for the game engine's ScreenOrientation (see DESIGN.md).
+namespace UnityEngine {
+	public enum ScreenOrientation {
+		Unknown = 0,
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		LandscapeRight = 4,
+		AutoRotation = 5
+	}
+}

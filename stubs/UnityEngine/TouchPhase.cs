@@ -1,0 +1,10 @@
+// Stand-in for the game engine's TouchPhase (see DESIGN.md).
+namespace UnityEngine {
+	public enum TouchPhase {
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+}
