@@ -7,6 +7,9 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one static world, so tests that drive it must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The game's client against the server stand-in, through RootManager.Initialize on a RootScene
 /// built as the player builds it (issue 7).

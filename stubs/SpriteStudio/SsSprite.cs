@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent (typeof(Renderer))]
 public class SsSprite : MonoBehaviour {
 
 	public delegate void AnimationCallback (SsSprite sprite);
