@@ -627,4 +627,118 @@ public class APIManager : MonoBehaviour
 			});
 		});
 	}
+
+	// ---------------------------------------------------------------- gacha
+
+	public event onCompleteDelegate onCompleteDrawGacha;
+	public event onCompleteDelegate onCancelDrawGacha;
+	public event onCompleteDelegate onCompleteBuyCredit;
+
+	/// <summary>
+	/// Draws count weapons: gachaType 0 from the normal gacha for gacha points, 1 from the paid gacha
+	/// the schedule runs, for credits or a ticket. The weapons won go to root.data.gachaAwardWeaponDataList,
+	/// their new marks read against the weapon history as it was before the draw.
+	/// </summary>
+	public void DrawGacha(int gachaType, int scheduleId, int count)
+	{
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+		fields["gacha_type"] = gachaType;
+		fields["schedule_id"] = scheduleId;
+		fields["count"] = count;
+		StartCoroutine(Post("gacha/draw", fields, (res) => {
+			root.data.weaponPocketList.ParseData((IList)res["weapon_pockets"]);
+			List<GachaAwardWeaponData> awards = new List<GachaAwardWeaponData>();
+			foreach (IDictionary w in (IList)res["gacha_award_weapons"])
+			{
+				GachaAwardWeaponData award = new GachaAwardWeaponData();
+				award.SetPocketData(System.Convert.ToString(w["pocket_id"]));
+				awards.Add(award);
+			}
+			root.data.gachaAwardWeaponDataList = awards;
+			ParseAnswer(res);
+			if (onCompleteDrawGacha != null) onCompleteDrawGacha();
+		}, () => {
+			if (onCancelDrawGacha != null) onCancelDrawGacha();
+		}));
+	}
+
+	public void BuyCredit()
+	{
+		purchase("credit", false, () => {
+			if (onCompleteBuyCredit != null) onCompleteBuyCredit();
+		});
+	}
+
+	// ---------------------------------------------------------------- deck
+
+	public event onCompleteDelegate onCompleteSetDeck;
+	public event onCompleteDelegate onCompleteComposeWeapon;
+	public event onCompleteDelegate onCompleteEvolveWeapon;
+	public event onCompleteDelegate onCompleteSellWeapon;
+
+	/// <summary>
+	/// Saves a deck's leader and subs (pocket ids, "0" or "" for an empty slot) and makes it current.
+	/// </summary>
+	public void SetDeck(DeckSubmitDataDeckHensei submit, DeckReceiveDataDeckHensei receive, System.Action onCancel = null)
+	{
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+		fields["deck_id"] = submit.deck_id;
+		fields["leader_weapon_pocket_id"] = submit.leader_weapon_pocket_id;
+		fields["sub_weapon_pocket_id0"] = submit.sub_weapon_pocket_id0;
+		fields["sub_weapon_pocket_id1"] = submit.sub_weapon_pocket_id1;
+		fields["sub_weapon_pocket_id2"] = submit.sub_weapon_pocket_id2;
+		StartCoroutine(Post("deck/set", fields, (res) => {
+			ParseAnswer(res);
+			if (onCompleteSetDeck != null) onCompleteSetDeck();
+		}, onCancel));
+	}
+
+	/// <summary>
+	/// Feeds the material pockets to the base pocket; what it gave goes to root.data.composeAwardData.
+	/// </summary>
+	public void ComposeWeapon(DeckSubmitDataKyoukaGousei submit, DeckReceiveDataKyoukaGousei receive, System.Action onCancel = null)
+	{
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+		fields["weapon_pocket_id"] = submit.weapon_pocket_id;
+		fields["mat_weapon_pocket_ids"] = string.Join(",", submit.mat_weapon_pocket_ids ?? new string[0]);
+		StartCoroutine(Post("weapon/compose", fields, (res) => {
+			ParseAnswer(res);
+			IDictionary c = (IDictionary)res["compose"];
+			root.data.composeAwardData = new ComposeAwardData();
+			root.data.composeAwardData.ParseData(c);
+			receive.award_exp = root.data.composeAwardData.awardExp;
+			receive.weapon_exp = root.data.composeAwardData.weaponExp;
+			receive.weapon_level = root.data.composeAwardData.weaponLevel;
+			receive.weapon_pocket = System.Convert.ToInt32(c["weapon_pocket"]);
+			if (onCompleteComposeWeapon != null) onCompleteComposeWeapon();
+		}, onCancel));
+	}
+
+	public void EvolveWeapon(DeckSubmitDataSinkaGousei submit, DeckReceiveDataSinkaGousei receive, System.Action onCancel = null)
+	{
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+		fields["evolution_id"] = submit.evolution_id;
+		fields["weapon_pocket_id"] = submit.weapon_pocket_id;
+		fields["mat_weapon_pocket_ids"] = string.Join(",", submit.mat_weapon_pocket_ids ?? new string[0]);
+		StartCoroutine(Post("weapon/evolve", fields, (res) => {
+			ParseAnswer(res);
+			IDictionary e = (IDictionary)res["evolve"];
+			receive.weapon_id = System.Convert.ToInt32(e["weapon_id"]);
+			receive.weapon_pocket = System.Convert.ToInt32(e["weapon_pocket"]);
+			if (onCompleteEvolveWeapon != null) onCompleteEvolveWeapon();
+		}, onCancel));
+	}
+
+	public void SellWeapon(DeckSubmitDataSale submit, DeckReceiveDataSale receive, System.Action onCancel = null)
+	{
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+		fields["weapon_pocket_ids"] = string.Join(",", submit.weapon_pocket_ids ?? new string[0]);
+		StartCoroutine(Post("weapon/sell", fields, (res) => {
+			ParseAnswer(res);
+			IDictionary s = (IDictionary)res["sale"];
+			receive.credit = System.Convert.ToInt32(s["credit"]);
+			receive.weapon_pocket = System.Convert.ToInt32(s["weapon_pocket"]);
+			if (onCompleteSellWeapon != null) onCompleteSellWeapon();
+		}, onCancel));
+	}
 }

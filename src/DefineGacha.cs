@@ -6,6 +6,7 @@ public static class DefineGacha
 	public enum Type
 	{
 		Free = 0,
+		Paid = 1,
 	}
 
 	public enum Rarity

@@ -67,7 +67,7 @@ public class ResultPartsBase : MonoBehaviour {
 	/// Only x is tweened, so y and z stay as the subclass set them. The callback is sent by method
 	/// name through SendMessage once the move completes.
 	/// </summary>
-	public void FadeIn(double time,double delay,GameObject callbacktarget = null,string callbackfunk=""){
+	public void FadeIn(double time,double delay = 0,GameObject callbacktarget = null,string callbackfunk=""){
 		callback_target = callbacktarget;
 		callback_func = callbackfunk;
 		Hashtable a   = iTween.Hash("from", 0, "to", 1, "time", time, "onupdate", "FadeUpdate", "delay", delay);
@@ -116,7 +116,7 @@ public class ResultPartsBase : MonoBehaviour {
 	}
 
 
-	public void FadeOut(double time,double delay,GameObject callbacktarget = null,string callbackfunk=""){
+	public void FadeOut(double time,double delay = 0,GameObject callbacktarget = null,string callbackfunk=""){
 		callback_target = callbacktarget;
 		callback_func = callbackfunk;
 		Hashtable a   = iTween.Hash("from", 1, "to", 0, "time", time, "onupdate", "FadeUpdate", "delay", delay);

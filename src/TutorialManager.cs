@@ -567,7 +567,7 @@ public class TutorialManager : MonoBehaviour {
 			(callback) => { ShowDialog(messages[30], false, () => { Next(callback); }); },
 			(callback) => { ShowDialog(messages[31], true, () => { pushViewController("QuestScene"); callback(); }); },
 			null,
-			(callback) => { if(root != null) { root.alert.ShowAlert(AlertType.NORMAL, "精霊をゲットしました！", "プレゼントボックスをご確認ください。", root.alert.HideAlert); } }
+			(callback) => { if(root != null) { root.alert.ShowAlert(AlertType.NORMAL, "精霊をゲットしました！", "プレゼントボックスをご確認ください。", () => root.alert.HideAlert()); } }
 		};
 
 
@@ -586,7 +586,7 @@ public class TutorialManager : MonoBehaviour {
 			(callback) => { evolutionPocketList.list[0] = evolutionPocketData; callback(); },
 			(callback) => { ShowDialog(messages[35], true, () => { pushViewController("QuestScene"); callback(); }); },
 			null,
-			(callback) => { if(root != null) { root.alert.ShowAlert(AlertType.NORMAL, "精霊をゲットしました！", "プレゼントボックスをご確認ください。", root.alert.HideAlert); } }
+			(callback) => { if(root != null) { root.alert.ShowAlert(AlertType.NORMAL, "精霊をゲットしました！", "プレゼントボックスをご確認ください。", () => root.alert.HideAlert()); } }
 		};
 	}
 

@@ -25,7 +25,7 @@ namespace GameServer
 		public void Add(string key, int value) { status[key] = Get(key) + value; }
 	}
 
-	public class GameState
+	public partial class GameState
 	{
 		const int ActpointSeconds = 300;
 		readonly IDictionary data;
@@ -110,6 +110,11 @@ namespace GameServer
 			case "tutorial/clear": return ClearTutorial(p, Str(form, "step"));
 			case "user/review": return Review(p);
 			case "debug/increment": return Increment(p, Str(form, "kind"), Int(form, "value"), Int(form, "count", 1));
+			case "gacha/draw": return DrawGacha(p, Int(form, "gacha_type"), Int(form, "schedule_id"), Int(form, "count", 1));
+			case "deck/set": return DeckSet(p, form);
+			case "weapon/compose": return DeckCompose(p, Str(form, "weapon_pocket_id"), Str(form, "mat_weapon_pocket_ids"));
+			case "weapon/evolve": return DeckEvolve(p, Str(form, "weapon_pocket_id"), Str(form, "mat_weapon_pocket_ids"), Int(form, "evolution_id"));
+			case "weapon/sell": return DeckSell(p, Str(form, "weapon_pocket_ids"));
 			}
 			return Error("unknown_api", "不明なリクエストです: " + path);
 		}

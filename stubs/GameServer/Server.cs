@@ -84,6 +84,12 @@ namespace GameServer
 				Write(ctx.Response, 200, "application/octet-stream", Encoding.UTF8.GetBytes(manifest));
 				return;
 			}
+			byte[] image;
+			lock (gate) image = State.Image(path);
+			if (image != null) {
+				Write(ctx.Response, 200, "image/png", image);
+				return;
+			}
 			string page;
 			lock (gate) page = State.Page(path, QueryPairs(ctx.Request.Url.Query));
 			if (page != null) {

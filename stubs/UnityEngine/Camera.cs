@@ -1,12 +1,13 @@
 // Stand-in for the game engine's Camera (see DESIGN.md): an orthographic view of the 640 x 1136 screen; draws nothing.
 namespace UnityEngine {
-	// The screen's height spans 2 * orthographicSize world units about the camera's position, along
-	// its rotated axes; a screen point's z is the distance ahead of the camera.
+	// The screen's height spans 2 world units about the camera's position (as NGUI's UI root
+	// expects), along its rotated axes; a screen point's z is the distance ahead of the camera.
 	public class Camera : Behaviour {
 		// Rays start this far behind the camera, so objects on its own plane are hit.
 		const float Near = -10f;
 
-		public float orthographicSize { get; set; } = 1f;
+		// Half the screen's height in world units.
+		const float OrthographicSize = 1f;
 
 		// The camera that renders: the first enabled one on an active object.
 		public static Camera current {
@@ -17,7 +18,7 @@ namespace UnityEngine {
 			}
 		}
 
-		float UnitsPerPixel { get { return orthographicSize / (Screen.height * 0.5f); } }
+		float UnitsPerPixel { get { return OrthographicSize / (Screen.height * 0.5f); } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) {
 			float k = UnitsPerPixel;

@@ -47,7 +47,6 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			dst.transform.SetParentRaw(parent);

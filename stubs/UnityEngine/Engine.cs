@@ -31,7 +31,7 @@ namespace UnityEngine
 		// Set by Application.Quit; the player ends its run when it sees it.
 		public static bool QuitRequested { get; private set; }
 
-		// Runs one frame of 1/30 s: level loads, Start, Update, invokes, coroutines, LateUpdate, end of frame, destroys.
+		// Runs one frame of 1/30 s: level loads, Start, Update, invokes, coroutines, LateUpdate, destroys.
 		public static void Step()
 		{
 			frame++;
@@ -153,6 +153,7 @@ namespace UnityEngine
 		{
 			Type found;
 			if (typeCache.TryGetValue(name, out found)) return found;
+			LoadReferences();
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type t = a.GetType(name, false);
@@ -160,6 +161,22 @@ namespace UnityEngine
 			}
 			if (found != null) typeCache[name] = found;
 			return found;
+		}
+
+		static bool referencesLoaded;
+
+		// The game's assembly may not be loaded yet when a scene is built by name: load what the program references.
+		static void LoadReferences()
+		{
+			if (referencesLoaded) return;
+			referencesLoaded = true;
+			Assembly entry = Assembly.GetEntryAssembly();
+			if (entry == null) return;
+			foreach (AssemblyName n in entry.GetReferencedAssemblies())
+			{
+				try { Assembly.Load(n); }
+				catch (Exception) { }
+			}
 		}
 
 		// Awake waits while a tree of objects is being built, so that every reference is set first.
@@ -217,7 +234,7 @@ namespace UnityEngine
 					else
 					{
 						if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) Messages.Call(c, "OnDisable");
-						if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null);
+						if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null);
 					}
 				}
 			}
@@ -285,8 +302,8 @@ namespace UnityEngine
 			c.destroyed = true;
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null) return;
-			StopCoroutines(mb, null, null);
-			CancelInvoke(mb, null);
+			StopCoroutines(mb, null);
+			invokes.RemoveAll(i => i.owner == mb);
 		}
 
 		// coroutines
@@ -305,10 +322,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
-				if (co.owner == owner && !co.done && (methodName == null || co.methodName == methodName) && (routine == null || co.routine == routine))
+				if (co.owner == owner && !co.done && (methodName == null || co.methodName == methodName))
 					Finish(co);
 		}
 
@@ -407,32 +424,20 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public double due;
-			public float repeat;
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
-			invokes.Add(new InvokeCall { owner = owner, method = method, due = time + delay, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(c => c.owner == owner && (method == null || c.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(c => c.owner == owner && (method == null || c.method == method));
+			invokes.Add(new InvokeCall { owner = owner, method = method, due = time + delay });
 		}
 
 		static void RunInvokes()
 		{
 			foreach (InvokeCall c in invokes.ToArray())
 			{
-				if (c.due > time + 1e-6 || !invokes.Contains(c)) continue;
-				if (c.repeat > 0) c.due += c.repeat;
-				else invokes.Remove(c);
-				if (c.owner.destroyed) { invokes.Remove(c); continue; }
+				if (c.due > time + 1e-6) continue;
+				invokes.Remove(c);
+				if (c.owner.destroyed) continue;
 				MethodInfo m = Messages.Find(c.owner.GetType(), c.method, null);
 				if (m == null || m.GetParameters().Length != 0)
 					LogError("Trying to Invoke method: " + c.owner.GetType().Name + "." + c.method + " couldn't be called.");

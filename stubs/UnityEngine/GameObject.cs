@@ -14,7 +14,6 @@ namespace UnityEngine
 		Transform trans;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -25,11 +24,6 @@ namespace UnityEngine
 			trans = new Transform();
 			trans.gameObjectRef = this;
 			components.Add(trans);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return trans; } }
@@ -47,12 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (selfActive == value) return;
@@ -65,24 +53,12 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// components
 
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
-		}
-
-		public Component AddComponent(string className)
-		{
-			Type t = Engine.FindType(className);
-			if (t == null)
-			{
-				Engine.LogError("AddComponent: no component class named '" + className + "'");
-				return null;
-			}
-			return AddComponent(t);
 		}
 
 		public Component AddComponent(Type componentType)
@@ -111,13 +87,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -131,7 +100,7 @@ namespace UnityEngine
 			return (T)(object)GetComponentInChildren(typeof(T));
 		}
 
-		public Component GetComponentInChildren(Type type)
+		Component GetComponentInChildren(Type type)
 		{
 			foreach (GameObject go in trans.Walk())
 			{
@@ -159,23 +128,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			foreach (GameObject go in trans.Walk())
-			{
-				if (!includeInactive && !go.activeInHierarchy) continue;
-				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c) && !c.destroyed) list.Add(c);
-			}
-			return list.ToArray();
-		}
-
 		// messages
 
 		public void SendMessage(string methodName)
@@ -199,38 +151,6 @@ namespace UnityEngine
 				Engine.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (GameObject go in trans.Walk())
-				any |= Messages.Send(go, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Engine.LogError("BroadcastMessage " + methodName + " has no receiver! (" + name + ")");
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = trans; t != null; t = t.parentRef)
-				any |= Messages.Send(t.gameObjectRef, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Engine.LogError("SendMessageUpwards " + methodName + " has no receiver! (" + name + ")");
-		}
 
 		// lookups
 
@@ -268,17 +188,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.SceneObjects())
 				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
 			return list.ToArray();
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
 		}
 	}
 }

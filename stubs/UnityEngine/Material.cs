@@ -9,13 +9,15 @@ namespace UnityEngine {
 			this.shader = shader;
 		}
 
-		public Shader shader { get; set; }
+		internal Shader shader { get; }
 		public Texture mainTexture { get; set; }
 		public Color color { get; set; } = Color.white;
 		// The transparent queue, where the game's sprite shaders draw.
 		public int renderQueue { get; set; } = 3000;
 
+		// A new table each time, so a copy made by Instantiate keeps its own offsets.
 		public void SetTextureOffset(string propertyName, Vector2 offset) {
+			offsets = new Dictionary<string, Vector2>(offsets);
 			offsets[propertyName] = offset;
 		}
 	}

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public bool useGUILayout = true;
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -49,47 +47,12 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName)
 		{
-			Engine.StopCoroutines(this, methodName, null);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, null, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null, null);
+			Engine.StopCoroutines(this, methodName);
 		}
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.AddInvoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Engine.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
+			Engine.AddInvoke(this, methodName, time);
 		}
 	}
 }

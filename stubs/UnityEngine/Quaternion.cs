@@ -39,7 +39,6 @@ namespace UnityEngine {
 				}
 				return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Degrees(double radians) {

@@ -14,10 +14,6 @@ namespace UnityEngine {
 				if (mats.Length == 0) mats = new Material[] { new Material((Shader)null) };
 				return mats[0];
 			}
-			set {
-				if (mats.Length == 0) mats = new Material[1];
-				mats[0] = value;
-			}
 		}
 	}
 }

@@ -49,7 +49,12 @@ namespace UnityEngine
 			{
 				GameObject go = new GameObject(name);
 				go.isAsset = true;
-				foreach (string c in componentTypeNames) go.AddComponent(c);
+				foreach (string c in componentTypeNames)
+				{
+					Type t = Engine.FindType(c);
+					if (t == null) Engine.LogError("SceneBuilder: no component class named '" + c + "'");
+					else go.AddComponent(t);
+				}
 				ApplyExtra(name, go);
 				Fill(go);
 				return go;

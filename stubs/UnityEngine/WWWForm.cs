@@ -11,10 +11,6 @@ namespace UnityEngine {
 			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
 		}
 
-		public void AddField(string fieldName, int i) {
-			AddField(fieldName, i.ToString());
-		}
-
 		internal string contentType { get { return "application/x-www-form-urlencoded"; } }
 
 		internal byte[] data {

@@ -1,0 +1,174 @@
+// The player's typed commands (DESIGN.md "The start"): taps, messages, keys, touches, simulated time and the screen as text.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Game.Player
+{
+	public static class Shell
+	{
+		// Simulated seconds run after each command.
+		public const float Settle = 0.5f;
+
+		const string Usage = "usage: tap PATH [METHOD] | send PATH METHOD [ARG] | key escape | touch X Y | drag X1 Y1 X2 Y2 ... | wait SECONDS | show [PATH] | quit";
+
+		// Runs one command line, writing what it has to say to output, then runs frames; false once the game is to end.
+		public static bool Do(string line, TextWriter output)
+		{
+			string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (a.Length == 0 || a[0].StartsWith("#")) return true;
+			float run = Settle;
+			switch (a[0])
+			{
+			case "quit":
+				return false;
+			case "show":
+				output.Write(Show(a.Length > 1 ? Find(a[1]) : null));
+				return true;
+			case "wait" when a.Length == 2:
+				run = Float(a[1]);
+				break;
+			case "tap" when a.Length == 2 || a.Length == 3:
+				Tap(a[1], a.Length > 2 ? a[2] : null, output);
+				break;
+			case "send" when a.Length >= 3:
+				Send(a[1], a[2], a.Length > 3 ? string.Join(" ", a, 3, a.Length - 3) : null, output);
+				break;
+			case "key" when a.Length == 2 && a[1] == "escape":
+				Input.FeedKey(KeyCode.Escape);
+				break;
+			case "touch" when a.Length == 3:
+				Input.FeedTouch(Float(a[1]), Float(a[2]));
+				break;
+			case "drag" when a.Length >= 5 && a.Length % 2 == 1:
+				Vector2[] points = new Vector2[(a.Length - 1) / 2];
+				for (int i = 0; i < points.Length; i++) points[i] = new Vector2(Float(a[1 + 2 * i]), Float(a[2 + 2 * i]));
+				Input.FeedDrag(points);
+				break;
+			default:
+				output.WriteLine(Usage);
+				return true;
+			}
+			Engine.Run(run);
+			return !Engine.QuitRequested;
+		}
+
+		static float Float(string s)
+		{
+			return float.Parse(s, CultureInfo.InvariantCulture);
+		}
+
+		// A tap through the UI camera. With METHOD, the button's message as the scene's UIButtonMessage sent it:
+		// to the nearest object at or above the button with a component that has that method, only if the tap landed.
+		static void Tap(string path, string method, TextWriter output)
+		{
+			GameObject go = Find(path);
+			if (go == null) { output.WriteLine("tap: no object " + path); return; }
+			if (!UICamera.Tap(go)) { output.WriteLine("tap: " + path + " did not land (inactive, disabled or touch locked)"); return; }
+			if (method == null) return;
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (Receives(t.gameObject, method)) { t.gameObject.SendMessage(method, go, SendMessageOptions.DontRequireReceiver); return; }
+			output.WriteLine("tap: nothing at or above " + path + " has " + method);
+		}
+
+		static bool Receives(GameObject go, string method)
+		{
+			foreach (Component c in go.GetComponents<Component>())
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+					if (t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) return true;
+			return false;
+		}
+
+		static void Send(string path, string method, string arg, TextWriter output)
+		{
+			GameObject go = Find(path);
+			if (go == null) { output.WriteLine("send: no object " + path); return; }
+			if (arg == null) go.SendMessage(method, SendMessageOptions.RequireReceiver);
+			else go.SendMessage(method, Parse(arg), SendMessageOptions.RequireReceiver);
+		}
+
+		static object Parse(string s)
+		{
+			int i; float f;
+			if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
+			if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+			if (s == "true" || s == "false") return s == "true";
+			return s;
+		}
+
+		// The root objects of the running scene (active ones, and RootScene's).
+		static List<Transform> Roots()
+		{
+			List<Transform> roots = new List<Transform>();
+			if (Start.RootScene != null) roots.Add(Start.RootScene.transform);
+			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Component)))
+			{
+				Transform r = ((Component)o).transform.root;
+				if (!roots.Contains(r)) roots.Add(r);
+			}
+			return roots;
+		}
+
+		static string PathOf(Transform t)
+		{
+			string p = t.name;
+			for (t = t.parent; t != null; t = t.parent) p = t.name + "/" + p;
+			return p;
+		}
+
+		static void Walk(Transform t, List<Transform> into)
+		{
+			into.Add(t);
+			foreach (Transform c in t) Walk(c, into);
+		}
+
+		// An object by its name, the end of its path or its whole path; active ones first.
+		public static GameObject Find(string path)
+		{
+			GameObject inactive = null;
+			foreach (Transform root in Roots())
+			{
+				List<Transform> all = new List<Transform>();
+				Walk(root, all);
+				foreach (Transform t in all)
+				{
+					string p = PathOf(t);
+					if (p != path && !p.EndsWith("/" + path)) continue;
+					if (t.gameObject.activeInHierarchy) return t.gameObject;
+					if (inactive == null) inactive = t.gameObject;
+				}
+			}
+			return inactive;
+		}
+
+		// The active objects as an indented tree, each with what it shows: "label text", <sprite>, [on]/[off] for
+		// an image button, =value for a slider.
+		public static string Show(GameObject from = null)
+		{
+			StringBuilder sb = new StringBuilder();
+			if (from != null) Show(from.transform, 0, sb);
+			else foreach (Transform root in Roots()) if (root.gameObject.activeInHierarchy) Show(root, 0, sb);
+			return sb.ToString();
+		}
+
+		static void Show(Transform t, int depth, StringBuilder sb)
+		{
+			sb.Append(' ', depth * 2).Append(t.name);
+			UILabel label = t.GetComponent<UILabel>();
+			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			UISprite sprite = t.GetComponent<UISprite>();
+			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
+			UIImageButton button = t.GetComponent<UIImageButton>();
+			if (button != null) sb.Append(button.isEnabled ? " [on]" : " [off]");
+			UISlider slider = t.GetComponent<UISlider>();
+			if (slider != null) sb.Append(" =").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+			sb.Append('\n');
+			foreach (Transform c in t)
+				if (c.gameObject.activeSelf) Show(c, depth + 1, sb);
+		}
+	}
+}

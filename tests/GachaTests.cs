@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Game.Player;
+using UnityEngine;
+using Xunit;
+
+// Issue 14: the gacha screen (normal, paid, free draws, single and multiple), driven by the player's commands.
+[Collection("Engine")]
+public class GachaTests : IDisposable
+{
+	const string Device = "200000014";
+	readonly string dir = Path.Combine(Path.GetTempPath(), "gacha-tests-" + Guid.NewGuid().ToString("N"));
+	readonly StringWriter output = new StringWriter();
+
+	// What GachaScene held beyond the builder's rule (to be in the player's table, Start.Scene).
+	static readonly (string owner, string path, string[] components)[] GachaScene = {
+		("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
+		("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),
+		("GachaTopComponent.freegachabtn", "", new[] { "UIButtonMessage" }),
+		("GachaTopComponent.paidgachabtn", "", new[] { "UIButtonMessage" }),
+		("GachaViewController.freegacha_cs", "", new[] { "GachaCommonShowHide" }),
+		("GachaViewController.freegacha_cs", "Freepoint", new[] { "UILabel" }),
+		("GachaViewController.freegacha_cs", "FreeGachaButton", new[] { "UIButtonMessage" }),
+		("GachaViewController.freegacha_cs", "BackButton", new[] { "UIButtonMessage" }),
+		("FreeGachaComponent.scrollView", "", new[] { "UIDraggablePanel" }),
+		("GachaViewController.paidgacha_cs", "", new[] { "GachaCommonShowHide" }),
+		("PaidGachaComponent.scrollView", "", new[] { "UIPanel" }),
+		("PaidGachaComponent.backbtn_obj", "", new[] { "UISprite", "UIButtonMessage" }),
+		("NormalGachaPanel.singleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("NormalGachaPanel.multiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.singlemode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.singlemode_11_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.singlemode_22_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.multimode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.multimode_MultiBtn_1", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.multimode_MultiBtn_2", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.weaponlistBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("GachaViewController.gachastagebg_cs", "", new[] { "UISprite" }),
+		("GachaViewController.gachastage_cs", "", new[] { "UISprite" }),
+		("GachaStage.gachaareabtn_obj", "", new[] { "BoxCollider", "UIButtonMessage" }),
+		("GachaMultiStaging.returnbtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("GachaMultiStaging.skipBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("GachaMultiStaging.multiareaBtn", "", new[] { "UIButtonMessage" }),
+		("GachaMultiStaging.mycamera_obj", "", new[] { "Camera" }),
+		("GachaMultiStaging.mycamera2_obj", "", new[] { "Camera" }),
+		("GachaMultiStaging.katanathumb", "", new[] { "KatanaThumbnail" }),
+		("GachaMultiStaging.katanaicon", "", new[] { "KatanaIcon", "UIPanel", "BoxCollider", "UIButtonMessage" }),
+		("KatanaIcon.effect", "", new[] { "ParticleSystem" }),
+		("KatanaIcon.newmark", "", new[] { "UISprite" }),
+		("GachaViewController.card_cs", "", new[] { "UISprite", "UIButtonMessage" }),
+		("CardDetailComponent.carddetailbackbtn_obj", "", new[] { "UIButtonMessage" }),
+		("CardDetailComponent.tutorialdomybtn_obj", "", new[] { "UIButtonMessage" }),
+		("CardDetailComponent.listbackbtn_obj", "", new[] { "UIButtonMessage" }),
+	};
+
+	public void Dispose()
+	{
+		Start.Stop();
+		Engine.Reset();
+		try { Directory.Delete(dir, true); } catch (IOException) { }
+	}
+
+	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+
+	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
+
+	void Do(params string[] lines)
+	{
+		foreach (string line in lines) Shell.Do(line, output);
+	}
+
+	void WaitFor(Func<bool> done, float seconds = 30f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
+		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
+	}
+
+	static bool Shown(string path)
+	{
+		GameObject go = Shell.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	static string Label(string path)
+	{
+		return Shell.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// A device past the tutorials, signed in from the title, on the gacha top.
+	void OpenGacha(Action<GameServer.Player> setUp = null)
+	{
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
+		Start.Game(dir);
+		foreach (var line in GachaScene) if (!SceneBuilder.Extra.Contains(line)) SceneBuilder.Extra.Add(line);
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
+		Player.Set("flow_tutorial_state", 4);
+		Player.Set("compose_tutorial_state", 1);
+		Player.Set("evolution_tutorial_state", 1);
+		if (setUp != null) setUp(Player);
+		Engine.Run(1.5f);
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene");
+		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
+		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		Do("tap gachaSceneButton onClickGachaButton");
+		WaitFor(() => Shown("gachatop_cs/paidgachabtn"));
+	}
+
+	// A single draw's staging up to the card's details, then back.
+	void PlaySingle()
+	{
+		WaitFor(() => Shell.Find("gachaareabtn_obj").GetComponent<BoxCollider>().enabled);
+		Do("tap gachaareabtn_obj", "wait 1", "tap card_cs");
+		Assert.True(Shown("carddetailbackbtn_obj"));
+		Do("tap carddetailbackbtn_obj", "wait 1");
+	}
+
+	[Fact]
+	public void TopShowsTheSchedulePanelsWithTheirImagesAndRates()
+	{
+		OpenGacha();
+		Do("tap paidgachabtn", "wait 1");
+		GachaScheduleData schedule = Root.data.gachaScheduleList.list[0];
+		Assert.Contains("gachaName \"" + schedule.name + "\"", Shell.Show());
+		WaitFor(() => File.Exists(Root.api.resourcePath + "/Temp/" + schedule.id + "/" + schedule.panels[0]));
+		Do("tap weaponlistBtn");
+		Assert.True(Root.popup.webView.gameObject.activeSelf);
+		Assert.Contains("提供割合", Start.Server.State.Page("/contents" + schedule.rateHtmlUrl, new KeyValuePair<string, string>[0]));
+	}
+
+	[Fact]
+	public void NormalDrawTakesPointsPlaysAndAddsTheWeapon()
+	{
+		OpenGacha(p => p.Set("gacha_point", 450));
+		Do("tap paidgachabtn", "wait 1");
+		Assert.Equal("450", Label("gachapointNum"));
+		Do("tap normalgachapanel_cs/singleBtn");
+		WaitFor(() => Root.data.gachaAwardWeaponDataList != null);
+		Assert.Equal(250, Player.Get("gacha_point"));
+		Assert.Equal(250, Root.data.userStatus.gachaPoint);
+		GachaAwardWeaponData award = Assert.Single(Root.data.gachaAwardWeaponDataList);
+		Assert.Equal(award.weaponId, Root.data.weaponPocketList.GetWeaponPocketDataById(award.pocketId).weaponId);
+		PlaySingle();
+		Assert.Equal("250", Label("gachapointNum"));
+		Assert.Contains(Player.pockets, x => (string)x["id"] == award.pocketId);
+	}
+
+	[Fact]
+	public void PaidSingleAndElevenDrawsTakeCreditsAndShowEachCard()
+	{
+		OpenGacha(p => p.Set("credit", 5000));
+		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn");
+		WaitFor(() => Root.data.gachaAwardWeaponDataList != null);
+		Assert.Equal(4700, Player.Get("credit"));
+		PlaySingle();
+
+		int pockets = Player.pockets.Count;
+		Do("tap multimode_MultiBtn_2");
+		WaitFor(() => Root.data.gachaAwardWeaponDataList.Count == 11);
+		Assert.Equal(4700 - 11 * 300, Player.Get("credit"));
+		Assert.Equal(pockets + 11, Player.pockets.Count);
+		WaitFor(() => Shown("skipBtn"));
+		Do("tap skipBtn");
+		WaitFor(() => Shown("GachaMultiStaging/returnbtn"));
+		Assert.Equal(11, GameObject.FindObjectsOfType(typeof(KatanaIcon)).Cast<KatanaIcon>().Count(k => k.gameObject.activeInHierarchy));
+		Do("tap GachaMultiStaging/returnbtn", "wait 1");
+		Assert.True(Shown("multimode_MultiBtn_2"));
+	}
+
+	[Fact]
+	public void FreeDrawIsOfferedAfterTheTutorialAndTakesItsFee()
+	{
+		OpenGacha(p => p.Set("gacha_point", 200));
+		Do("tap freegachabtn", "wait 1");
+		Assert.Equal("200", Label("Freepoint"));
+		Do("tap FreeGachaButton");
+		WaitFor(() => Root.data.gachaAwardWeaponDataList != null);
+		Assert.Equal(0, Player.Get("gacha_point"));
+		PlaySingle();
+		Assert.Equal("0", Label("Freepoint"));
+	}
+
+	[Fact]
+	public void TooFewPointsOrCreditsIsRefusedWithTheAlertAndTheOfferStaysUnpaid()
+	{
+		OpenGacha(p => { p.Set("gacha_point", 100); p.Set("credit", 100); });
+		int pockets = Player.pockets.Count;
+		Do("tap freegachabtn", "wait 1", "tap FreeGachaButton", "wait 1");
+		Assert.Equal("ガチャポイントが足りません。\nクエストをクリアしてガチャポイントを集めましょう。", Root.alert.current.messageString);
+		Root.alert.current.onClickConfirmButton();
+		Do("wait 1", "tap BackButton", "wait 1", "tap paidgachabtn", "wait 1", "tap multimode_SingleBtn", "wait 1");
+		Assert.Same(Root.alert.purchase, Root.alert.current);
+		Root.alert.current.onClickConfirmButton();
+		Do("wait 2");
+		Assert.Equal("購入がキャンセルされました。", Root.alert.current.messageString);
+		Root.alert.current.onClickConfirmButton();
+		Do("wait 1");
+		Assert.Equal(100, Player.Get("credit"));
+		Assert.Equal(100, Player.Get("gacha_point"));
+		Assert.Equal(pockets, Player.pockets.Count);
+		Assert.Null(Root.data.gachaAwardWeaponDataList);
+	}
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Game.Player;
+using UnityEngine;
+using Xunit;
+
+// Issue 8: the game started as the player starts it, driven by the player's own commands.
+[Collection("Engine")]
+public class PlayerTests : IDisposable
+{
+	const string Device = "200000001";
+	readonly string dir = Path.Combine(Path.GetTempPath(), "player-tests-" + Guid.NewGuid().ToString("N"));
+	readonly StringWriter output = new StringWriter();
+
+	public void Dispose()
+	{
+		Start.Stop();
+		Engine.Reset();
+		try { Directory.Delete(dir, true); } catch (IOException) { }
+	}
+
+	void Begin()
+	{
+		Start.Game(dir);
+		Engine.Run(1.5f);
+	}
+
+	// A device the server already knows, past the tutorials, so the title routes to QuestScene.
+	void BeginRegistered()
+	{
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
+		Start.Game(dir);
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
+		GameServer.Player p = Start.Server.State.FindPlayer(Device);
+		p.Set("flow_tutorial_state", 4);
+		p.Set("compose_tutorial_state", 1);
+		p.Set("evolution_tutorial_state", 1);
+		Engine.Run(1.5f);
+	}
+
+	void Do(params string[] lines)
+	{
+		foreach (string line in lines) Shell.Do(line, output);
+	}
+
+	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+
+	void WaitFor(Func<bool> done, float seconds = 20f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
+		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
+	}
+
+	[Fact]
+	public void TitleShowsVersionAndStartButton()
+	{
+		Begin();
+		string screen = Shell.Show();
+		Assert.Contains("versionOutput \"Version " + APIManager.VERSION_NAME + "\"", screen);
+		Assert.Contains("startButton [on]", screen);
+		Assert.Equal("TitleScene", Root.navigation.currentSceneName);
+	}
+
+	[Fact]
+	public void StartButtonSignsInAndRoutes()
+	{
+		BeginRegistered();
+		Do("tap startButton onClickStartButton");
+		Assert.DoesNotContain("did not land", output.ToString());
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && GameObject.Find("TitleViewController") == null);
+		Assert.Equal(Device, Root.data.mobageId);
+		Assert.Equal(2, Root.data.profile.charId);
+		Assert.True(Root.questTutorialFinished);
+		Assert.Null(Root.popup.assetLoadingView);
+		Assert.Equal(Root.data.userStatus.level.ToString(), Shell.Find("header/levelOutput").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void NewPlayerSignsUp()
+	{
+		Begin();
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
+		Do("tap playerSelect/confirmButton onClickConfirmButton");
+		Assert.Contains("あらしで妖刀を探す", Shell.Show());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.True(Root.alert.serial.gameObject.activeSelf);
+		Do("tap AlertManager/serial/cancelButton onClickCancelButton");
+		WaitFor(() => Start.Server.State.FindPlayer(Root.data.mobageId) != null && GameObject.Find("prologue") != null);
+		Assert.Equal(1, Start.Server.State.FindPlayer(Root.data.mobageId).charId);
+		Do("wait 2", "send prologue onClickSkip");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
+		Assert.True(Root.tutorial.gameObject.activeSelf);
+	}
+
+	// Waits for the scene to load and appear (the navigation gives touch back) when its view controller is in the build.
+	bool Loads(string scene)
+	{
+		string vc = scene.Replace("Scene", "ViewController");
+		if (Type.GetType(vc + ", Game") == null) return false;
+		WaitFor(() => Root.navigation.backButtonEnabled);
+		Assert.True(GameObject.Find(vc).activeInHierarchy);
+		return true;
+	}
+
+	[Fact]
+	public void FooterSwitchesScenes()
+	{
+		BeginRegistered();
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene");
+		Assert.True(Loads("QuestScene"), "QuestViewController is not in the build");
+		string[][] hops = {
+			new[] { "weaponSceneButton", "onClickWeaponButton", "DeckScene" },
+			new[] { "gachaSceneButton", "onClickGachaButton", "GachaScene" },
+			new[] { "presentSceneButton", "onClickPresentButton", "PresentScene" },
+			new[] { "otherSceneButton", "onClickOthersButton", "OthersScene" },
+			new[] { "questSceneButton", "onClickQuestButton", "QuestScene" },
+		};
+		foreach (string[] hop in hops)
+		{
+			Do("tap " + hop[0] + " " + hop[1]);
+			Assert.DoesNotContain("did not land", output.ToString());
+			WaitFor(() => Root.navigation.currentSceneName == hop[2]);
+			// A screen whose view controller is not in the build cannot load, and the navigation waits for it.
+			if (!Loads(hop[2])) return;
+			Assert.Equal(Root.data.userStatus.credit.ToString("#,0"), GameObject.Find("header/creditOutput").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
+	public void BackKeyOnTitleAsksToQuitAndCancelGivesTheButtonBack()
+	{
+		Begin();
+		Do("key escape");
+		string screen = Shell.Show();
+		Assert.Contains("アプリケーション終了確認", screen);
+		Assert.Contains("startButton [off]", screen);
+		Do("tap AlertManager/normal/cancelButton onClickCancelButton");
+		Assert.False(Root.alert.isOpened);
+		Assert.Contains("startButton [on]", Shell.Show());
+		Assert.False(Engine.QuitRequested);
+	}
+}

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Game.Player;
+using UnityEngine;
+using Xunit;
+
+// Issue 9: the quest screen (world map, area map, quest start, its popups), driven by the player's commands.
+[Collection("Engine")]
+public class QuestTests : IDisposable
+{
+	const string Device = "200000009";
+	readonly string dir = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
+	readonly StringWriter output = new StringWriter();
+
+	public void Dispose()
+	{
+		Start.Stop();
+		Engine.Reset();
+		try { Directory.Delete(dir, true); } catch (IOException) { }
+	}
+
+	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+
+	static QuestViewController Quest { get { return GameObject.Find("QuestViewController").GetComponent<QuestViewController>(); } }
+
+	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
+
+	void Do(params string[] lines)
+	{
+		foreach (string line in lines) Shell.Do(line, output);
+	}
+
+	void WaitFor(Func<bool> done, float seconds = 20f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
+		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
+	}
+
+	static bool Shown(string path)
+	{
+		GameObject go = Shell.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	// A device the server knows, past the tutorials, signed in from the title; the news and the login bonus
+	// (when the server gives one) are closed unless asked to stay.
+	void SignIn(bool closePopups = true, Action<GameServer.Player> setUp = null)
+	{
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
+		Start.Game(dir);
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
+		Player.Set("flow_tutorial_state", 4);
+		Player.Set("compose_tutorial_state", 1);
+		Player.Set("evolution_tutorial_state", 1);
+		if (setUp != null) setUp(Player);
+		Engine.Run(1.5f);
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
+		if (!closePopups) return;
+		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
+		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+	}
+
+	void OpenQuest(int questId)
+	{
+		Do("tap areaGrid/area1");
+		WaitFor(() => Shown("placeGrid/place1"));
+		Do("tap placeGrid/place1");
+		Do("tap questGrid/quest" + questId);
+		Assert.True(Shown("AreaMapViewController/startButton"));
+	}
+
+	[Fact]
+	public void MapsShowOpenWorldsAreasPlacesAndQuestsAndBackReturnsALevel()
+	{
+		SignIn();
+		string screen = Shell.Show();
+		Assert.Contains("worldName \"日ノ本\"", screen);
+		Assert.Contains("areaname \"東の国\"", screen);
+
+		Do("tap areaGrid/area1");
+		WaitFor(() => Shown("placeGrid/place1"));
+		Assert.False(Shown("WorldMapViewController"));
+		screen = Shell.Show();
+		Assert.Contains("areaName \"東の国\"", screen);
+		Assert.Contains("place1 \"村はずれ\"", screen);
+		Assert.DoesNotContain("天狗の山", screen);		// its quest needs quest 2 cleared
+
+		Do("tap placeGrid/place1");
+		screen = Shell.Show();
+		Assert.Contains("quest1 \"はじまりの村  スタミナ 3  NEW\"", screen);
+		Assert.DoesNotContain("竹林の小道", screen);	// needs quest 1 cleared
+
+		Do("tap AreaMapViewController/backButton");
+		Assert.True(Shown("placeGrid/place1"));
+		Do("tap AreaMapViewController/backButton");
+		WaitFor(() => Shown("areaGrid/area1"));
+		Assert.False(Shown("AreaMapViewController"));
+	}
+
+	[Fact]
+	public void StartWithEnoughStaminaLoadsTheQuestAndPushesGameScene()
+	{
+		SignIn();
+		int stamina = Player.Get("actpoint");
+		OpenQuest(1);
+		Assert.Contains("questCost \"スタミナ 3\"", Shell.Show());
+		Do("tap AreaMapViewController/startButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
+		Assert.Equal(1, Root.data.questStartData.id);
+		Assert.Equal(stamina - 3, Player.Get("actpoint"));
+		Assert.NotNull(Player.quest);
+	}
+
+	[Fact]
+	public void StartWithTooLittleStaminaShowsTheAlertAndSendsNothing()
+	{
+		SignIn(true, p => {
+			p.Set("actpoint", 2);
+			p.Set("actpoint_linetime", (int)Start.Server.State.Clock());
+		});
+		OpenQuest(1);
+		Do("tap AreaMapViewController/startButton");
+		Assert.True(Root.alert.isOpened);
+		Assert.Contains("スタミナが足りません", Shell.Show());
+		Do("wait 2");
+		Assert.Equal("QuestScene", Root.navigation.currentSceneName);
+		Assert.Null(Player.quest);
+		Assert.Equal(2, Player.Get("actpoint"));
+	}
+
+	[Fact]
+	public void AfterAClearedQuestTheMapOpensOnItsAreaWithTheNextQuestOpen()
+	{
+		SignIn();
+		OpenQuest(1);
+		Do("tap AreaMapViewController/startButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);
+
+		// The battle is won: it marks the quest cleared and shows the result, as BattleStateManager.ResultEnd does.
+		Root.data.questStatusData.isCleared = true;
+		Root.navigation.PushViewController("GameResultScene");
+		WaitFor(() => Root.data.questAwardsData != null && Shown("GameResultViewController"), 40f);
+		Do("send GameResultViewController NextBtnClick");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("AreaMapViewController"), 40f);
+
+		Assert.Equal(1, Quest.selectedAreaId);
+		Assert.True(Player.cleared[1] == '1');
+		// The clear bonus of quest 1's first clear comes first among the popups.
+		WaitFor(() => Root.alert.isOpened && Root.alert.current == Root.alert.clearBonus);
+		Do("tap AlertManager/clearBonus/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap placeGrid/place1");
+		Assert.Contains("quest2 \"竹林の小道  スタミナ 4  NEW\"", Shell.Show());
+		Assert.Contains("quest1 \"はじまりの村  スタミナ 3  CLEAR\"", Shell.Show());
+	}
+
+	[Fact]
+	public void PopupsComeInOrderNewsThenLoginBonus()
+	{
+		SignIn(false);
+		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
+		Assert.True(Root.newsShowFinished);
+		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
+		bool bonus = Root.data.loginBonus > 0;
+		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		Assert.False(Root.popup.webView.gameObject.activeSelf);
+		Assert.Equal(bonus, Root.popup.loginBonusView.gameObject.activeSelf);
+		if (bonus)
+		{
+			Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+			Assert.Equal(0, Root.data.loginBonus);
+		}
+		Assert.False(Root.alert.isOpened);
+	}
+
+	// The last sign-in two hours ago: the quest screen refreshes the state and the event schedule first.
+	static void SignedInTwoHoursAgo(GameServer.Player p)
+	{
+		Start.Server.State.Clock = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 7200;
+	}
+
+	[Fact]
+	public void EventQuestsOfTheScheduleAreListedWithTheirStamina()
+	{
+		SignIn(true, SignedInTwoHoursAgo);
+		Assert.Contains(1, Root.data.eventScheduleList.list);
+		Assert.True(Shown("WorldMapViewController/eventButton"));
+		Do("tap WorldMapViewController/eventButton");
+		Assert.True(Quest.world.eventSelect.gameObject.activeSelf);
+		Assert.Contains("eventQuest1 \"月夜の宴  スタミナ 5\"", Shell.Show());
+		Do("tap eventSelect/eventQuest1");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
+		Assert.Equal(2, Root.data.questStartData.questType);
+	}
+}
