@@ -179,7 +179,7 @@ public class AreaMapViewController : ViewController
 		}
 	}
 
-	// While the first quest tutorial waits on this screen (steps 46 to 48), each tap moves it on.
+	// While the first quest tutorial waits on this screen (steps 49 to 51), each tap moves it on.
 	private bool isTutorialStep(int step)
 	{
 		return !root.questTutorialFinished && root.tutorial.stepId == step;
@@ -191,7 +191,7 @@ public class AreaMapViewController : ViewController
 		if (!placeButtons.TryGetValue(button, out pd)) return;
 		root.sound.PlaySE("se_button_tap_1");
 		showQuests(pd);
-		if (isTutorialStep(46)) {
+		if (isTutorialStep(49)) {
 			root.tutorial.Next();
 		}
 	}
@@ -204,7 +204,7 @@ public class AreaMapViewController : ViewController
 		questView.selectedQuestType = 1;
 		questView.selectedQuestId = qd.id;
 		showDetail(qd);
-		if (isTutorialStep(47)) {
+		if (isTutorialStep(50)) {
 			root.tutorial.Next();
 		}
 	}
@@ -213,7 +213,7 @@ public class AreaMapViewController : ViewController
 	{
 		if (selectedQuest == null) return;
 		// The last tutorial step ends the quest tutorial; the quest starts once its message closes.
-		if (isTutorialStep(48)) {
+		if (isTutorialStep(51)) {
 			QuestData qd = selectedQuest;
 			root.tutorial.Next(() => {
 				root.questTutorialFinished = true;

@@ -106,6 +106,17 @@ public class WorldMapViewController : ViewController
 		base.viewDidLoad();
 	}
 
+	/// <summary>
+	/// The first quest tutorial goes on here: its message points at the area to choose.
+	/// </summary>
+	public override void viewDidAppear ()
+	{
+		base.viewDidAppear();
+		if (isTutorialStep(45)) {
+			root.tutorial.Next();
+		}
+	}
+
 	public override void viewDidUnload ()
 	{
 		clearAreaButtons();
@@ -187,7 +198,12 @@ public class WorldMapViewController : ViewController
 		eventCloseButton.gameObject.SetActive(false);
 	}
 
-	// While the first quest tutorial waits on this screen, the tap on an area moves it on.
+	// While the first quest tutorial waits on this screen (step 48), the tap on an area moves it on.
+	private bool isTutorialStep(int step)
+	{
+		return !root.questTutorialFinished && root.tutorial.stepId == step;
+	}
+
 	private void onClickArea(int areaId)
 	{
 		root.sound.PlaySE("se_button_tap_1");
@@ -195,7 +211,7 @@ public class WorldMapViewController : ViewController
 		questView.selectedPlaceId = 0;
 		questView.selectedQuestType = 1;
 		questView.PushViewController("AreaMapViewController");
-		if (!root.questTutorialFinished && root.tutorial.stepId == 45) {
+		if (isTutorialStep(48)) {
 			root.tutorial.Next();
 		}
 	}

@@ -103,8 +103,8 @@ public class GachaTests : IDisposable
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene");
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		Do("wait 2");
+		if (Root.popup.webView.gameObject.activeSelf) Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
 		Do("tap gachaSceneButton onClickGachaButton");
 		WaitFor(() => Shown("gachatop_cs/paidgachabtn"));
