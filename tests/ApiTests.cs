@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
+using Game.Player;
 using UnityEngine;
 using Xunit;
 
@@ -11,63 +10,29 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The game's client against the server stand-in, through RootManager.Initialize on a RootScene
-/// built as the player builds it (issue 7).
+/// The game's client against the server stand-in, through RootManager.Initialize on the RootScene
+/// the player builds (issue 7).
 /// </summary>
 [Collection("Engine")]
 public class ApiTests : IDisposable
 {
-	readonly GameServer.Server server;
-	readonly string dir;
+	readonly string dir = Path.Combine(Path.GetTempPath(), "apitests-" + Guid.NewGuid().ToString("N"));
 	readonly RootManager root;
+
+	GameServer.Server server { get { return Start.Server; } }
 
 	public ApiTests()
 	{
-		Engine.Reset();
-		dir = Path.Combine(Path.GetTempPath(), "apitests-" + Guid.NewGuid().ToString("N"));
-		Application.persistentDataPath = dir;
-		server = new GameServer.Server();
-		server.Start(FreePort());
-		APIManager.serverAddress = server.BaseUrl;
-		root = BuildRootScene();
+		Start.Game(dir);
 		Engine.Run(2f);
+		root = GameObject.Find("RootManager").GetComponent<RootManager>();
 	}
 
 	public void Dispose()
 	{
-		server.Stop();
+		Start.Stop();
 		Engine.Reset();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static int FreePort()
-	{
-		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		int port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
-	}
-
-	// RootScene: the RootManager object (tag RootManager) and the managers it holds, as the scene had them.
-	static RootManager BuildRootScene()
-	{
-		if (!SceneBuilder.Extra.Any(l => l.owner == "RootScene"))
-		{
-			SceneBuilder.Extra.Add(("RootScene", "RootManager", new[] { "RootManager", "SoundManager", "ThreadManager" }));
-			SceneBuilder.Extra.Add(("RootScene", "NavigationManager", new[] { "NavigationManager" }));
-			SceneBuilder.Extra.Add(("RootScene", "NavigationManager/UIPanel", new[] { "UIPanel" }));
-			SceneBuilder.Extra.Add(("RootScene", "NavigationManager/HomeViewController", new[] { "HomeViewController" }));
-			SceneBuilder.Extra.Add(("RootScene", "PopupManager", new[] { "PopupManager" }));
-			SceneBuilder.Extra.Add(("RootScene", "PopupManager/UIPanel", new[] { "UIPanel" }));
-			SceneBuilder.Extra.Add(("RootScene", "AlertManager", new[] { "AlertManager" }));
-			SceneBuilder.Extra.Add(("RootScene", "TutorialManager", new[] { "TutorialManager" }));
-		}
-		Application.loadedLevelName = "RootScene";
-		GameObject scene = SceneBuilder.BuildScene("RootScene");
-		GameObject go = scene.transform.Find("RootManager").gameObject;
-		go.tag = "RootManager";
-		return go.GetComponent<RootManager>();
 	}
 
 	// A new device: sign-in finds no player and the sign-up scene opens; the player registers, and the
