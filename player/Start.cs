@@ -47,6 +47,13 @@ namespace Game.Player
 			("TutorialManager.commandWindow", "", new[] { "ClickButton", "UIButtonMessage" }),
 			("RootScene", "RootManager", new[] { "RootManager", "SoundManager", "ThreadManager" }),
 			("TitleScene", "TitleViewController/assetLoadingView", new[] { "AssetLoadingViewController", "UIPanel" }),
+			("QuestScene", "QuestViewController/WorldMapViewController", new[] { "WorldMapViewController" }),
+			("QuestScene", "QuestViewController/AreaMapViewController", new[] { "AreaMapViewController" }),
+			("WorldIndex.page_prefub", "", new[] { "UISprite" }),
+			("WorldMapViewController.areaButtonPrefab", "", new[] { "AreaButton" }),
+			("WorldMapViewController.eventQuestButtonPrefab", "", new[] { "UILabel", "UIButtonMessage" }),
+			("AreaMapViewController.placeButtonPrefab", "", new[] { "UILabel", "UIButtonMessage" }),
+			("AreaMapViewController.questButtonPrefab", "", new[] { "UILabel", "UIButtonMessage" }),
 			// Array fields: a line per element, in order, under the object of the component holding the array.
 			("AssetLoadingViewController.marks", "mark0", new[] { "UISprite" }),
 			("AssetLoadingViewController.marks", "mark1", new[] { "UISprite" }),
@@ -59,6 +66,10 @@ namespace Game.Player
 			("PlayerSelectViewController.players", "playerContainer/player1", new[] { "UISprite", "UIButtonMessage" }),
 			("PlayerSelectViewController.players", "playerContainer/player2", new[] { "UISprite", "UIButtonMessage" }),
 			("PlayerSelectViewController.players", "playerContainer/player3", new[] { "UISprite", "UIButtonMessage" }),
+			// Issue 15, the present box and the options screen (helper "present"): begin
+			("PresentScene", "PresentViewController", new[] { "PresentViewController" }),
+			("PresentViewController.scrollBar", "", new[] { "UIScrollBar" }),
+			// Issue 15: end
 		};
 
 		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene.

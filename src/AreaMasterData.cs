@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Area master table. Needs the place table parsed first.
 /// </summary>
-public class AreaMasterData : IMasterData
+public class AreaMasterData : MasterTable<AreaData>
 {
-	public List<AreaData> list = new List<AreaData>();
-
-	// JSON: [row, ...], each row as AreaData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as AreaData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override AreaData Parse(IDictionary data)
 	{
 		AreaData item = new AreaData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(AreaData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class AreaMasterData : IMasterData
 	/// </summary>
 	public AreaData GetAreaDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Art result master table: the effects leader and unit arts are made of.
 /// </summary>
-public class ArtResultMasterData : IMasterData
+public class ArtResultMasterData : MasterTable<ArtResultData>
 {
-	public List<ArtResultData> list = new List<ArtResultData>();
-
-	// JSON: [row, ...], each row as ArtResultData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as ArtResultData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override ArtResultData Parse(IDictionary data)
 	{
 		ArtResultData item = new ArtResultData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(ArtResultData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class ArtResultMasterData : IMasterData
 	/// </summary>
 	public ArtResultData GetArtResultDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Quest clear bonus master table.
 /// </summary>
-public class BonusMasterData : IMasterData
+public class BonusMasterData : MasterTable<BonusData>
 {
-	public List<BonusData> list = new List<BonusData>();
-
-	// JSON: [row, ...], each row as BonusData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as BonusData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override BonusData Parse(IDictionary data)
 	{
 		BonusData item = new BonusData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(BonusData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class BonusMasterData : IMasterData
 	/// </summary>
 	public BonusData GetBonusDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

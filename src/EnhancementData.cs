@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// counted down by turn, or an action played once. Made by ArtResultData.GetEnhancementData and
 /// saved with the quest state.
 /// </summary>
-public class EnhancementData
+public class EnhancementData : ArtEffectData
 {
 	/// <summary>
 	/// Which kind of art made the entry.
@@ -48,46 +48,12 @@ public class EnhancementData
 
 	public int artType;
 
-	public int type;
-
-	public int timingType;
-
-	/// <summary>
-	/// 0: one enemy, 1: all enemies.
-	/// </summary>
-	public int target;
-
-	/// <summary>
-	/// Attribute the effect works on: 1 zan, 2 totsu, 3 sai, 4 geki.
-	/// </summary>
-	public int attr;
-
-	/// <summary>
-	/// Percent, e.g. 150 makes a stat one and a half times its base.
-	/// </summary>
-	public int ratio;
-
-	public int sec;
-
-	/// <summary>
-	/// Turns left; 0 ends the entry at the next turn change.
-	/// </summary>
-	public int turn;
-
-	public int iconType;
-
 	public string pocketId;
 
 	/// <summary>
 	/// Second the entry was made; entries made together share it.
 	/// </summary>
 	public int timestamp;
-
-	/// <summary>
-	/// How UnitArtComponent runs the entry: 1 keep as buff, 10 play effect, 11 both, 20 play break,
-	/// 21 both.
-	/// </summary>
-	public int processType;
 
 	public int GetProcessType()
 	{
@@ -99,15 +65,7 @@ public class EnhancementData
 	public void ParseData(IDictionary data)
 	{
 		artType = Convert.ToInt32(data["art_type"]);
-		type = Convert.ToInt32(data["type"]);
-		timingType = Convert.ToInt32(data["timing_type"]);
-		target = Convert.ToInt32(data["target"]);
-		attr = Convert.ToInt32(data["attr"]);
-		ratio = Convert.ToInt32(data["ratio"]);
-		sec = Convert.ToInt32(data["sec"]);
-		turn = Convert.ToInt32(data["turn"]);
-		iconType = Convert.ToInt32(data["icon_type"]);
-		processType = Convert.ToInt32(data["process_type"]);
+		ParseEffect(data);
 		pocketId = data.Contains("pocket_id") ? data["pocket_id"] as string : null;
 		timestamp = data.Contains("timestamp") ? Convert.ToInt32(data["timestamp"]) : 0;
 	}
@@ -137,15 +95,7 @@ public class EnhancementData
 	{
 		EnhancementData clone = new EnhancementData();
 		clone.artType = artType;
-		clone.type = type;
-		clone.timingType = timingType;
-		clone.target = target;
-		clone.attr = attr;
-		clone.ratio = ratio;
-		clone.sec = sec;
-		clone.turn = turn;
-		clone.iconType = iconType;
-		clone.processType = processType;
+		CopyEffectTo(clone);
 		clone.pocketId = pocketId;
 		clone.timestamp = timestamp;
 		return clone;

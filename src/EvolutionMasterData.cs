@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Evolution master table; one row per weapon that can evolve.
 /// </summary>
-public class EvolutionMasterData : IMasterData
+public class EvolutionMasterData : MasterTable<EvolutionData>
 {
-	public List<EvolutionData> list = new List<EvolutionData>();
-
-	// JSON: [row, ...], each row as EvolutionData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as EvolutionData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override EvolutionData Parse(IDictionary data)
 	{
 		EvolutionData item = new EvolutionData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(EvolutionData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>

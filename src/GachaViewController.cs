@@ -43,6 +43,9 @@ public class GachaViewController : ViewController
 		root = GameObject.Find("RootManager").GetComponent<RootManager>();
 		hierarchy = 2;
 
+		// 無料ページのボタンは名前で探すので、ページを隠す前に
+		SetButtonMessage(GameObject.Find("FreeGachaButton"), gameObject, "FreeGachaDrawBtnClick");
+		SetButtonMessage(GameObject.Find("BackButton"), gameObject, "BackBtnClick");
 		gachatop_cs.Initialize();
 		freegacha_cs.Initialize();
 		paidgacha_cs.Initialize();
@@ -62,8 +65,6 @@ public class GachaViewController : ViewController
 
 		SetButtonMessage(gachatop_cs.freegachabtn, gameObject, "FreeGachaBtnClick");
 		SetButtonMessage(gachatop_cs.paidgachabtn, gameObject, "PaidGachaBtnClick");
-		SetButtonMessage(GameObject.Find("FreeGachaButton"), gameObject, "FreeGachaDrawBtnClick");
-		SetButtonMessage(GameObject.Find("BackButton"), gameObject, "BackBtnClick");
 		SetButtonMessage(paidgacha_cs.backbtn_obj, gameObject, "BackBtnClick");
 		SetButtonMessage(normalgachapanel_cs.singleBtn.gameObject, normalgachapanel_cs.gameObject, "SingleBtnClick");
 		SetButtonMessage(normalgachapanel_cs.multiBtn.gameObject, normalgachapanel_cs.gameObject, "MultiBtnClick");
@@ -75,6 +76,9 @@ public class GachaViewController : ViewController
 		SetButtonMessage(gachamultistaging_cs.returnbtn.gameObject, gameObject, "MultiReturnBtnClick");
 		SetButtonMessage(gachamultistaging_cs.skipBtn, gachamultistaging_cs.gameObject, "SkipIconAnime");
 		SetButtonMessage(gachamultistaging_cs.multiareaBtn, gachamultistaging_cs.gameObject, "DisappearCardEffect");
+
+		SetPlayOnce(gachastage_cs.getanimeeffect_cs);
+		SetPlayOnce(gachamultistaging_cs.geteffect);
 
 		root.api.onCompleteGetEventSchedule += OnCompleteGetSchedule;
 		root.api.GetEventSchedule();
@@ -279,8 +283,8 @@ public class GachaViewController : ViewController
 	}
 
 	/// <summary>
-	/// A panel has shown its image: the next panel (the normal one, then each schedule's) loads its
-	/// next image, so one image loads at a time.
+	/// A panel has shown its image: the next panel (the normal one, then each schedule's) resumes and
+	/// loads its next image, so one image loads at a time.
 	/// </summary>
 	public void SetNextImageLoadPanel()
 	{
@@ -295,7 +299,7 @@ public class GachaViewController : ViewController
 		}
 		else
 		{
-			premiumpanels[imageloadpanel - 1].ImgLoading();
+			premiumpanels[imageloadpanel - 1].ResumeImageLoad(true);
 		}
 	}
 
@@ -531,6 +535,15 @@ public class GachaViewController : ViewController
 			return;
 		}
 		ShowPage(page);
+	}
+
+	// 取得演出の本体は一回だけ再生し、終了を通知する
+	private static void SetPlayOnce(GetAnimeEffect effect)
+	{
+		effect.ss_basic_main_cs.PlayCount = 1;
+		effect.ss_rare_main_cs.PlayCount = 1;
+		effect.ss_super_main_cs.PlayCount = 1;
+		effect.ss_legend_main_cs.PlayCount = 1;
 	}
 
 	private static void SetButtonMessage(GameObject button, GameObject target, string functionName)

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Compose price factors, looked up by rarity.
 /// </summary>
-public class GrowthComposePriceMasterData : IMasterData
+public class GrowthComposePriceMasterData : MasterTable<GrowthComposePriceData>
 {
-	public List<GrowthComposePriceData> list = new List<GrowthComposePriceData>();
-
-	// JSON: [row, ...], each row as GrowthComposePriceData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as GrowthComposePriceData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override GrowthComposePriceData Parse(IDictionary data)
 	{
 		GrowthComposePriceData item = new GrowthComposePriceData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(GrowthComposePriceData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class GrowthComposePriceMasterData : IMasterData
 	/// </summary>
 	public GrowthComposePriceData GetGrowthDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Stat growth curves, looked up by a weapon's or enemy's growth id.
 /// </summary>
-public class GrowthMasterData : IMasterData
+public class GrowthMasterData : MasterTable<GrowthData>
 {
-	public List<GrowthData> list = new List<GrowthData>();
-
-	// JSON: [row, ...], each row as GrowthData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as GrowthData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override GrowthData Parse(IDictionary data)
 	{
 		GrowthData item = new GrowthData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(GrowthData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class GrowthMasterData : IMasterData
 	/// </summary>
 	public GrowthData GetGrowthDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

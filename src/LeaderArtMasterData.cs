@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Leader art master table. Needs the art result table parsed first.
 /// </summary>
-public class LeaderArtMasterData : IMasterData
+public class LeaderArtMasterData : MasterTable<LeaderArtData>
 {
-	public List<LeaderArtData> list = new List<LeaderArtData>();
-
-	// JSON: [row, ...], each row as LeaderArtData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as LeaderArtData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override LeaderArtData Parse(IDictionary data)
 	{
 		LeaderArtData item = new LeaderArtData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(LeaderArtData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class LeaderArtMasterData : IMasterData
 	/// </summary>
 	public LeaderArtData GetLeaderArtDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

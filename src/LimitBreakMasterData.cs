@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Limit break rules, one row per rarity.
 /// </summary>
-public class LimitBreakMasterData : IMasterData
+public class LimitBreakMasterData : MasterTable<LimitBreakData>
 {
-	public List<LimitBreakData> list = new List<LimitBreakData>();
-
-	// JSON: [row, ...], each row as LimitBreakData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as LimitBreakData.ParseData reads it; a row with the same rarity is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override LimitBreakData Parse(IDictionary data)
 	{
 		LimitBreakData item = new LimitBreakData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.rarity == item.rarity);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(LimitBreakData item)
+	{
+		return item.rarity;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class LimitBreakMasterData : IMasterData
 	/// </summary>
 	public LimitBreakData GetLimitBreakDataByRarity(int rarity)
 	{
-		return list.Find(item => item.rarity == rarity);
+		return Find(rarity);
 	}
 }

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Story quest master table, in server order (the last row is the final quest).
 /// </summary>
-public class QuestMasterData : IMasterData
+public class QuestMasterData : MasterTable<QuestData>
 {
-	public List<QuestData> list = new List<QuestData>();
-
-	// JSON: [row, ...], each row as QuestData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as QuestData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override QuestData Parse(IDictionary data)
 	{
 		QuestData item = new QuestData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(QuestData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class QuestMasterData : IMasterData
 	/// </summary>
 	public QuestData GetQuestDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

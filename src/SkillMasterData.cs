@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Skill master table.
 /// </summary>
-public class SkillMasterData : IMasterData
+public class SkillMasterData : MasterTable<SkillData>
 {
-	public List<SkillData> list = new List<SkillData>();
-
-	// JSON: [row, ...], each row as SkillData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as SkillData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override SkillData Parse(IDictionary data)
 	{
 		SkillData item = new SkillData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(SkillData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class SkillMasterData : IMasterData
 	/// </summary>
 	public SkillData GetSkillDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Unit art master table. Needs the art result table parsed first.
 /// </summary>
-public class UnitArtMasterData : IMasterData
+public class UnitArtMasterData : MasterTable<UnitArtData>
 {
-	public List<UnitArtData> list = new List<UnitArtData>();
-
-	// JSON: [row, ...], each row as UnitArtData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as UnitArtData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override UnitArtData Parse(IDictionary data)
 	{
 		UnitArtData item = new UnitArtData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(UnitArtData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class UnitArtMasterData : IMasterData
 	/// </summary>
 	public UnitArtData GetUnitArtDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Player level master table.
 /// </summary>
-public class UserLevelMasterData : IMasterData
+public class UserLevelMasterData : MasterTable<UserLevelData>
 {
-	public List<UserLevelData> list = new List<UserLevelData>();
-
-	// JSON: [row, ...], each row as UserLevelData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as UserLevelData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override UserLevelData Parse(IDictionary data)
 	{
 		UserLevelData item = new UserLevelData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(UserLevelData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,7 +22,7 @@ public class UserLevelMasterData : IMasterData
 	/// </summary>
 	public UserLevelData GetUserLevelDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 
 	/// <summary>

@@ -1,37 +1,20 @@
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// World master table. Needs the area table parsed first.
 /// </summary>
-public class WorldMasterData : IMasterData
+public class WorldMasterData : MasterTable<WorldData>
 {
-	public List<WorldData> list = new List<WorldData>();
-
-	// JSON: [row, ...], each row as WorldData.ParseData reads it.
-	public void ParseData(IList data)
-	{
-		list.Clear();
-		foreach (IDictionary row in data)
-		{
-			ParseData(row);
-		}
-	}
-
-	// JSON: one row as WorldData.ParseData reads it; a row with the same id is replaced in place.
-	public void ParseData(IDictionary data)
+	protected override WorldData Parse(IDictionary data)
 	{
 		WorldData item = new WorldData();
 		item.ParseData(data);
-		int index = list.FindIndex(x => x.id == item.id);
-		if (index >= 0)
-		{
-			list[index] = item;
-		}
-		else
-		{
-			list.Add(item);
-		}
+		return item;
+	}
+
+	protected override int Key(WorldData item)
+	{
+		return item.id;
 	}
 
 	/// <summary>
@@ -39,6 +22,6 @@ public class WorldMasterData : IMasterData
 	/// </summary>
 	public WorldData GetWorldDataById(int id)
 	{
-		return list.Find(item => item.id == id);
+		return Find(id);
 	}
 }

@@ -42,9 +42,8 @@ public class ApiTests : IDisposable
 		int inits = 0;
 		root.onInitComplete += () => inits++;
 		root.Initialize();
-		Engine.Run(3f);
+		Until(() => root.navigation.currentSceneName == "RegisterScene");
 		Assert.Equal(0, inits);
-		Assert.Equal("RegisterScene", root.navigation.currentSceneName);
 
 		bool registered = false;
 		root.api.onCompleteRegisterNew += () => registered = true;
@@ -53,9 +52,15 @@ public class ApiTests : IDisposable
 		Assert.True(registered);
 
 		root.Initialize();
-		Engine.Run(3f);
-		Assert.True(inits > 0);
+		Until(() => inits > 0);
+		Assert.Empty(Engine.Errors);
 		return root;
+	}
+
+	static void Until(Func<bool> done, float seconds = 10f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.1f) Engine.Run(0.1f);
+		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors));
 	}
 
 	void Confirm()

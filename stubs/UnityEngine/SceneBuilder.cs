@@ -170,7 +170,8 @@ namespace UnityEngine
 		}
 
 		// The nearest instance of an own class: the owner's object and its ancestors (their components, then the
-		// objects their fields hold), then the objects the Extra lines placed, then the running RootScene's managers.
+		// objects their fields hold, and what those hold in turn), then the objects the Extra lines placed, then the
+		// running RootScene's managers (the RootManager object's components and what they hold).
 		static Component FindExisting(Component owner, Type type, GameObject top)
 		{
 			for (Transform t = owner.transform; t != null; t = t.parentRef)
@@ -185,7 +186,10 @@ namespace UnityEngine
 				}
 			}
 			foreach (GameObject go in top.transform.Walk())
-				{ Component p = go.placed ? go.GetComponent(type) : null; if (p != null && p != owner) return p; }
+			{
+				Component p = go.placed ? go.GetComponent(type) : null;
+				if (p != null && p != owner) return p;
+			}
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				if (go.tag != "RootManager") continue;
@@ -195,19 +199,13 @@ namespace UnityEngine
 					Component held = Held(c, type, owner);
 					if (held != null) return held;
 				}
-				foreach (Component c in go.components)
-					foreach (Component h in HeldAll(c))
-					{
-						Component deeper = Held(h, type, owner);
-						if (deeper != null) return deeper;
-					}
 			}
 			return null;
 		}
 
+		// What an own component's fields hold: the components they point at, and those on the objects they point at.
 		static IEnumerable<Component> HeldAll(Component c)
 		{
-			if (!Own(c.GetType())) yield break;
 			for (Type t = c.GetType(); t != null && Own(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Flags))
 				{
@@ -221,10 +219,23 @@ namespace UnityEngine
 				}
 		}
 
+		// Breadth first through what c holds, a few steps deep.
 		static Component Held(Component c, Type type, Component owner)
 		{
-			foreach (Component h in HeldAll(c))
-				if (h != owner && type.IsInstanceOfType(h)) return h;
+			List<Component> level = new List<Component> { c };
+			HashSet<Component> seen = new HashSet<Component>(level);
+			for (int hop = 0; hop < 3 && level.Count > 0; hop++)
+			{
+				List<Component> next = new List<Component>();
+				foreach (Component x in level)
+					foreach (Component h in HeldAll(x))
+					{
+						if (!seen.Add(h)) continue;
+						if (h != owner && type.IsInstanceOfType(h)) return h;
+						next.Add(h);
+					}
+				level = next;
+			}
 			return null;
 		}
 	}
