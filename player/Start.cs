@@ -50,7 +50,7 @@ namespace Game.Player
 			("QuestScene", "QuestViewController/WorldMapViewController", new[] { "WorldMapViewController" }),
 			("QuestScene", "QuestViewController/AreaMapViewController", new[] { "AreaMapViewController" }),
 			("WorldIndex.page_prefub", "", new[] { "UISprite" }),
-			("WorldMapViewController.areaButtonPrefab", "", new[] { "AreaButton" }),
+			("WorldMapViewController.areaButtonPrefab", "", new[] { "AreaButton", "UIButtonMessage" }),
 			("WorldMapViewController.eventQuestButtonPrefab", "", new[] { "UILabel", "UIButtonMessage" }),
 			("AreaMapViewController.placeButtonPrefab", "", new[] { "UILabel", "UIButtonMessage" }),
 			("AreaMapViewController.questButtonPrefab", "", new[] { "UILabel", "UIButtonMessage" }),

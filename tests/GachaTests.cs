@@ -166,7 +166,7 @@ public class GachaTests : IDisposable
 		WaitFor(() => Shown("skipBtn"));
 		Do("tap skipBtn");
 		WaitFor(() => Shown("GachaMultiStaging/returnbtn"));
-		Assert.Equal(11, GameObject.FindObjectsOfType(typeof(KatanaIcon)).Cast<KatanaIcon>().Count(k => k.gameObject.activeInHierarchy));
+		Assert.Equal(11, GameObject.FindObjectsOfType(typeof(KatanaIcon)).Cast<KatanaIcon>().Count(k => k.gameObject.activeInHierarchy && k.name.EndsWith("(Clone)")));
 		Do("tap GachaMultiStaging/returnbtn", "wait 1");
 		Assert.True(Shown("multimode_MultiBtn_2"));
 	}

@@ -98,7 +98,7 @@ public class PresentTests : IDisposable
 		Assert.Equal(new[] { "事前登録の特典です。", "デバッグ用の追加です。", "ようこそ！はじめての方へのプレゼントです。" }, Box.strips.Select(x => x.data.message).ToArray());
 		string screen = Shell.Show();
 		Assert.Contains("label_title \"ようこそ！はじめての...\"", screen);
-		Assert.Contains("label_sender \"運営\"", screen);
+		Assert.Contains("label_sender \"運営より\"", screen);
 		Assert.Contains("image_icon <iconimage_credit>", screen);
 		Assert.Contains("image_icon <iconimage_box>", screen);
 		Assert.Contains("btn_present_uketori [on]", screen);

@@ -216,13 +216,13 @@ namespace GameServer
 			if (np.Contains("presents")) foreach (IDictionary pr in (IList)np["presents"]) AddPresent(p, (string)pr["sender"], (string)pr["message"], (IDictionary)pr["attach"], I(pr, "is_important"));
 			if (inviter != null) {
 				IDictionary reward = (IDictionary)data["invite_reward"];
-				AddPresent(p, "運営", "招待コードの特典です。", reward, 0);
-				AddPresent(inviter, "運営", "お友達が招待コードで登録しました。", reward, 0);
+				AddPresent(p, "GameMaster", "招待コードの特典です。", reward, 0);
+				AddPresent(inviter, "GameMaster", "お友達が招待コードで登録しました。", reward, 0);
 				inviter.inviteCount++;
 				p.serialsUsed.Add("invite");
 			}
 			if (campaignRow != null) {
-				AddPresent(p, "運営", Convert.ToString(campaignRow["message"]), (IDictionary)campaignRow["attach"], 0);
+				AddPresent(p, "GameMaster", Convert.ToString(campaignRow["message"]), (IDictionary)campaignRow["attach"], 0);
 				p.serialsUsed.Add("campaign:" + campaign);
 			}
 			players[mobageId] = p;
@@ -326,15 +326,15 @@ namespace GameServer
 				if (inviter == p) return Error("serial", "ご自身の招待コードは入力できません。");
 				if (p.serialsUsed.Contains("invite")) return Error("serial", "招待コードはすでに入力されています。");
 				IDictionary reward = (IDictionary)data["invite_reward"];
-				AddPresent(p, "運営", "招待コードの特典です。", reward, 0);
-				AddPresent(inviter, "運営", "お友達が招待コードを入力しました。", reward, 0);
+				AddPresent(p, "GameMaster", "招待コードの特典です。", reward, 0);
+				AddPresent(inviter, "GameMaster", "お友達が招待コードを入力しました。", reward, 0);
 				inviter.inviteCount++;
 				p.serialsUsed.Add("invite");
 			} else {
 				IDictionary s = FindSerial(type, code);
 				if (s == null) return Error("serial", "コードが正しくありません。");
 				if (p.serialsUsed.Contains(type + ":" + code)) return Error("serial", "このコードはすでに使用されています。");
-				AddPresent(p, "運営", Convert.ToString(s["message"]), (IDictionary)s["attach"], 0);
+				AddPresent(p, "GameMaster", Convert.ToString(s["message"]), (IDictionary)s["attach"], 0);
 				p.serialsUsed.Add(type + ":" + code);
 			}
 			return Answer(p, "presents", "status");
@@ -463,7 +463,7 @@ namespace GameServer
 			p.Add("gacha_point", gachaPoint);
 			p.Add("exp", exp);
 			IDictionary bonus = Row("bonus", bonusId);
-			if (bonus != null) AddPresent(p, "運営", Convert.ToString(bonus["title"]), BonusAttach(bonus), 0);
+			if (bonus != null) AddPresent(p, "GameMaster", Convert.ToString(bonus["title"]), BonusAttach(bonus), 0);
 			for (IDictionary next = Row("user_level", p.Get("level") + 1); next != null && p.Get("exp") >= I(next, "need_exp"); next = Row("user_level", p.Get("level") + 1)) {
 				p.Add("exp", -I(next, "need_exp"));
 				p.Set("level", I(next, "id"));
@@ -509,7 +509,7 @@ namespace GameServer
 				a["status"] = StatusJson(p);
 				a["weapon_pockets"] = p.pockets;
 			} else if (t.Contains("attach")) {
-				AddPresent(p, "運営", "チュートリアルクリアの報酬です。", (IDictionary)t["attach"], 0);
+				AddPresent(p, "GameMaster", "チュートリアルクリアの報酬です。", (IDictionary)t["attach"], 0);
 				a["status"] = StatusJson(p);
 			}
 			return a;
@@ -519,7 +519,7 @@ namespace GameServer
 		{
 			if (!p.reviewed) {
 				p.reviewed = true;
-				AddPresent(p, "運営", "レビューのお礼です。", (IDictionary)data["review_reward"], 0);
+				AddPresent(p, "GameMaster", "レビューのお礼です。", (IDictionary)data["review_reward"], 0);
 			}
 			return Answer(p, "status");
 		}
@@ -529,7 +529,7 @@ namespace GameServer
 			string type = kind == "credit" ? "CREDIT" : kind == "gacha_point" ? "GACHAPOINT" : null;
 			if (type == null || value <= 0) return Error("bad_request", "不正なリクエストです。");
 			for (int i = 0; i < Math.Max(1, count); i++)
-				AddPresent(p, "運営", "デバッグ用の追加です。", new Dictionary<string, object> { { type, value } }, 0);
+				AddPresent(p, "GameMaster", "デバッグ用の追加です。", new Dictionary<string, object> { { type, value } }, 0);
 			return Answer(p, "status");
 		}
 

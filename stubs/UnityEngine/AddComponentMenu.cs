@@ -4,11 +4,8 @@ namespace UnityEngine
 	[System.AttributeUsage(System.AttributeTargets.Class)]
 	public sealed class AddComponentMenu : System.Attribute
 	{
-		public readonly string menuName;
-
 		public AddComponentMenu(string menuName)
 		{
-			this.menuName = menuName;
 		}
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string dataPath = Path.Combine(Path.GetTempPath(), "game-standin", "data");
-		static string cachePath;
 
 		// The level the run started with (the player sets it, e.g. "RootScene"); additive loads leave it as it is.
 		public static string loadedLevelName { get; set; } = "";
@@ -27,11 +26,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				string p = cachePath ?? Path.Combine(persistentDataPath, "cache");
+				string p = Path.Combine(persistentDataPath, "cache");
 				Directory.CreateDirectory(p);
 				return p;
 			}
-			set { cachePath = value; }
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)

@@ -4,15 +4,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		bool finished;
-		float done;
 
 		public bool isDone { get { return finished; } }
-		public float progress { get { return done; } }
 
 		internal void Complete()
 		{
 			finished = true;
-			done = 1f;
 		}
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
-		static readonly List<(Object obj, double time)> destroys = new List<(Object, double)>();
+		static readonly List<Object> destroys = new List<Object>();
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly List<string> pendingLevels = new List<string>();
 		static readonly List<AsyncOperation> pendingLevelOps = new List<AsyncOperation>();
@@ -22,7 +22,6 @@ namespace UnityEngine
 		static int suspendAwake;
 
 		internal static double time;
-		internal static double realTime;
 		internal static int frame;
 
 		// Every error and exception the scripts raised, in order (they are also written to standard error).
@@ -35,7 +34,6 @@ namespace UnityEngine
 		public static void Step()
 		{
 			frame++;
-			realTime += FrameSeconds;
 			time += FrameSeconds * Time.timeScale;
 
 			for (int i = 0; i < pendingLevels.Count; i++)
@@ -90,7 +88,7 @@ namespace UnityEngine
 			pendingLevelOps.Clear();
 			Errors.Clear();
 			suspendAwake = 0;
-			time = realTime = 0;
+			time = 0;
 			frame = 0;
 			Time.timeScale = 1f;
 			QuitRequested = false;
@@ -242,16 +240,15 @@ namespace UnityEngine
 
 		// destruction
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object obj)
 		{
-			destroys.Add((obj, time + Math.Max(0f, delay)));
+			destroys.Add(obj);
 		}
 
 		static void RunDestroys()
 		{
-			List<Object> due = new List<Object>();
-			for (int i = 0; i < destroys.Count; i++)
-				if (destroys[i].time <= time + 1e-6) { due.Add(destroys[i].obj); destroys.RemoveAt(i); i--; }
+			List<Object> due = new List<Object>(destroys);
+			destroys.Clear();
 			foreach (Object o in due) DestroyNow(o);
 			if (due.Count > 0)
 			{

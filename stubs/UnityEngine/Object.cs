@@ -55,20 +55,11 @@ namespace UnityEngine
 			return !IsNull(o);
 		}
 
+		// Takes effect at the end of the frame.
 		public static void Destroy(Object obj)
 		{
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
 			if (IsNull(obj)) return;
-			Engine.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			DestroyImmediate(obj, false);
+			Engine.ScheduleDestroy(obj);
 		}
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)

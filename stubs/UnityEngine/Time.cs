@@ -8,7 +8,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.FrameSeconds * timeScale; } }
 		public static float time { get { return (float)Engine.time; } }
 		public static float fixedTime { get { return (float)Engine.time; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
 		public static int frameCount { get { return Engine.frame; } }
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		internal Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
 		public Vector3 localEulerAngles
@@ -112,13 +112,6 @@ namespace UnityEngine
 		{
 			if (index < 0 || index >= children.Count) throw new System.ArgumentOutOfRangeException("index", "Transform child out of bounds");
 			return children[index];
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentRef)
-				if (t == parent) return true;
-			return false;
 		}
 
 		// A child by name, or by a path of names separated by '/'; inactive children count too.
