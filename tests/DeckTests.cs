@@ -58,7 +58,7 @@ public class DeckTests : IDisposable
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
-		Do("tap weaponSceneButton");
+		Do("tap weaponSceneButton onClickWeaponButton");
 		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("DeckViewController"));
 	}
 

@@ -110,6 +110,23 @@ public class GachaTests : IDisposable
 		WaitFor(() => Shown("gachatop_cs/paidgachabtn"));
 	}
 
+	// A device at the tutorial's gacha step (flow_tutorial_state 1): the title opens the gacha screen.
+	void OpenTutorialGacha()
+	{
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
+		Start.Game(dir);
+		foreach (var line in GachaScene) if (!SceneBuilder.Extra.Contains(line)) SceneBuilder.Extra.Add(line);
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
+		Player.Set("flow_tutorial_state", 1);
+		Player.Set("compose_tutorial_state", 1);
+		Player.Set("evolution_tutorial_state", 1);
+		Player.Set("credit", 0);
+		Engine.Run(1.5f);
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GachaScene" && Shown("gachatop_cs/paidgachabtn"));
+	}
+
 	// A single draw's staging up to the card's details, then back.
 	void PlaySingle()
 	{
@@ -203,5 +220,22 @@ public class GachaTests : IDisposable
 		Assert.Equal(100, Player.Get("gacha_point"));
 		Assert.Equal(pockets, Player.pockets.Count);
 		Assert.Null(Root.data.gachaAwardWeaponDataList);
+	}
+
+	[Fact]
+	public void TutorialDrawIsFreeAndMovesTheFlowOn()
+	{
+		OpenTutorialGacha();
+		Assert.False(Shown("gachatop_cs/freegachabtn"));
+		int pockets = Player.pockets.Count;
+		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn");
+		WaitFor(() => Player.Get("flow_tutorial_state") == 2);
+		Assert.Equal(pockets + 1, Player.pockets.Count);
+		Assert.Equal(0, Player.Get("credit"));
+		WaitFor(() => Shell.Find("gachaareabtn_obj").GetComponent<BoxCollider>().enabled);
+		Do("tap gachaareabtn_obj", "wait 1", "tap card_cs");
+		Assert.True(Shown("tutorialdomybtn_obj"));
+		Do("tap tutorialdomybtn_obj", "wait 1");
+		Assert.Equal(33, Root.tutorial.stepId);
 	}
 }

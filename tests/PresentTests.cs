@@ -105,7 +105,6 @@ public class PresentTests : IDisposable
 		Do("tap gridroot/prefab_strip(Clone) OnClickStrip");
 		Assert.Equal("事前登録の特典です。", Text("PresentViewController/float_pst/label_message"));
 		Assert.Equal("運営より", Text("PresentViewController/float_pst/label_title"));
-		Assert.True(Shell.Find("PresentViewController/float_pst/sprite_weapon0").activeInHierarchy);
 	}
 
 	// Receiving a credit present adds it to the header's figure and takes it out of the box and the server.

@@ -14,11 +14,10 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
-		static readonly List<Object> destroys = new List<Object>();
+		static readonly List<(Object obj, double time)> destroys = new List<(Object, double)>();
 		static readonly List<Component> pendingAwake = new List<Component>();
 		static readonly List<string> pendingLevels = new List<string>();
 		static readonly List<AsyncOperation> pendingLevelOps = new List<AsyncOperation>();
-		static int serials;
 		static int suspendAwake;
 
 		internal static double time;
@@ -129,10 +128,9 @@ namespace UnityEngine
 
 		// objects
 
-		internal static int Register(GameObject go)
+		internal static void Register(GameObject go)
 		{
 			objects.Add(go);
-			return ++serials;
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects()
@@ -154,7 +152,7 @@ namespace UnityEngine
 			LoadReferences();
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type t = a.GetType(name, false);
+				Type t = a.GetType(name, false) ?? a.GetType("UnityEngine." + name, false);
 				if (t != null && typeof(Component).IsAssignableFrom(t)) { found = t; break; }
 			}
 			if (found != null) typeCache[name] = found;
@@ -240,15 +238,16 @@ namespace UnityEngine
 
 		// destruction
 
-		internal static void ScheduleDestroy(Object obj)
+		internal static void ScheduleDestroy(Object obj, float delay)
 		{
-			destroys.Add(obj);
+			destroys.Add((obj, time + Math.Max(0f, delay)));
 		}
 
 		static void RunDestroys()
 		{
-			List<Object> due = new List<Object>(destroys);
-			destroys.Clear();
+			List<Object> due = new List<Object>();
+			for (int i = 0; i < destroys.Count; i++)
+				if (destroys[i].time <= time + 1e-6) { due.Add(destroys[i].obj); destroys.RemoveAt(i); i--; }
 			foreach (Object o in due) DestroyNow(o);
 			if (due.Count > 0)
 			{
@@ -310,7 +309,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (owner.destroyed || !owner.gameObjectRef.activeInHierarchy)
 			{
-				LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine(owner, routine, methodName);

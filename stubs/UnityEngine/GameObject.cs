@@ -9,7 +9,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset;
 		internal bool placed;
-		internal readonly int serial;
 		bool selfActive = true;
 		Transform trans;
 
@@ -20,7 +19,7 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			serial = Engine.Register(this);
+			Engine.Register(this);
 			trans = new Transform();
 			trans.gameObjectRef = this;
 			components.Add(trans);

@@ -41,11 +41,6 @@ namespace UnityEngine
 			return none ?? one;
 		}
 
-		internal static bool Has(Type type, string name)
-		{
-			return All(type, name).Length > 0;
-		}
-
 		internal static bool Invoke(Component target, MethodInfo m, object value)
 		{
 			try

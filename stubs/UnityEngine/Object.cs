@@ -55,11 +55,16 @@ namespace UnityEngine
 			return !IsNull(o);
 		}
 
-		// Takes effect at the end of the frame.
+		// Takes effect at the end of the frame (of the first frame t seconds on).
 		public static void Destroy(Object obj)
 		{
+			Destroy(obj, 0f);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
 			if (IsNull(obj)) return;
-			Engine.ScheduleDestroy(obj);
+			Engine.ScheduleDestroy(obj, t);
 		}
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
