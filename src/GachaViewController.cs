@@ -77,8 +77,6 @@ public class GachaViewController : ViewController
 		SetButtonMessage(gachamultistaging_cs.skipBtn, gachamultistaging_cs.gameObject, "SkipIconAnime");
 		SetButtonMessage(gachamultistaging_cs.multiareaBtn, gachamultistaging_cs.gameObject, "DisappearCardEffect");
 
-		SetPlayOnce(gachastage_cs.getanimeeffect_cs);
-		SetPlayOnce(gachamultistaging_cs.geteffect);
 
 		root.api.onCompleteGetEventSchedule += OnCompleteGetSchedule;
 		root.api.GetEventSchedule();
@@ -305,12 +303,7 @@ public class GachaViewController : ViewController
 
 	////////////////////////////////////////draw/////////////////////////////////////////////
 
-	// ノーマルガチャ（ガチャポイント）
-	private void GetFreeGacya(int count)
-	{
-		GetFreeGacya((float)count);
-	}
-
+	// ノーマルガチャ（ガチャポイント）: the single button sends 1 as an int, the multiple button its count as a float
 	private void GetFreeGacya(float count)
 	{
 		int num = (int)count;
@@ -535,15 +528,6 @@ public class GachaViewController : ViewController
 			return;
 		}
 		ShowPage(page);
-	}
-
-	// 取得演出の本体は一回だけ再生し、終了を通知する
-	private static void SetPlayOnce(GetAnimeEffect effect)
-	{
-		effect.ss_basic_main_cs.PlayCount = 1;
-		effect.ss_rare_main_cs.PlayCount = 1;
-		effect.ss_super_main_cs.PlayCount = 1;
-		effect.ss_legend_main_cs.PlayCount = 1;
 	}
 
 	private static void SetButtonMessage(GameObject button, GameObject target, string functionName)

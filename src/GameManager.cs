@@ -115,6 +115,11 @@ public class GameManager : MonoBehaviour
 		// Screens taller than 2:3 put the extra height under the board; 640x1136 gives -44.
 		float ratio = (float)Screen.height / (float)Screen.width;
 		resizeOffsetY = ratio > 1.5f ? -(ratio * 640f - 960f) / 4f : 0f;
+		// The board's root scales one unit to a screen pixel, as NGUI's UI root does, and Cam2 looks
+		// from its centre: cell (i, j) is at screen (320 + Get_pos_X(i), 568 + Get_pos_Y(j)).
+		float unit = 2f / Screen.height;
+		transform.localScale = new Vector3(unit, unit, unit);
+		if (Cam2 != null) Cam2.transform.position = transform.position;
 		blocks = new BlockData[WIDTH, HEIGHT];
 		boolblocks = new bool[WIDTH, HEIGHT];
 		if (ROOT2D_coin == null) ROOT2D_coin = this.gameObject;
@@ -484,17 +489,28 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The coin under a screen point, by a ray from the board's camera against the coins' colliders.
+	/// The coin under a screen point: the point seen through the board's camera, against the coins'
+	/// colliders (the board's own layer: the battle's colliders above it do not take the touch).
 	/// </summary>
 	private CoinController CoinAt(Vector2 screen)
 	{
 		Camera cam = Cam2 != null ? Cam2 : Camera.current;
 		if (cam == null) return null;
-		RaycastHit hit;
-		if (!Physics.Raycast(cam.ScreenPointToRay(new Vector3(screen.x, screen.y, 0f)), out hit)) return null;
-		CoinController coin = hit.collider.GetComponent<CoinController>();
-		if (coin == null || coin.locked || coin.data == null || coin.data.step != BlockData.STEP.IDLE) return null;
-		return coin;
+		Vector3 world = cam.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
+		for (int i = 0; i < WIDTH; i++) {
+			for (int j = 0; j < HEIGHT; j++) {
+				BlockData d = blocks[i, j];
+				if (d == null || d.block == null || !d.block.gameObject.activeInHierarchy) continue;
+				BoxCollider box = d.block.GetComponent<BoxCollider>();
+				if (box == null || !box.enabled) continue;
+				Vector3 p = d.block.transform.InverseTransformPoint(world) - box.center;
+				if (Mathf.Abs(p.x) > box.size.x * 0.5f || Mathf.Abs(p.y) > box.size.y * 0.5f) continue;
+				CoinController coin = d.block;
+				if (coin.locked || coin.data == null || coin.data.step != BlockData.STEP.IDLE) return null;
+				return coin;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

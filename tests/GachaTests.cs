@@ -14,47 +14,6 @@ public class GachaTests : IDisposable
 	readonly string dir = Path.Combine(Path.GetTempPath(), "gacha-tests-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
 
-	// What GachaScene held beyond the builder's rule (to be in the player's table, Start.Scene).
-	static readonly (string owner, string path, string[] components)[] GachaScene = {
-		("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
-		("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),
-		("GachaTopComponent.freegachabtn", "", new[] { "UIButtonMessage" }),
-		("GachaTopComponent.paidgachabtn", "", new[] { "UIButtonMessage" }),
-		("GachaViewController.freegacha_cs", "", new[] { "GachaCommonShowHide" }),
-		("GachaViewController.freegacha_cs", "Freepoint", new[] { "UILabel" }),
-		("GachaViewController.freegacha_cs", "FreeGachaButton", new[] { "UIButtonMessage" }),
-		("GachaViewController.freegacha_cs", "BackButton", new[] { "UIButtonMessage" }),
-		("FreeGachaComponent.scrollView", "", new[] { "UIDraggablePanel" }),
-		("GachaViewController.paidgacha_cs", "", new[] { "GachaCommonShowHide" }),
-		("PaidGachaComponent.scrollView", "", new[] { "UIPanel" }),
-		("PaidGachaComponent.backbtn_obj", "", new[] { "UISprite", "UIButtonMessage" }),
-		("NormalGachaPanel.singleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("NormalGachaPanel.multiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.singlemode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.singlemode_11_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.singlemode_22_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.multimode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.multimode_MultiBtn_1", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.multimode_MultiBtn_2", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.weaponlistBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("GachaViewController.gachastagebg_cs", "", new[] { "UISprite" }),
-		("GachaViewController.gachastage_cs", "", new[] { "UISprite" }),
-		("GachaStage.gachaareabtn_obj", "", new[] { "UnityEngine.BoxCollider", "UIButtonMessage" }),
-		("GachaMultiStaging.returnbtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("GachaMultiStaging.skipBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("GachaMultiStaging.multiareaBtn", "", new[] { "UIButtonMessage" }),
-		("GachaMultiStaging.mycamera_obj", "", new[] { "UnityEngine.Camera" }),
-		("GachaMultiStaging.mycamera2_obj", "", new[] { "UnityEngine.Camera" }),
-		("GachaMultiStaging.katanathumb", "", new[] { "KatanaThumbnail" }),
-		("GachaMultiStaging.katanaicon", "", new[] { "KatanaIcon", "UIPanel", "UnityEngine.BoxCollider", "UIButtonMessage" }),
-		("KatanaIcon.effect", "", new[] { "UnityEngine.ParticleSystem" }),
-		("KatanaIcon.newmark", "", new[] { "UISprite" }),
-		("GachaViewController.card_cs", "", new[] { "UISprite", "UIButtonMessage" }),
-		("CardDetailComponent.carddetailbackbtn_obj", "", new[] { "UIButtonMessage" }),
-		("CardDetailComponent.tutorialdomybtn_obj", "", new[] { "UIButtonMessage" }),
-		("CardDetailComponent.listbackbtn_obj", "", new[] { "UIButtonMessage" }),
-	};
-
 	public void Dispose()
 	{
 		Start.Stop();
@@ -94,7 +53,6 @@ public class GachaTests : IDisposable
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
 		Start.Game(dir);
-		foreach (var line in GachaScene) if (!SceneBuilder.Extra.Contains(line)) SceneBuilder.Extra.Add(line);
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
 		Player.Set("flow_tutorial_state", 4);
 		Player.Set("compose_tutorial_state", 1);
@@ -116,7 +74,6 @@ public class GachaTests : IDisposable
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
 		Start.Game(dir);
-		foreach (var line in GachaScene) if (!SceneBuilder.Extra.Contains(line)) SceneBuilder.Extra.Add(line);
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
 		Player.Set("flow_tutorial_state", 1);
 		Player.Set("compose_tutorial_state", 1);

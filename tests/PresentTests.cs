@@ -15,11 +15,20 @@ public class PresentTests : IDisposable
 	readonly string dir = Path.Combine(Path.GetTempPath(), "present-tests-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
 	readonly ITestOutputHelper log;
+	readonly TextWriter console = Console.Out;
+	// What the game prints (the stand-ins' reports of web views, pages and dialogs).
+	readonly StringWriter printed = new StringWriter();
 
-	public PresentTests(ITestOutputHelper log) { this.log = log; }
+	public PresentTests(ITestOutputHelper log)
+	{
+		this.log = log;
+		Console.SetOut(printed);
+	}
 
 	public void Dispose()
 	{
+		Console.SetOut(console);
+		log.WriteLine("ERRORS: " + string.Join("\n", Engine.Errors));
 		Start.Stop();
 		Engine.Reset();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
@@ -40,6 +49,46 @@ public class PresentTests : IDisposable
 		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
 	}
 
+	static readonly (string owner, string path, string[] components)[] TempGacha = {
+		("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
+		("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),
+		("GachaTopComponent.freegachabtn", "", new[] { "UIButtonMessage" }),
+		("GachaTopComponent.paidgachabtn", "", new[] { "UIButtonMessage" }),
+		("GachaViewController.freegacha_cs", "", new[] { "GachaCommonShowHide" }),
+		("GachaViewController.freegacha_cs", "Freepoint", new[] { "UILabel" }),
+		("GachaViewController.freegacha_cs", "FreeGachaButton", new[] { "UIButtonMessage" }),
+		("GachaViewController.freegacha_cs", "BackButton", new[] { "UIButtonMessage" }),
+		("FreeGachaComponent.scrollView", "", new[] { "UIDraggablePanel" }),
+		("GachaViewController.paidgacha_cs", "", new[] { "GachaCommonShowHide" }),
+		("PaidGachaComponent.scrollView", "", new[] { "UIPanel" }),
+		("PaidGachaComponent.backbtn_obj", "", new[] { "UISprite", "UIButtonMessage" }),
+		("NormalGachaPanel.singleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("NormalGachaPanel.multiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.singlemode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.singlemode_11_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.singlemode_22_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.multimode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.multimode_MultiBtn_1", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.multimode_MultiBtn_2", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("PremiumEventGachaPanel.weaponlistBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("GachaViewController.gachastagebg_cs", "", new[] { "UISprite" }),
+		("GachaViewController.gachastage_cs", "", new[] { "UISprite" }),
+		("GachaStage.gachaareabtn_obj", "", new[] { "BoxCollider", "UIButtonMessage" }),
+		("GachaMultiStaging.returnbtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("GachaMultiStaging.skipBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
+		("GachaMultiStaging.multiareaBtn", "", new[] { "UIButtonMessage" }),
+		("GachaMultiStaging.mycamera_obj", "", new[] { "Camera" }),
+		("GachaMultiStaging.mycamera2_obj", "", new[] { "Camera" }),
+		("GachaMultiStaging.katanathumb", "", new[] { "KatanaThumbnail" }),
+		("GachaMultiStaging.katanaicon", "", new[] { "KatanaIcon", "UIPanel", "BoxCollider", "UIButtonMessage" }),
+		("KatanaIcon.effect", "", new[] { "ParticleSystem" }),
+		("KatanaIcon.newmark", "", new[] { "UISprite" }),
+		("GachaViewController.card_cs", "", new[] { "UISprite", "UIButtonMessage" }),
+		("CardDetailComponent.carddetailbackbtn_obj", "", new[] { "UIButtonMessage" }),
+		("CardDetailComponent.tutorialdomybtn_obj", "", new[] { "UIButtonMessage" }),
+		("CardDetailComponent.listbackbtn_obj", "", new[] { "UIButtonMessage" }),
+	};
+
 	// A device the server already knows, past the tutorials (the title routes it to QuestScene).
 	void Begin()
 	{
@@ -52,14 +101,15 @@ public class PresentTests : IDisposable
 		Player.Set("evolution_tutorial_state", 1);
 	}
 
-	// Signs in from the title, then opens the scene with its footer button.
+	// Signs in from the title, closes the news, then opens the scene with its footer button.
 	void Open(string button, string method, string scene)
 	{
 		if (Start.Server == null) Begin();
+		foreach (var line in TempGacha) if (!SceneBuilder.Extra.Contains(line)) SceneBuilder.Extra.Add(line);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene");
-		Do("wait 3");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.popup.webView.gameObject.activeSelf);
+		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		Do("tap " + button + " " + method);
 		WaitFor(() => Root.navigation.currentSceneName == scene && Root.navigation.backButtonEnabled);
 	}
@@ -79,7 +129,7 @@ public class PresentTests : IDisposable
 	//[Fact]
 	public void Probe()
 	{
-		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
 		Do("wait 1");
 		log.WriteLine(Shell.Show());
 		log.WriteLine(string.Join("\n", Engine.Errors));
@@ -126,6 +176,26 @@ public class PresentTests : IDisposable
 		Assert.Equal("ようこそ！はじめての方へのプレゼントです。", Box.strips[0].data.message);
 	}
 
+	// The claim-all button receives every present at once.
+	[Fact]
+	public void ReceiveAllEmptiesTheBox()
+	{
+		Begin();
+		Give("debug/increment", "kind", "credit", "value", "1000");
+		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		int pockets = Player.pockets.Count;
+		// The button takes taps a second (30 frames) after the last one.
+		Do("wait 1", "tap btn_present_uketori ReceiveAll");
+		WaitFor(() => Root.alert.isOpened && Box.strips.Count == 0);
+		Assert.Contains("一括でプレゼントをうけとりました。", Shell.Show());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+		Assert.Empty(Player.presents);
+		Assert.Equal(4000, Root.data.userStatus.credit);
+		Assert.Equal(500, Root.data.userStatus.gachaPoint);
+		Assert.Equal(pockets + 1, Player.pockets.Count);
+		Assert.Contains("btn_present_uketori [off]", Shell.Show());
+	}
+
 	// A weapon present goes to the player's weapons, unless the pockets are full: then the server refuses,
 	// its message is shown, and the present stays.
 	[Fact]
@@ -158,5 +228,177 @@ public class PresentTests : IDisposable
 		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
 		Do("key escape");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
+	}
+
+	static OthersViewController Others { get { return GameObject.Find("OthersViewController").GetComponent<OthersViewController>(); } }
+
+	static string Sprite(string path) { return Shell.Find(path).GetComponent<UISprite>().spriteName; }
+
+	// BGM, sound effects, voice and the attribute display: switched off on the options page, obeyed by the sound
+	// manager's sources, and still off after the game is started again on the same device.
+	[Fact]
+	public void OptionsAreObeyedAndKeptAcrossRuns()
+	{
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		Do("tap Contents_obj OnClickOption");
+		Assert.Equal(Vector3.zero, Others.page_option.transform.localPosition);
+		Do("tap btn_off_bgm_cs BGM_OFF_CLick", "tap btn_off_se_cs SE_OFF_Click", "tap btn_off_voice_cs VOICE_OFF_Click", "tap btn_off_atribure_cs ATRIBUTE_OFF_Click");
+		Assert.Equal("option_propertybtn_off_active", Sprite("btn_off_bgm_cs"));
+		AudioSource[] sources = GameObject.Find("RootManager").GetComponents<AudioSource>();
+		Assert.True(sources.All(x => x.mute));
+		Do("tap btn_on_se_cs SE_ON_Click");
+		Assert.Equal("option_propertybtn_on", Sprite("btn_on_se_cs"));
+		Assert.Equal(new[] { true, true, false, false, false, false, false, false, false, false, true }, GameObject.Find("RootManager").GetComponents<AudioSource>().Select(x => x.mute).ToArray());
+
+		// The back key closes the page, then leaves for the quest screen.
+		Do("key escape");
+		Assert.Equal(new Vector3(-1000, 0, 0), Others.page_option.transform.localPosition);
+		Do("key escape");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
+
+		Start.Stop();
+		Begin();
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		Assert.True(Root.sound.volume.MuteBGM);
+		Assert.False(Root.sound.volume.MuteSE);
+		Assert.True(Root.sound.volume.MuteVOICE);
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("ZokuseiVisibleKey"));
+		string screen = Shell.Show();
+		Assert.Contains("btn_off_bgm_cs <option_propertybtn_off_active>", screen);
+		Assert.Contains("btn_on_se_cs <option_propertybtn_on>", screen);
+		Assert.Contains("btn_off_voice_cs <option_propertybtn_off_active>", screen);
+		Assert.Contains("btn_off_atribure_cs <option_propertybtn_off_active>", screen);
+	}
+
+	// A campaign code is accepted once, its reward arriving as a present; used again, empty or unknown, the
+	// server's message is shown and the panel is given back empty.
+	[Fact]
+	public void CampaignCodeIsAcceptedOnceAndOthersAreRefused()
+	{
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		Do("tap Contents_obj OnClickCampaingCode");
+		Assert.Equal(Vector3.zero, Others.page_serial1.transform.localPosition);
+		Do("send campaingcode_txt set_text CAMPAIGN2013", "tap page_serial1/sendbtn_obj CampaingCodeSend_Click");
+		WaitFor(() => Root.alert.isOpened);
+		Assert.Contains("コードを受け付けました。", Shell.Show());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.Equal(Vector3.zero, Others.page_serialcomplete.transform.localPosition);
+		Assert.Contains(Player.presents, x => (string)x["message"] == "キャンペーンコードの特典です。");
+		Assert.Equal(2, Root.data.presentList.list.Count);
+
+		Do("tap Contents_obj OnClickClose", "tap Contents_obj OnClickCampaingCode");
+		string[][] refused = { new[] { "CAMPAIGN2013", "このコードはすでに使用されています。" }, new[] { "", "コードを入力してください。" }, new[] { "NOSUCHCODE", "コードが正しくありません。" } };
+		foreach (string[] r in refused)
+		{
+			Do("send campaingcode_txt set_text " + r[0], "tap page_serial1/sendbtn_obj CampaingCodeSend_Click");
+			Assert.False(Others.page_serial1.sendbtn_obj.GetComponent<BoxCollider>().enabled);
+			WaitFor(() => Root.alert.isOpened);
+			Assert.Contains("messageOutput \"" + r[1] + "\"", Shell.Show());
+			Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+			Assert.True(Others.page_serial1.sendbtn_obj.GetComponent<BoxCollider>().enabled);
+		}
+		Assert.Equal(2, Player.presents.Count);
+	}
+
+	// The player's own invitation code is shown; a friend's code and a pre-registration code bring their rewards.
+	[Fact]
+	public void InvitationAndPreRegistrationCodesBringTheirRewards()
+	{
+		Begin();
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000016" }, { "char_id", "1" } });
+		GameServer.Player friend = Start.Server.State.FindPlayer("200000016");
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		Do("tap Contents_obj OnClickInvitation");
+		Assert.Contains("invitation_id_cs \"" + Player.inviteCode + "\"", Shell.Show());
+
+		Do("tap Contents_obj OnClickClose", "tap Contents_obj OnClickInvitationCode");
+		Do("send invitationcode_txt set_text " + friend.inviteCode, "tap page_serial3/sendbtn_obj InvitationCodeSend_Click");
+		WaitFor(() => Root.alert.isOpened);
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.Contains(Player.presents, x => (string)x["message"] == "招待コードの特典です。");
+		Assert.Equal(1, friend.inviteCount);
+
+		Do("tap Contents_obj OnClickClose", "tap Contents_obj OnClickRegistCode");
+		Do("send registcode_txt set_text PREREG0001", "tap page_serial2/sendbtn_obj RegistCodeSend_Click");
+		WaitFor(() => Root.alert.isOpened);
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.Contains(Player.presents, x => (string)x["message"] == "事前登録の特典です。");
+
+		Do("tap presentSceneButton onClickPresentButton");
+		WaitFor(() => Root.navigation.currentSceneName == "PresentScene" && Root.navigation.backButtonEnabled);
+		Assert.Equal(3, Box.strips.Count);
+	}
+
+	// The news, help and friend pages open in the web view at the server's address, which serves them; the
+	// official pages go to the browser; the platform's screens open and close; invitations carry the code.
+	[Fact]
+	public void PagesOpenInTheWebViewAndInvitationsCarryTheCode()
+	{
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		string[][] pages = { new[] { "OnClickNews", "news", "お知らせ" }, new[] { "OnClickHelp", "help", "ヘルプ" }, new[] { "PrivilegeBtnClick", "friend", "友達招待" } };
+		foreach (string[] page in pages)
+		{
+			string url = Start.Server.BaseUrl + "contents/" + page[1] + "/";
+			Do("tap Contents_obj " + page[0]);
+			Assert.True(Root.popup.webView.gameObject.activeSelf);
+			Assert.Contains("WebViewObject: shown " + url + "?buster=", printed.ToString());
+			using (var http = new System.Net.Http.HttpClient())
+				Assert.Contains(page[2], http.GetStringAsync(url).Result);
+			Do("tap webView/closeButton onClickCloseButton", "wait 1");
+			Assert.False(Root.popup.webView.gameObject.activeSelf);
+			Assert.False(Root.popup.isOpened);
+		}
+
+		Do("tap Contents_obj OnClickOfficialSite", "tap Contents_obj OnClickOfficialTwitter", "tap Contents_obj OnClickMobage", "tap Contents_obj Inquiry");
+		Assert.Contains("OpenURL: http://official.example/", printed.ToString());
+		Assert.Contains("OpenURL: https://twitter.com/example_official", printed.ToString());
+		Assert.Contains("[Mobage] open community UI (dismissed)", printed.ToString());
+		Assert.Contains("[Mobage] open document kContact (dismissed)", printed.ToString());
+
+		PostMessageSNS.posts.Clear();
+		Do("tap Contents_obj OnClickInvitation", "tap page_invitation LINEShare", "tap page_invitation TwitterShare", "tap page_invitation MailShare");
+		Assert.Equal(new[] { "LINE", "Twitter", "Mail" }, PostMessageSNS.posts.Select(x => x.service).ToArray());
+		Assert.All(PostMessageSNS.posts, x => Assert.EndsWith("招待ID : " + Player.inviteCode, x.message));
+	}
+
+	// Credits bought when a paid draw costs more than the player has: the purchase alert shows the offer and the
+	// legal terms; the platform's billing answers unpaid, so the purchase is refused and nothing is credited.
+	[Fact]
+	public void CreditPurchaseShowsItsOfferAndIsRefusedAsUnpaid()
+	{
+		Begin();
+		Player.Set("credit", 0);
+		Open("gachaSceneButton", "onClickGachaButton", "GachaScene");
+		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn", "wait 1");
+		Assert.True(Root.alert.purchase.gameObject.activeSelf);
+		string screen = Shell.Show(Root.alert.purchase.gameObject);
+		Assert.Contains("titleOutput \"クレジット不足\"", screen);
+		Assert.Contains("100モバコインを使用して", screen);
+		Assert.Contains("legalButton [on]", screen);
+		Do("tap AlertManager/purchase/legalButton onClickLegalButton");
+		Assert.Contains("[Mobage] open document kLegalTerms (dismissed)", printed.ToString());
+		Assert.True(((PurchaseAlertViewController)Root.alert.purchase).isEnabled);
+
+		Do("tap AlertManager/purchase/confirmButton onClickConfirmButton", "wait 1");
+		WaitFor(() => Root.alert.normal.gameObject.activeSelf);
+		Assert.Contains("購入がキャンセルされました。", Shell.Show(Root.alert.normal.gameObject));
+		Assert.Contains("purchase credit_3000 (クレジット3000) for 100 coins: Cancel", printed.ToString());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.False(Root.alert.isOpened);
+		Assert.Equal(0, Player.Get("credit"));
+		Assert.Equal(0, Root.data.userStatus.credit);
+	}
+
+	// The attribute display switched off on the options page is off on the battle header of the next quest.
+	[Fact]
+	public void BattleHeaderObeysTheAttributeDisplay()
+	{
+		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		Do("tap Contents_obj OnClickOption", "tap btn_off_atribure_cs ATRIBUTE_OFF_Click", "tap questSceneButton onClickQuestButton");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
+		Do("tap areaGrid/area1", "wait 1", "tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);
+		BattleHeaderController header = (BattleHeaderController)GameObject.FindObjectsOfType(typeof(BattleHeaderController)).Single();
+		Assert.False(header.zokusei.gameObject.activeSelf);
 	}
 }

@@ -14,7 +14,7 @@ public class SsSprite : MonoBehaviour {
 	public float _animeFrame;
 	public int _startAnimeFrame;
 	public bool PlayAtStart = true;
-	public int PlayCount;
+	public int PlayCount = 1;
 	public Vector3 Scale = Vector3.one;
 
 	SsAnimation animation;

@@ -34,11 +34,17 @@ namespace UnityEngine
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0) { if (none == null) none = m; continue; }
 				Type pt = ps[0].ParameterType;
-				bool fits = value == null ? !pt.IsValueType : pt.IsInstanceOfType(value);
+				bool fits = value == null ? !pt.IsValueType : pt.IsInstanceOfType(value) || Widens(value, pt);
 				if (fits && one == null) one = m;
 			}
 			if (value != null) return one ?? none;
 			return none ?? one;
+		}
+
+		// An int value reaches a method taking a wider number, as reflection's invoke converts it.
+		static bool Widens(object value, Type pt)
+		{
+			return value is int && (pt == typeof(long) || pt == typeof(float) || pt == typeof(double));
 		}
 
 		internal static bool Invoke(Component target, MethodInfo m, object value)

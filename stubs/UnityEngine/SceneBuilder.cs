@@ -74,13 +74,41 @@ namespace UnityEngine
 				foreach (string part in (line.path ?? "").Split('/'))
 					if (part.Length > 0) go = Child(go, part);
 				go.placed = true;
-				foreach (string c in line.components ?? new string[0])
-				{
-					Type t = Engine.FindType(c);
-					if (t == null) Engine.LogError("SceneBuilder: no component class named '" + c + "'");
-					else if (go.GetComponent(t) == null) go.AddComponent(t);
-				}
+				AddComponents(go, line.components);
 			}
+		}
+
+		static void AddComponents(GameObject go, string[] components)
+		{
+			foreach (string c in components ?? new string[0])
+			{
+				Type t = Engine.FindType(c);
+				if (t == null) Engine.LogError("SceneBuilder: no component class named '" + c + "'");
+				else if (go.GetComponent(t) == null) go.AddComponent(t);
+			}
+		}
+
+		// An array or list field holds one element for each Extra line naming it ("Class.field"), in line order, at the
+		// line's path under the owner's object.
+		static Array Elements(Component owner, FieldInfo f, Type et, int depth, Queue<(Component, int)> queue)
+		{
+			List<object> items = new List<object>();
+			bool isObject = et == typeof(GameObject);
+			if (isObject || typeof(Component).IsAssignableFrom(et))
+				foreach (var line in Extra)
+				{
+					if (line.owner != f.DeclaringType.Name + "." + f.Name) continue;
+					GameObject go = owner.gameObjectRef;
+					foreach (string part in (line.path ?? "").Split('/'))
+						if (part.Length > 0) go = Child(go, part);
+					go.placed = true;
+					AddComponents(go, line.components);
+					items.Add(isObject ? go : (object)(go.GetComponent(et) ?? go.AddComponent(et)));
+					Enqueue(go, depth + 1, queue);
+				}
+			Array a = Array.CreateInstance(et, items.Count);
+			for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
+			return a;
 		}
 
 		// The direct child with this name, made if there is none (an asset's children are assets too).
@@ -125,8 +153,14 @@ namespace UnityEngine
 		{
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) { f.SetValue(owner, ""); return; }
-			if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0)); return; }
-			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(owner, Activator.CreateInstance(ft)); return; }
+			if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(owner, Elements(owner, f, ft.GetElementType(), depth, queue)); return; }
+			if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(ft);
+				foreach (object item in Elements(owner, f, ft.GetGenericArguments()[0], depth, queue)) list.Add(item);
+				f.SetValue(owner, list);
+				return;
+			}
 			if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
 			{
 				if (Own(ft) && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)

@@ -1,0 +1,287 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Game.Player;
+using UnityEngine;
+using Xunit;
+
+// Issue 17: the debug and test scenes, each opened as the player opens SCENE SCRIPT, with RootScene around it.
+[Collection("Engine")]
+public class DebugSceneTests : IDisposable
+{
+	readonly string dir = Path.Combine(Path.GetTempPath(), "debug-scene-tests-" + Guid.NewGuid().ToString("N"));
+	readonly StringWriter output = new StringWriter();
+
+	public void Dispose()
+	{
+		Start.Stop();
+		Engine.Reset();
+		try { Directory.Delete(dir, true); } catch (IOException) { }
+	}
+
+	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+
+	static T Get<T>(string path) where T : Component { return Shell.Find(path).GetComponent<T>(); }
+
+	void Open(string scene, params string[] scripts)
+	{
+		Directory.CreateDirectory(dir);
+		Start.Game(dir, scene, scripts);
+	}
+
+	// A player already past the tutorials, signed in on this device.
+	void Registered(string device)
+	{
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), device);
+	}
+
+	void SetUp(string device)
+	{
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", device }, { "char_id", "2" } });
+		GameServer.Player p = Start.Server.State.FindPlayer(device);
+		p.Set("flow_tutorial_state", 4);
+		p.Set("compose_tutorial_state", 1);
+		p.Set("evolution_tutorial_state", 1);
+	}
+
+	void Do(params string[] lines)
+	{
+		foreach (string line in lines) Shell.Do(line, output);
+	}
+
+	void WaitFor(Func<bool> done, float seconds = 20f)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
+		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
+	}
+
+	// What the editor's import left in the cache for the check scenes: the server stand-in's bundles.
+	void Import(params string[] paths)
+	{
+		foreach (string path in paths)
+		{
+			string file = Application.temporaryCachePath + "/Imported" + path;
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, Start.Server.State.Resources.Manifest(path));
+		}
+	}
+
+	[Fact]
+	public void FPSCounterShowsFramesCountedOverASecond()
+	{
+		Open("FPSCounterScene", "FPSCounter");
+		Engine.Run(1.5f);
+		Assert.Equal("FPS:31", Get<UILabel>("FPSCounter/label_fps").text);
+	}
+
+	[Fact]
+	public void RotateSampleTurnsAfterItsDelay()
+	{
+		Open("RotateSampleScene", "RotateSample");
+		Transform t = Shell.Find("RotateSample").transform;
+		Engine.Run(0.3f);
+		Assert.Equal(0f, t.localEulerAngles.x, 3);
+		Engine.Run(1.5f);
+		Assert.NotEqual(0f, t.localEulerAngles.x, 3);
+	}
+
+	[Fact]
+	public void GLScreenGridGizmoRemovesItselfInPlay()
+	{
+		Open("GLScreenGridGizmoScene", "GLScreenGridGizmo");
+		Assert.NotNull(Shell.Find("GLScreenGridGizmo"));
+		Engine.Step();
+		Assert.Null(Shell.Find("GLScreenGridGizmo"));
+	}
+
+	[Fact]
+	public void UIButtonActivateSetsItsTargetOnTap()
+	{
+		Open("UIButtonScene", "UIButtonActivate");
+		GameObject target = Shell.Find("UIButtonActivate/target");
+		target.SetActive(false);
+		Engine.Run(0.5f);
+		Do("tap UIButtonActivate");
+		Assert.True(target.activeSelf);
+		Get<UIButtonActivate>("UIButtonActivate").state = false;
+		Do("tap UIButtonActivate");
+		Assert.False(target.activeSelf);
+	}
+
+	[Fact]
+	public void UIButtonKeyBindingClicksOnItsKey()
+	{
+		Open("UIButtonScene", "UIButtonKeyBinding");
+		GameObject target = Shell.Find("UIButtonKeyBinding/target");
+		Get<UIButtonActivate>("UIButtonKeyBinding").state = false;
+		Engine.Run(0.5f);
+		Do("key escape");
+		Assert.True(target.activeSelf);
+		Get<UIButtonKeyBinding>("UIButtonKeyBinding").keyCode = KeyCode.Escape;
+		Do("key escape");
+		Assert.False(target.activeSelf);
+	}
+
+	[Fact]
+	public void LanguageSelectionListsLanguagesAndKeepsTheChoice()
+	{
+		Open("LanguageSelectionScene", "LanguageSelection");
+		GameObject go = Shell.Find("LanguageSelection");
+		go.SetActive(false);
+		// The language assets the scene's Localization held, from the server stand-in's bundle.
+		bool loaded = false;
+		Root.api.StartCoroutine(Root.api.LoadAssetBundle("/etc/languages.bin", (b) => {
+			List<TextAsset> list = new List<TextAsset>();
+			foreach (UnityEngine.Object o in b.LoadAll()) list.Add((TextAsset)o);
+			Localization.instance.languages = list.ToArray();
+			loaded = true;
+		}));
+		WaitFor(() => loaded);
+		go.SetActive(true);
+		Engine.Run(0.5f);
+		UIPopupList popup = go.GetComponent<UIPopupList>();
+		Assert.Equal(new[] { "English", "Japanese" }, popup.items);
+		Assert.Equal("English", popup.value);
+		popup.value = "Japanese";
+		Assert.Equal("Japanese", Localization.instance.currentLanguage);
+		Assert.Equal("Japanese", PlayerPrefs.GetString("Language"));
+	}
+
+	[Fact]
+	public void CheckAssetbundleTestShowsTheWeaponTextures()
+	{
+		Open("CheckAssetbundleScene", "CheckAssetbundleTest");
+		Import("/weapons/body_0001.bin", "/weapons/body_0003.bin");
+		Engine.Run(0.5f);
+		UITexture texture = Get<UITexture>("CheckAssetbundleTest");
+		Do("send CheckAssetbundleTest NextAsset");
+		Assert.Equal("body_0001", Get<UILabel>("CheckAssetbundleTest/debuglog").text);
+		Assert.Equal("body_0001", texture.mainTexture.name);
+		Assert.Equal(960, texture.height);
+		Get<UILabel>("CheckAssetbundleTest/inputNumber").text = "3";
+		Do("send CheckAssetbundleTest LoadAsset");
+		Assert.Equal("body_0003", texture.mainTexture.name);
+	}
+
+	[Fact]
+	public void CheckEnemyBossAssetbundleTestPlaysTheBossMotions()
+	{
+		Open("CheckEnemyBossAssetbundleScene", "CheckEnemyBossAssetbundleTest");
+		Import("/enemies/enemy_0004.bin");
+		Engine.Run(0.5f);
+		Get<UILabel>("CheckEnemyBossAssetbundleTest/inputNumber").text = "4";
+		Do("send CheckEnemyBossAssetbundleTest LoadAsset");
+		CheckEnemyBossAssetbundleTest check = Get<CheckEnemyBossAssetbundleTest>("CheckEnemyBossAssetbundleTest");
+		Assert.Equal(4, check.motions.Count);
+		SsSprite boss = Shell.Find("bosscontroller").transform.GetChild(0).GetComponent<SsSprite>();
+		Assert.Equal("boss_4_idle_idle_ssa", boss.Animation.name);
+		Do("send CheckEnemyBossAssetbundleTest attack");
+		Assert.Equal("boss_4_attack_attack_ssa", boss.Animation.name);
+		Do("wait 5");
+		Assert.Equal("boss_4_idle_idle_ssa", boss.Animation.name);
+		Do("send CheckEnemyBossAssetbundleTest die");
+		Assert.Equal("boss_4_die_die_ssa", boss.Animation.name);
+		Assert.True(Get<DebugBossController>("bosscontroller").isDie);
+	}
+
+	[Fact]
+	public void CheckEnemyAssetbundleTestShowsEnemiesAndBosses()
+	{
+		Open("CheckEnemyAssetbundleScene", "CheckEnemyAssetbundleTest");
+		Import("/enemies/enemy_0001.bin", "/enemies/enemy_0004.bin");
+		Engine.Run(0.5f);
+		Get<UILabel>("CheckEnemyAssetbundleTest/inputCategory").text = "enemies";
+		Get<UILabel>("CheckEnemyAssetbundleTest/inputName").text = "enemy";
+		Get<UILabel>("CheckEnemyAssetbundleTest/inputNumber").text = "1";
+		Do("send CheckEnemyAssetbundleTest LoadAsset");
+		UISprite zako = Get<UISprite>("CheckEnemyAssetbundleTest/enemy_sprite");
+		Assert.True(zako.gameObject.activeSelf);
+		Assert.Equal("zako1", zako.spriteName);
+		Assert.Equal("enemyZakoAtlas(Clone)", zako.atlas.name);
+
+		Get<UILabel>("CheckEnemyAssetbundleTest/inputNumber").text = "4";
+		Do("send CheckEnemyAssetbundleTest LoadAsset");
+		Assert.False(zako.gameObject.activeSelf);
+		Assert.True(Shell.Find("CheckEnemyAssetbundleTest/animationButtons").activeSelf);
+		Transform boss = Shell.Find("CheckEnemyAssetbundleTest/bosscontroller").transform;
+		SsSprite sprite = boss.GetChild(boss.childCount - 1).GetComponent<SsSprite>();
+		Do("send CheckEnemyAssetbundleTest damage");
+		Assert.Equal("boss_4_damage_damage_ssa", sprite.Animation.name);
+	}
+
+	[Fact]
+	public void OthersSceneTestRunsTheOthersViewAfterSignIn()
+	{
+		Registered("200000017");
+		Open("OthersScene", "OthersSceneTest");
+		SetUp("200000017");
+		OthersViewController others = Get<OthersViewController>("OthersViewController");
+		bool appeared = false;
+		others.onCompleteDidAppear += () => appeared = true;
+		WaitFor(() => appeared);
+		Assert.NotNull(Root.data.userStatus);
+		Assert.Null(Shell.Find("OthersSceneTest"));
+	}
+
+	[Fact]
+	public void RegisterSceneTestRunsTheRegisterViewAfterSignIn()
+	{
+		Open("RegisterScene", "RegisterSceneTest");
+		RegisterViewController register = Get<RegisterViewController>("RegisterViewController");
+		bool appeared = false;
+		register.onCompleteDidAppear += () => appeared = true;
+		WaitFor(() => appeared && Shell.Find("RegisterSceneTest") == null);
+	}
+
+	[Fact]
+	public void TutorialManagerTestWalksTheSteps()
+	{
+		Registered("200000027");
+		Open("TutorialManagerTestScene", "TutorialManagerTest");
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000027" }, { "char_id", "2" } });
+		// The tutorial's steps read the master data: signed in before the script's call after one second.
+		Engine.Step();
+		Root.Initialize();
+		GameObject go = Shell.Find("TutorialManagerTestScene/TutorialManager");
+		Assert.NotNull(go);
+		TutorialManager tutorial = go.GetComponent<TutorialManager>();
+		Engine.Run(1.5f);
+		Assert.True(tutorial.stepId > 200, "stepId " + tutorial.stepId + "\n" + string.Join("\n", Engine.Errors));
+	}
+
+	[Fact]
+	public void IconManagerTestSceneShowsTheIconsFromTheAtlas()
+	{
+		Open("Test_IconManagerScene", "IconManagerTestSceneController");
+		IconManagerTestSceneController c = Get<IconManagerTestSceneController>("IconManagerTestSceneController");
+		WaitFor(() => c.icons.Count == 36);
+		Assert.Equal("IconAtlas1", IconManager.atlas_1.name);
+		Assert.Equal("icon_0001", c.icons[0].image.spriteName);
+		Assert.Same(IconManager.atlas_1, c.icons[0].image.atlas);
+		Assert.Equal("36", c.icons[35].label.text);
+		Assert.Equal(new Vector3(-125 + 3 * 75, 200 - 8 * 75, 0), c.icons[35].transform.localPosition);
+		Assert.NotSame(IconManager.atlas_1, IconManager.atlas_1_gray);
+	}
+
+	[Fact]
+	public void GrayScaleTestDrawsTheAtlasThroughAGrayCopy()
+	{
+		Open("GrayScaleTestScene", "GrayScaleTest");
+		GrayScaleTest gray = Get<GrayScaleTest>("GrayScaleTest");
+		gray.gameObject.SetActive(false);
+		// What the scene held: the source sprite's atlas (its texture from the server stand-in) and the gray material.
+		UIAtlas atlas = new GameObject("IconAtlas1").AddComponent<UIAtlas>();
+		atlas.spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
+		Root.api.StartCoroutine(Root.api.LoadAssetBundle("/weapons/card_0001.bin", (b) => atlas.spriteMaterial.mainTexture = (Texture)b.mainAsset));
+		WaitFor(() => atlas.texture != null);
+		gray.sourcesprite.atlas = atlas;
+		gray.grayMaterial = new Material(Shader.Find("Custom/Unlit-Transparent-GrayScale (SoftClip)"));
+		gray.gameObject.SetActive(true);
+		Engine.Step();
+		Assert.NotSame(atlas, gray.testsprite.atlas);
+		Assert.Same(atlas.texture, gray.testsprite.atlas.spriteMaterial.mainTexture);
+		Assert.NotSame(atlas.spriteMaterial, gray.testsprite.atlas.spriteMaterial);
+		Assert.Same(atlas, gray.sourcesprite.atlas);
+	}
+}
