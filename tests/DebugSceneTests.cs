@@ -240,9 +240,15 @@ public class DebugSceneTests : IDisposable
 		Registered("200000027");
 		Open("TutorialManagerTestScene", "TutorialManagerTest");
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000027" }, { "char_id", "2" } });
-		// The tutorial's steps read the master data: signed in before the script's call after one second.
+		// The tutorial's steps read the player's data: signed in before the script starts.
+		GameObject script = Shell.Find("TutorialManagerTest");
+		script.SetActive(false);
 		Engine.Step();
+		bool signedIn = false;
+		Root.onInitComplete += () => signedIn = true;
 		Root.Initialize();
+		WaitFor(() => signedIn);
+		script.SetActive(true);
 		GameObject go = Shell.Find("TutorialManagerTestScene/TutorialManager");
 		Assert.NotNull(go);
 		TutorialManager tutorial = go.GetComponent<TutorialManager>();

@@ -132,6 +132,15 @@ public class TutorialTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	static bool PuzzlePaused
+	{
+		get
+		{
+			GameManager gm = GameObject.Find("GameManagerObject").GetComponent<GameManager>();
+			return (bool)typeof(GameManager).GetField("isPaused", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(gm);
+		}
+	}
+
 	// The unit-art tutorial shows on the first start of quest 1, pausing the puzzle until it is closed, and never
 	// again once prefs remember it, across a restart.
 	[Fact]
@@ -142,12 +151,11 @@ public class TutorialTests : IDisposable
 		Assert.Equal(0, EncryptedPlayerPrefs.GetInt(PrefsKey.UNIT_ART_TUTORIAL_CLEARED_KEY));
 		Do("tap areaGrid/area1", "tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
 		WaitFor(() => Root.popup.unitArtTutorial != null && Root.popup.unitArtTutorial.gameObject.activeInHierarchy);
-		GameManager gm = GameObject.Find("GameManagerObject").GetComponent<GameManager>();
-		Assert.True(gm.isPaused);
+		Assert.True(PuzzlePaused);
 		Do("wait 1");
 		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
 		Assert.Null(Root.popup.unitArtTutorial);
-		Assert.False(gm.isPaused);
+		Assert.False(PuzzlePaused);
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(PrefsKey.UNIT_ART_TUTORIAL_CLEARED_KEY));
 
 		SignIn(4, 1, 1);
@@ -155,7 +163,7 @@ public class TutorialTests : IDisposable
 		Assert.Null(Root.popup.unitArtTutorial);
 		Do("tap areaGrid/area1", "tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);
-		Assert.False(gm.isPaused);
+		Assert.False(PuzzlePaused);
 		Assert.Empty(Engine.Errors);
 	}
 }
