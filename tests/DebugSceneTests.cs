@@ -253,7 +253,7 @@ public class DebugSceneTests : IDisposable
 		Assert.NotNull(go);
 		TutorialManager tutorial = go.GetComponent<TutorialManager>();
 		Engine.Run(1.5f);
-		Assert.True(tutorial.stepId > 200, "stepId " + tutorial.stepId + "\n" + string.Join("\n", Engine.Errors));
+		Assert.True(tutorial.stepId == 201, "stepId " + tutorial.stepId + "\n" + string.Join("\n", Engine.Errors));
 	}
 
 	[Fact]

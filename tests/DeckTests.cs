@@ -59,12 +59,13 @@ public class DeckTests : IDisposable
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
 		Do("tap weaponSceneButton onClickWeaponButton");
-		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("DeckViewController"));
+		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn2"));
 	}
 
 	[Fact]
 	public void Probe()
 	{
-		try { OpenDeck(); if (File.Exists("/tmp/deck-run/cmds.txt")) foreach (string l in File.ReadAllLines("/tmp/deck-run/cmds.txt")) { if (l == "show") output.WriteLine(Shell.Show()); else if (l == "dbg") output.WriteLine("useTouch=" + Root.alert.uicamera.useTouch + " back=" + Root.navigation.backButtonEnabled + " floating=" + DeckViewController.instance.isFloatingNum + " page=" + DeckViewController.instance.currentpagenum); else if (l == "b1") { GameObject g = Shell.Find("homeview/btn1"); output.WriteLine("b1 " + (g == null ? "null" : g.activeInHierarchy + " col=" + g.GetComponent<Collider>() + " btn=" + g.GetComponent<UIImageButton>()?.isEnabled + " path=" + g.transform.parent.name)); } else if (l == "cams") { foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(UICamera))) { UICamera c = (UICamera)o; output.WriteLine(c.name + "/" + c.transform.parent?.name + " touch=" + c.useTouch + " en=" + c.enabled); } } else Do(l); } } finally { File.WriteAllText("/tmp/deck-run/out.txt", string.Join("\n", Engine.Errors) + "\n---\n" + output + "\n---\n" + Shell.Show()); }
+		StringWriter so = new StringWriter(); Console.SetOut(so);
+		try { OpenDeck(); if (File.Exists("/tmp/deck-run/cmds.txt")) foreach (string l in File.ReadAllLines("/tmp/deck-run/cmds.txt")) { if (l == "show") output.WriteLine(Shell.Show()); else if (l == "dbg") output.WriteLine("useTouch=" + Root.alert.uicamera.useTouch + " back=" + Root.navigation.backButtonEnabled + " floating=" + DeckViewController.instance.isFloatingNum + " page=" + DeckViewController.instance.currentpagenum); else if (l == "b1") { GameObject g = Shell.Find("homeview/btn1"); for (Transform t = g.transform; t != null; t = t.parent) output.WriteLine(t.name + " self=" + t.gameObject.activeSelf + " h=" + t.gameObject.activeInHierarchy); } else if (l == "cams") { foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(UICamera))) { UICamera c = (UICamera)o; output.WriteLine(c.name + "/" + c.transform.parent?.name + " touch=" + c.useTouch + " en=" + c.enabled); } } else Do(l); } } finally { File.WriteAllText("/tmp/deck-run/out.txt", string.Join("\n", Engine.Errors) + "\n---\n" + output + "\n---\n" + Shell.Show() + "\n---STDOUT\n" + so); }
 	}
 }

@@ -90,8 +90,8 @@ public class PlayerTests : IDisposable
 		Do("tap AlertManager/serial/cancelButton onClickCancelButton");
 		WaitFor(() => Start.Server.State.FindPlayer(Root.data.mobageId) != null && GameObject.Find("prologue") != null);
 		Assert.Equal(1, Start.Server.State.FindPlayer(Root.data.mobageId).charId);
-		Do("wait 2", "tap prologue onClickSkip", "wait 2", "tap prologue onClickSkip");
-		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
+		// Each skip moves the prologue one stage on: the title shown, the story shown, its fade ended, done.
+		WaitFor(() => { Do("tap prologue onClickSkip"); return Root.navigation.currentSceneName == "GameScene"; });
 		Assert.True(Root.tutorial.gameObject.activeSelf);
 	}
 

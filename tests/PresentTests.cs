@@ -5,7 +5,6 @@ using System.Linq;
 using Game.Player;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Issue 15: the present box and the options screen, driven by the player's commands.
 [Collection("Engine")]
@@ -14,21 +13,18 @@ public class PresentTests : IDisposable
 	const string Device = "200000015";
 	readonly string dir = Path.Combine(Path.GetTempPath(), "present-tests-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
-	readonly ITestOutputHelper log;
 	readonly TextWriter console = Console.Out;
 	// What the game prints (the stand-ins' reports of web views, pages and dialogs).
 	readonly StringWriter printed = new StringWriter();
 
-	public PresentTests(ITestOutputHelper log)
+	public PresentTests()
 	{
-		this.log = log;
 		Console.SetOut(printed);
 	}
 
 	public void Dispose()
 	{
 		Console.SetOut(console);
-		log.WriteLine("ERRORS: " + string.Join("\n", Engine.Errors));
 		Start.Stop();
 		Engine.Reset();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
@@ -49,46 +45,6 @@ public class PresentTests : IDisposable
 		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
 	}
 
-	static readonly (string owner, string path, string[] components)[] TempGacha = {
-		("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
-		("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),
-		("GachaTopComponent.freegachabtn", "", new[] { "UIButtonMessage" }),
-		("GachaTopComponent.paidgachabtn", "", new[] { "UIButtonMessage" }),
-		("GachaViewController.freegacha_cs", "", new[] { "GachaCommonShowHide" }),
-		("GachaViewController.freegacha_cs", "Freepoint", new[] { "UILabel" }),
-		("GachaViewController.freegacha_cs", "FreeGachaButton", new[] { "UIButtonMessage" }),
-		("GachaViewController.freegacha_cs", "BackButton", new[] { "UIButtonMessage" }),
-		("FreeGachaComponent.scrollView", "", new[] { "UIDraggablePanel" }),
-		("GachaViewController.paidgacha_cs", "", new[] { "GachaCommonShowHide" }),
-		("PaidGachaComponent.scrollView", "", new[] { "UIPanel" }),
-		("PaidGachaComponent.backbtn_obj", "", new[] { "UISprite", "UIButtonMessage" }),
-		("NormalGachaPanel.singleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("NormalGachaPanel.multiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.singlemode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.singlemode_11_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.singlemode_22_MultiBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.multimode_SingleBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.multimode_MultiBtn_1", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.multimode_MultiBtn_2", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("PremiumEventGachaPanel.weaponlistBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("GachaViewController.gachastagebg_cs", "", new[] { "UISprite" }),
-		("GachaViewController.gachastage_cs", "", new[] { "UISprite" }),
-		("GachaStage.gachaareabtn_obj", "", new[] { "BoxCollider", "UIButtonMessage" }),
-		("GachaMultiStaging.returnbtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("GachaMultiStaging.skipBtn", "", new[] { "UIImageButton", "UIButtonMessage" }),
-		("GachaMultiStaging.multiareaBtn", "", new[] { "UIButtonMessage" }),
-		("GachaMultiStaging.mycamera_obj", "", new[] { "Camera" }),
-		("GachaMultiStaging.mycamera2_obj", "", new[] { "Camera" }),
-		("GachaMultiStaging.katanathumb", "", new[] { "KatanaThumbnail" }),
-		("GachaMultiStaging.katanaicon", "", new[] { "KatanaIcon", "UIPanel", "BoxCollider", "UIButtonMessage" }),
-		("KatanaIcon.effect", "", new[] { "ParticleSystem" }),
-		("KatanaIcon.newmark", "", new[] { "UISprite" }),
-		("GachaViewController.card_cs", "", new[] { "UISprite", "UIButtonMessage" }),
-		("CardDetailComponent.carddetailbackbtn_obj", "", new[] { "UIButtonMessage" }),
-		("CardDetailComponent.tutorialdomybtn_obj", "", new[] { "UIButtonMessage" }),
-		("CardDetailComponent.listbackbtn_obj", "", new[] { "UIButtonMessage" }),
-	};
-
 	// A device the server already knows, past the tutorials (the title routes it to QuestScene).
 	void Begin()
 	{
@@ -105,7 +61,6 @@ public class PresentTests : IDisposable
 	void Open(string button, string method, string scene)
 	{
 		if (Start.Server == null) Begin();
-		foreach (var line in TempGacha) if (!SceneBuilder.Extra.Contains(line)) SceneBuilder.Extra.Add(line);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.popup.webView.gameObject.activeSelf);
@@ -125,16 +80,6 @@ public class PresentTests : IDisposable
 	static PresentViewController Box { get { return GameObject.Find("PresentViewController").GetComponent<PresentViewController>(); } }
 
 	static string Text(string path) { return Shell.Find(path).GetComponent<UILabel>().text; }
-
-	//[Fact]
-	public void Probe()
-	{
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
-		Do("wait 1");
-		log.WriteLine(Shell.Show());
-		log.WriteLine(string.Join("\n", Engine.Errors));
-		log.WriteLine(output.ToString());
-	}
 
 	// The box lists the presents, newest first, each with its sender, shortened message and icon.
 	[Fact]

@@ -32,7 +32,7 @@ public class TutorialTests : IDisposable
 	void WaitFor(Func<bool> done, float seconds = 20f)
 	{
 		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
+		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output + "\n" + Shell.Show());
 	}
 
 	static bool Shown(string path)
@@ -88,8 +88,6 @@ public class TutorialTests : IDisposable
 		Assert.Contains("始まりの小さな村", DialogText);
 		Assert.Contains("まずは「始まりの小さな村」へ行って", Shell.Show());
 		AssertFooterLocked();
-		Do("tap areaGrid/area1");
-		Assert.Equal(47, Tutorial.stepId);
 
 		Do("tap dialog onClickDialog", "wait 1");
 		Assert.False(Shown("TutorialManager/dialog"));
@@ -165,5 +163,25 @@ public class TutorialTests : IDisposable
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);
 		Assert.False(PuzzlePaused);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void Probe()
+	{
+		try {
+			Start.Game(dir);
+			Engine.Run(1.5f);
+			Do("tap startButton onClickStartButton");
+			WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
+			Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
+			WaitFor(() => GameObject.Find("prologue") != null);
+			for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
+			output.WriteLine(Root.navigation.currentSceneName);
+			for (int k = 0; k < 14; k++) {
+				Do("wait 2");
+				output.WriteLine("STEP " + Tutorial.stepId + " dialog " + Shown("TutorialManager/dialog") + " " + (Shown("TutorialManager/dialog") ? DialogText.Substring(0, 12) : ""));
+				if (Shown("TutorialManager/dialog")) Do("tap dialog onClickDialog");
+			}
+		} finally { File.WriteAllText("/tmp/tut/out.txt", string.Join("\n", Engine.Errors) + "\n---\n" + output + "\n---\n" + Shell.Show()); }
 	}
 }

@@ -32,6 +32,8 @@ namespace UnityEngine
 		// Runs one frame of 1/30 s: level loads, Start, Update, invokes, coroutines, LateUpdate, destroys.
 		public static void Step()
 		{
+			// What was destroyed between frames (by the player's commands) is gone before the next frame.
+			RunDestroys();
 			frame++;
 			time += FrameSeconds * Time.timeScale;
 
