@@ -126,6 +126,7 @@ public class GameManager : MonoBehaviour
 		if (ROOT2D_fall == null) ROOT2D_fall = ROOT2D_coin;
 		if (ROOT2D_ef == null) ROOT2D_ef = ROOT2D_coin;
 		if (gsObject != null) gsObject.SetActive(false);
+		if (gsInstance != null) gsInstance.Initialize(root);
 		if (uac != null) uac.initialize();
 		if (tsuigekiManager != null) {
 			tsuigekiManager.gameManager = this;
@@ -148,6 +149,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		isBoardReady = true;
+		if (!isLock) Redeal();
 		CountDrops();
 		if (isLock) LockCoins();
 		UpdateTimerBar();
@@ -402,8 +404,60 @@ public class GameManager : MonoBehaviour
 					if (blocks[i, j] != null && blocks[i, j].block != null) blocks[i, j].block.Unlock();
 				}
 			}
+			Redeal();
 		}
 		UpdateTimerBar();
+	}
+
+	/// <summary>
+	/// A board where no chain of MIN_CHAIN can be made would end the game's turns (a turn's timer only
+	/// starts with a chain): its coins are dealt again until one can.
+	/// </summary>
+	private void Redeal()
+	{
+		while (!HasChain()) {
+			for (int i = 0; i < WIDTH; i++) {
+				for (int j = 0; j < HEIGHT; j++) {
+					CoinController c = blocks[i, j] != null ? blocks[i, j].block : null;
+					if (c == null) continue;
+					c.isPlus = Random.Range(0, 10) == 0;
+					c.set_dropnum(RandomDrop());
+					if (c.locked) c.Lock();
+				}
+			}
+			CountDrops();
+		}
+	}
+
+	private bool HasChain()
+	{
+		for (int i = 0; i < WIDTH; i++) {
+			for (int j = 0; j < HEIGHT; j++) {
+				if (blocks[i, j] == null || blocks[i, j].block == null) return true;
+				List<BlockData> path = new List<BlockData>();
+				path.Add(blocks[i, j]);
+				if (GrowChain(path)) return true;
+			}
+		}
+		return false;
+	}
+
+	private bool GrowChain(List<BlockData> path)
+	{
+		if (path.Count >= MIN_CHAIN) return true;
+		BlockData last = path[path.Count - 1];
+		for (int i = last.index_i - 1; i <= last.index_i + 1; i++) {
+			for (int j = last.index_j - 1; j <= last.index_j + 1; j++) {
+				if (i < 0 || j < 0 || i >= WIDTH || j >= HEIGHT) continue;
+				BlockData d = blocks[i, j];
+				if (d == null || d.block == null || path.Contains(d)) continue;
+				if (d.block.get_dropnum() != last.block.get_dropnum()) continue;
+				path.Add(d);
+				if (GrowChain(path)) return true;
+				path.RemoveAt(path.Count - 1);
+			}
+		}
+		return false;
 	}
 
 	/// <summary>

@@ -47,6 +47,17 @@ public class BattleTests : IDisposable
 	// tutorial that quest 1 shows first is closed.
 	void StartQuest()
 	{
+		SignIn();
+		Do("tap areaGrid/area1");
+		WaitFor(() => Shown("placeGrid/place1"));
+		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
+		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
+		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
+		Assert.Empty(Engine.Errors);
+	}
+
+	void SignIn()
+	{
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
 		Start.Game(dir);
@@ -60,21 +71,16 @@ public class BattleTests : IDisposable
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
-		Do("tap areaGrid/area1");
-		WaitFor(() => Shown("placeGrid/place1"));
-		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
-		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
-		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
-		Assert.Empty(Engine.Errors);
 	}
 
 	// The screen points of a path over adjacent coins of one kind (the first found, row by row), as "X Y X Y ...".
-	static string Chain(int length = 3)
+	static string Chain(int length = 3, bool heal = true)
 	{
 		GameManager gm = Board;
 		for (int j = 0; j < GameManager.HEIGHT; j++)
 			for (int i = 0; i < GameManager.WIDTH; i++)
 			{
+				if (!heal && gm.blocks[i, j].block.get_dropnum() == ActionType.MEI) continue;
 				List<BlockData> path = new List<BlockData> { gm.blocks[i, j] };
 				if (Grow(gm, path, length)) return Points(path);
 			}
@@ -118,14 +124,15 @@ public class BattleTests : IDisposable
 	}
 
 	// Plays turns (a chain each, then the turn runs out) until done holds.
-	void PlayUntil(Func<bool> done, int turns = 40)
+	void PlayUntil(Func<bool> done, int turns = 40, bool heal = true)
 	{
 		for (int n = 0; n < turns && !done(); n++)
 		{
 			WaitFor(() => done() || (Board != null && !Board.isLock && !Board.isWaitingNextTurnCall), 30f);
 			if (done()) break;
-			string chain = Chain();
-			Assert.NotNull(chain);
+			string chain = Chain(3, heal);
+			if (chain == null) Board.SaveBlockTableData();
+			Assert.True(chain != null, "no chain on the board: " + Status.puzzleTable + " lock " + Board.isLock);
 			Do("drag " + chain);
 			WaitFor(() => done() || Board == null || Board.isLock, 30f);
 		}
@@ -154,7 +161,7 @@ public class BattleTests : IDisposable
 		StartQuest();
 		int enemyHp = Status.enemies[0].hp;
 		int turn = Status.enemies[0].turn;
-		Do("drag " + Chain());
+		Do("drag " + Chain(3, false));
 		Assert.Single(Param.comboActions);
 		ComboAction combo = Param.comboActions[0];
 		Assert.Equal(3, combo.dropCount);
@@ -165,7 +172,7 @@ public class BattleTests : IDisposable
 		Assert.Equal(Status.enemies[0].hp, Param.enemyManager.enemyLifeBarControllers[0].GetLifeValue());
 		// The used coins fell away and new ones filled the board.
 		WaitFor(() => CoinsOnBoard() == GameManager.WIDTH * GameManager.HEIGHT);
-		foreach (BlockData d in Board.blocks) Assert.True(d.block.gameObject.activeSelf || d.step != BlockData.STEP.IDLE);
+		WaitFor(() => { foreach (BlockData d in Board.blocks) if (!d.block.gameObject.activeSelf || d.step != BlockData.STEP.IDLE) return false; return true; });
 
 		// The turn runs out: the enemy's counter moves; when it reaches zero the enemy strikes the party.
 		WaitFor(() => Status.enemies[0].turn == turn - 1 && !Board.isLock, 30f);
@@ -200,7 +207,7 @@ public class BattleTests : IDisposable
 		// A party with one life left (as after earlier blows): the enemy's next strike beats it.
 		Param.lifeBarController.SetLifeValue(1);
 		Status.hp = 1;
-		PlayUntil(() => Root.alert.isOpened);
+		PlayUntil(() => Root.alert.isOpened, 40, false);
 		Assert.Equal(0, Status.hp);
 		Assert.True(Param.samuraiController.isDie);
 		Assert.Contains("コンティニュー", Shell.Show(Shell.Find("AlertManager")));
@@ -247,5 +254,119 @@ public class BattleTests : IDisposable
 		Assert.Null(Player.quest);
 		Assert.Equal('0', Player.cleared[1]);
 		Assert.Empty(Engine.Errors);
+	}
+
+	// A coin at (i, j) on the screen, as the drag command takes it.
+	static string At(int i, int j)
+	{
+		return Points(new List<BlockData> { Board.blocks[i, j] });
+	}
+
+	static ActionType Kind(int i, int j)
+	{
+		return Board.blocks[i, j].block.get_dropnum();
+	}
+
+	// The rules of a touch on the board: a chain needs three adjacent coins of one kind; the finger going back to
+	// the coin before takes the last one off; a coin of another kind or one not beside the last is passed over.
+	[Fact]
+	public void ChainRules()
+	{
+		StartQuest();
+		List<ComboAction> combos = Param.comboActions;
+
+		// Two coins of one kind: no chain, and they stay.
+		string pair = Chain(2);
+		Do("drag " + pair);
+		Assert.Empty(combos);
+		Assert.False(Board.isTouching);
+		Assert.Equal(GameManager.WIDTH * GameManager.HEIGHT, CoinsOnBoard());
+
+		// Three, then back onto the second: two left, no chain.
+		string[] three = Chain(3).Split(' ');
+		Do("drag " + string.Join(" ", three) + " " + three[2] + " " + three[3]);
+		Assert.Empty(combos);
+
+		// A coin two cells away across one of another kind is not beside the last: no chain.
+		string jump = null;
+		for (int j = 0; j < GameManager.HEIGHT && jump == null; j++)
+			for (int i = 0; i + 2 < GameManager.WIDTH && jump == null; i++)
+				if (Kind(i, j) == Kind(i + 2, j) && Kind(i + 1, j) != Kind(i, j)) jump = At(i, j) + " " + At(i + 2, j);
+		Assert.NotNull(jump);
+		Do("drag " + jump);
+		Assert.Empty(combos);
+
+		// Three of a kind and on to a coin of another kind: the chain is the three.
+		List<BlockData> path = null;
+		BlockData other = null;
+		for (int j = 0; j < GameManager.HEIGHT && other == null; j++)
+			for (int i = 0; i < GameManager.WIDTH && other == null; i++)
+			{
+				path = new List<BlockData> { Board.blocks[i, j] };
+				if (!Grow(Board, path, 3)) continue;
+				BlockData last = path[2];
+				for (int di = -1; di <= 1 && other == null; di++)
+					for (int dj = -1; dj <= 1 && other == null; dj++)
+					{
+						int x = last.index_i + di, y = last.index_j + dj;
+						if (x >= 0 && y >= 0 && x < GameManager.WIDTH && y < GameManager.HEIGHT && Kind(x, y) != Kind(i, j)) other = Board.blocks[x, y];
+					}
+			}
+		Assert.NotNull(other);
+		ActionType kind = path[0].block.get_dropnum();
+		path.Add(other);
+		Do("drag " + Points(path));
+		Assert.Single(combos);
+		Assert.Equal(3, combos[0].dropCount);
+		Assert.Equal(kind, combos[0].comboActionType);
+		Assert.Equal(1, combos[0].comboCount);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// BattleFormula's branches, with the signed-in player's deck.
+	[Fact]
+	public void BattleFormulaRules()
+	{
+		SignIn();
+		DeckData deck = Root.data.deckList.GetCurrentDeckData();
+		QuestEnemyData enemy = new QuestEnemyData() { currentAtk = 40, currentDef = 10 };
+		EnemyStatusData status = new EnemyStatusData();
+		ComboAction zan = new ComboAction() { comboActionType = ActionType.ZAN };
+		ComboAction geki5 = new ComboAction() { comboActionType = ActionType.GEKI, dropCount = 5, isPlusNum = 1, isPlus = true };
+		List<ComboAction> combos = new List<ComboAction> { zan, geki5 };
+
+		// A chain of three strikes with the deck's attack of its kind, less half the enemy's defence.
+		Assert.Equal(deck.totalZAN - 5, BattleFormula.CalcAttack(0, combos, enemy, status));
+		// Each coin past three adds a quarter (a plus coin counts twice); the second chain of a turn a tenth more.
+		Assert.Equal((int)(deck.totalGEKI * 1.75f * 1.1f) - 5, BattleFormula.CalcAttack(1, combos, enemy, status));
+		Assert.Equal(1, BattleFormula.CalcAttack(2, combos, enemy, status));
+		// An enemy's enhancement of that kind scales what it takes; nothing hits for less than 1.
+		status.enhancements.Add(new EnhancementData() { attr = (int)ActionType.ZAN, ratio = 50 });
+		Assert.Equal((int)(deck.totalZAN * 0.5f) - 5, BattleFormula.CalcAttack(0, combos, enemy, status));
+		Assert.Equal(1, BattleFormula.CalcAttack(0, combos, new QuestEnemyData() { currentDef = 1000000 }, status));
+
+		// Heals: a chain of mei coins, out of range nothing; five chains or more heal a tenth each at the turn's end.
+		List<ComboAction> mei = new List<ComboAction> { new ComboAction() { comboActionType = ActionType.MEI, dropCount = 4 } };
+		Assert.Equal((int)(deck.totalHeal * 1.25f), BattleFormula.CalcHeal(0, mei));
+		Assert.Equal(0, BattleFormula.CalcHeal(1, mei));
+		Assert.Equal(0, BattleFormula.AutoHeal(combos));
+		List<ComboAction> five = new List<ComboAction> { zan, zan, zan, zan, zan };
+		Assert.Equal(deck.totalHeal * 5 / 10, BattleFormula.AutoHeal(five));
+
+		// An enemy's strike: its attack, scaled by its own (attr 0) enhancements, at least 1.
+		Assert.Equal(40, BattleFormula.CalcDamage(enemy, new EnemyStatusData()));
+		EnemyStatusData raged = new EnemyStatusData();
+		raged.enhancements.Add(new EnhancementData() { attr = 0, ratio = 200 });
+		Assert.Equal(80, BattleFormula.CalcDamage(enemy, raged));
+		Assert.Equal(1, BattleFormula.CalcDamage(new QuestEnemyData(), new EnemyStatusData()));
+
+		// A special attack: power plus the leader's attack at its rate, a tenth more per chain after the first.
+		Assert.Equal(250, BattleFormula.CalcSkill(150, 100, 1f, 1));
+		Assert.Equal(300, BattleFormula.CalcSkill(150, 100, 1f, 3));
+		// Unit arts: the deck's attack of the art's kind (all four with 0) at its ratio; heal and cost of full life.
+		Assert.Equal((int)(deck.totalSAI * 2f) - 5, BattleFormula.CalcUnitArtAttack(new EnhancementData() { attr = 3, ratio = 200 }, enemy, new EnemyStatusData()));
+		Assert.Equal((int)((deck.totalZAN + deck.totalTOTSU + deck.totalSAI + deck.totalGEKI) * 1f) - 5, BattleFormula.CalcUnitArtAttack(new EnhancementData() { attr = 0, ratio = 100 }, enemy, new EnemyStatusData()));
+		Assert.Equal(deck.totalHp * 30 / 100, BattleFormula.CalcUnitArtHeal(new EnhancementData() { ratio = 30 }));
+		Assert.Equal(deck.totalHp * 10 / 100, BattleFormula.CalcUnitArtDamage(new EnhancementData() { ratio = 10 }));
 	}
 }

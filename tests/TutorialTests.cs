@@ -118,6 +118,18 @@ public class TutorialTests : IDisposable
 	}
 
 	[Fact]
+	public void RestartBeforeTheFirstBattleIsWonOpensItAgainUnderTheTutorial()
+	{
+		SignIn(0, 0, 0);
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Shown("TutorialManager/dialog"));
+		Assert.False(Root.questTutorialFinished);
+		Assert.Equal(0, Tutorial.stepId);
+		Assert.Equal("チュートリアル", Root.data.questStartData.name);
+		Assert.StartsWith("「妖刀 あらしとふぶき」の世界へようこそ", DialogText);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void RestartAtTheGachaStepOpensTheGachaWithTheFooterLocked()
 	{
 		SignIn(1, 1, 1);
@@ -165,23 +177,91 @@ public class TutorialTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
-	[Fact]
-	public void Probe()
+	// The end of the compose and evolution tutorials as the deck screen leaves them (its enhance / evolve button clears
+	// the tutorial on the server, its result page moves the step on): the closing messages, then the quest screen with
+	// the bonus shown once and the bonus weapon in the present box. The deck screen itself does not open yet (see the
+	// report), so the test makes the deck's two calls.
+	[Theory]
+	[InlineData("compose", 108, 6, "精霊カード「越中住兼明」をプレゼント")]
+	[InlineData("evolution", 207, 7, "精霊カード「越中住兼明（真打）」をプレゼント")]
+	public void TutorialEndShowsItsMessagesThenTheQuestScreenWithTheBonusOnce(string kind, int step, int weaponId, string bonus)
 	{
-		try {
-			Start.Game(dir);
-			Engine.Run(1.5f);
-			Do("tap startButton onClickStartButton");
-			WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
-			Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
-			WaitFor(() => GameObject.Find("prologue") != null);
-			for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
-			output.WriteLine(Root.navigation.currentSceneName);
-			for (int k = 0; k < 14; k++) {
-				Do("wait 2");
-				output.WriteLine("STEP " + Tutorial.stepId + " dialog " + Shown("TutorialManager/dialog") + " " + (Shown("TutorialManager/dialog") ? DialogText.Substring(0, 12) : ""));
-				if (Shown("TutorialManager/dialog")) Do("tap dialog onClickDialog");
-			}
-		} finally { File.WriteAllText("/tmp/tut/out.txt", string.Join("\n", Engine.Errors) + "\n---\n" + output + "\n---\n" + Shell.Show()); }
+		bool compose = kind == "compose";
+		SignIn(4, compose ? 0 : 1, compose ? 1 : 0);
+		CloseNews();
+		Assert.True(Shown("TutorialManager"));
+		Assert.Equal(!compose, Root.composeTutorialFinished);
+		Assert.Equal(compose, Root.evolutionTutorialFinished);
+		Do("tap presentSceneButton onClickPresentButton");
+		WaitFor(() => Root.navigation.currentSceneName == "PresentScene" && Root.navigation.backButtonEnabled);
+		int presents = Player.presents.Count;
+
+		bool cleared = false;
+		if (compose) Root.api.ClearComposeTutorial(() => cleared = true);
+		else Root.api.ClearEvolutionTutorial(() => cleared = true);
+		WaitFor(() => cleared);
+		Assert.Equal(1, Player.Get(kind + "_tutorial_state"));
+		Assert.True(compose ? Root.composeTutorialFinished && Root.needToShowComposeTutorialBonus : Root.evolutionTutorialFinished && Root.needToShowEvolutionTutorialBonus);
+		Assert.Equal(presents + 1, Player.presents.Count);
+
+		Tutorial.Next(step, null);
+		Tutorial.Next();
+		Do("wait 1");
+		Assert.Contains(compose ? "精霊の「強化合成」に成功しました" : "精霊の「進化合成」に成功しました", DialogText);
+		if (compose)
+		{
+			Do("tap dialog onClickDialog", "wait 1");
+			Assert.Contains("以上が「強化合成」の方法で御座います", DialogText);
+		}
+		Assert.Equal("PresentScene", Root.navigation.currentSceneName);
+		Do("tap dialog onClickDialog");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
+		Assert.Contains(bonus, Shell.Show());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.False(Root.alert.isOpened);
+		Assert.False(Root.needToShowComposeTutorialBonus || Root.needToShowEvolutionTutorialBonus);
+		Assert.Equal(weaponId, Convert.ToInt32(((System.Collections.IDictionary)((System.Collections.IList)((System.Collections.IDictionary)Player.presents[presents]["attach"])["WEAPON"])[0])["weapon_id"]));
+
+		Do("tap presentSceneButton onClickPresentButton");
+		WaitFor(() => Root.navigation.currentSceneName == "PresentScene" && Root.navigation.backButtonEnabled);
+		Do("tap questSceneButton onClickQuestButton");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
+		Do("wait 1");
+		Assert.False(Root.alert.isOpened);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// A new player after sign-up: the first battle opens under the tutorial, whose messages come one a tap (with the
+	// arrows of their steps) until the battle starts. What follows waits on the battle (see the report).
+	[Fact]
+	public void NewPlayerMeetsTheFirstMessagesOneATapThenTheFirstBattleStarts()
+	{
+		Start.Game(dir);
+		Engine.Run(1.5f);
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
+		Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
+		WaitFor(() => GameObject.Find("prologue") != null);
+		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Shown("TutorialManager/dialog"));
+		Assert.False(Root.questTutorialFinished);
+		Assert.Equal(0, Start.Server.State.FindPlayer(Root.data.mobageId).Get("flow_tutorial_state"));
+		Assert.Equal("チュートリアル", Root.data.questStartData.name);
+		Assert.Equal(4, Root.data.questStartData.battles.Count);
+
+		string[] starts = { "「妖刀 あらしとふぶき」の世界へようこそ", "申し遅れました", "あらし様、事件です", "あらし様です", "「画面の下半分」", "あらし様とともに戦う精霊たちのHP", "リーダーを務める" };
+		int[] arrows = { -1, -1, -1, 0, -1, 1, 2 };
+		for (int step = 0; step < starts.Length; step++)
+		{
+			Do("wait 1");
+			Assert.Equal(step, Tutorial.stepId);
+			Assert.StartsWith(starts[step], DialogText);
+			for (int a = 0; a < 3; a++) Assert.Equal(a == arrows[step], Shown("TutorialManager/arrow" + a));
+			Do("tap dialog onClickDialog");
+		}
+		Do("wait 1");
+		Assert.False(Shown("TutorialManager/dialog"));
+		Assert.Equal(7, Tutorial.stepId);
+		Assert.Empty(Engine.Errors);
 	}
 }
