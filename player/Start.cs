@@ -346,6 +346,21 @@ namespace Game.Player
 			("CardDetailComponent.tutorialdomybtn_obj", "", new[] { "UIButtonMessage" }),
 			("CardDetailComponent.listbackbtn_obj", "", new[] { "UIButtonMessage" }),
 			// Issue 14: end
+			// ---- Issue 11, special and chase attacks, rage, unit arts (helper "battle-special-2"): begin
+			// The chase attack's trail and flash objects carry their animations; the trail follows the camera named so.
+			("TsuigekiManager.trailObject", "", new[] { "TrailAnimation" }),
+			("TsuigekiManager.white", "", new[] { "TsuigekiFlash", "UISprite" }),
+			("TsuigekiManager.infotext", "", new[] { "UISprite" }),
+			("GameScene", "GameViewController/Main Camera", new[] { "UnityEngine.Camera" }),
+			// ---- Issue 11 (battle-special-2): end
+			// ---- Issue 17, the debug scenes of the battle and the result (helper "debug-battle"): begin
+			// The result scene's own view controller, which Debug_Result's field held.
+			("GameResultScene", "GameResultViewController", new[] { "GameResultViewController" }),
+			// Debug_Skill writes the skill it is given into these labels.
+			("Debug_Skill.skillName", "", new[] { "UILabel" }),
+			("Debug_Skill.skillNeedCommand", "", new[] { "UILabel" }),
+			("Debug_Skill.skillNeedcomboNum", "", new[] { "UILabel" }),
+			// ---- Issue 17 (debug-battle): end
 		};
 
 		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene.

@@ -125,6 +125,11 @@ public class GachaViewController : ViewController
 	public override void viewDidAppear()
 	{
 		base.viewDidAppear();
+		// 初回チュートリアル: the gacha step's message comes once the screen has appeared
+		if (!root.questTutorialFinished)
+		{
+			root.tutorial.Next();
+		}
 	}
 
 	public override void viewWillDisappear()

@@ -4,7 +4,6 @@ using System.IO;
 using Game.Player;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Issue 11: special attacks, chase attacks, rage, unit arts, continue and resume, played through the player.
 [Collection("Engine")]
@@ -13,9 +12,6 @@ public class BattleSpecialTests : IDisposable
 	const string Device = "200000011";
 	readonly string dir = Path.Combine(Path.GetTempPath(), "battle-special-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
-	readonly ITestOutputHelper log;
-
-	public BattleSpecialTests(ITestOutputHelper log) { this.log = log; }
 
 	public void Dispose()
 	{
@@ -257,6 +253,14 @@ public class BattleSpecialTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Every cell holds a shown coin at rest (the fallen ones landed).
+	static bool Settled()
+	{
+		foreach (BlockData d in Board.blocks)
+			if (d == null || d.block == null || !d.block.gameObject.activeSelf || d.step != BlockData.STEP.IDLE) return false;
+		return true;
+	}
+
 	static int CoinsOnBoard()
 	{
 		int n = 0;
@@ -287,15 +291,92 @@ public class BattleSpecialTests : IDisposable
 	public void ThreeChainsWithAZanInATurnStartTheLeadersSpecialAttack()
 	{
 		StartQuest();
-		SetCoins(ActionType.ZAN, 0, 4, 1, 4, 2, 4);
-		Do("drag " + Chain(3, ActionType.ZAN), "drag " + Chain(), "drag " + Chain());
-		Assert.Equal(3, Param.comboActionTypes.Count);
+		ThreeChainsWithAZan();
 		Assert.False(Param.isHissatsuTurn);
 		WaitFor(() => Param.isHissatsuTurn, 10f);
 		Assert.Equal(1, Param.hissatuID);
 		Assert.Equal(1, Param.aid);
 		Assert.Contains("\"斬撃\"", Shell.Show());
 		Assert.Empty(Engine.Errors);
+	}
+
+	void ThreeChainsWithAZan()
+	{
+		SetCoins(ActionType.ZAN, 0, 4, 1, 4, 2, 4);
+		Do("drag " + Chain(3, ActionType.ZAN));
+		for (int n = 2; n <= 3; n++)
+		{
+			WaitFor(Settled);
+			Do("drag " + Chain());
+			Assert.Equal(n, Param.comboActionTypes.Count);
+		}
+	}
+
+	// The special attack plays to its hit, which deals the skill's damage (its power, the leader's attack at its
+	// reflect rate, raised by the turn's chains) to the enemy; then the turn goes on.
+	[Fact]
+	public void TheSpecialAttackPlaysAndDealsItsDamage()
+	{
+		StartQuest();
+		ThreeChainsWithAZan();
+		WaitFor(() => Param.isHissatsuTurn, 10f);
+		int before = Param.enemyManager.enemyLifeBarControllers[0].GetLifeValue();
+		SkillData skill = Root.masterData.skill.GetSkillDataById(1);
+		int damage = BattleFormula.CalcSkill(skill.param0, Param.deckdata.leaderAtk, skill.reflectRate, Param.comboIndex);
+		Assert.True(damage > 0);
+		WaitFor(() => Param.enemyManager.enemyLifeBarControllers[0].GetLifeValue() < before, 10f);
+		Assert.Equal(Math.Max(0, before - damage), Param.enemyManager.enemyLifeBarControllers[0].GetLifeValue());
+		Assert.Equal(before - damage, Status.enemies[0].hp);
+		WaitFor(() => !Param.battleEffectController.ef_skills[0].activeSelf, 10f);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// The first enemy takes many hits before it falls (a test's way to see each strike's damage).
+	static void Sturdy(int life = 100000)
+	{
+		Param.enemyManager.enemyLifeBarControllers[0].SetMaxLifeValue(life);
+		Param.enemyManager.enemyLifeBarControllers[0].SetLifeValue(life);
+		Param.enemyManager.zakoControllers[0].power = life;
+		Status.enemies[0].hp = life;
+	}
+
+	// The swipe (screen x, y from the centre) that answers the chase attack's arrow, by the angle it points at, long
+	// enough to be judged great; the arrow points down when not turned.
+	static readonly Dictionary<int, (int x, int y)> Swipes = new Dictionary<int, (int, int)> {
+		{ 0, (0, -350) }, { 135, (250, 250) }, { 90, (350, 0) }, { 180, (0, 300) },
+		{ 270, (-300, 0) }, { 315, (-250, -300) }, { 225, (-250, 300) }, { 45, (250, -300) } };
+
+	static string SwipeFor(TsuigekiManager tm)
+	{
+		int angle = ((int)Math.Round(tm.arrowanimation_cs.transform.rotation.eulerAngles.z) % 360 + 360) % 360;
+		(int x, int y) = Swipes[angle];
+		return "drag 320 560 " + (320 + x) + " " + (560 + y);
+	}
+
+	// After the special attack the chase attack is offered; a swipe along its arrow strikes again for 80% of the
+	// special attack's damage (great), which counts in the quest's status.
+	[Fact]
+	public void AfterTheSpecialAttackASwipeAlongTheArrowStrikesAChaseAttack()
+	{
+		StartQuest();
+		Sturdy();
+		ThreeChainsWithAZan();
+		WaitFor(() => Param.isHissatsuTurn, 10f);
+		int before = Status.enemies[0].hp;
+		WaitFor(() => Status.enemies[0].hp < before, 10f);
+		int special = Param.attack, hp = Status.enemies[0].hp;
+		Assert.Equal(before - special, hp);
+		TsuigekiManager tm = Board.tsuigekiManager;
+		WaitFor(() => tm.ui_root.activeSelf, 10f);
+		Do("wait 0.5");
+		Do(SwipeFor(tm));
+		WaitFor(() => Status.enemies[0].hp < hp, 10f);
+		Assert.Equal(1, Status.skillGreatCount);
+		Assert.Equal(hp - (int)(special * 0.8), Status.enemies[0].hp);
+		Assert.Equal(Status.enemies[0].hp, Param.enemyManager.enemyLifeBarControllers[0].GetLifeValue());
+		WaitFor(() => !Board.isLock && !Param.isHissatsuTurn, 20f);
+		Assert.False(tm.ui_root.activeSelf);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 	}
 
 	// The server's side of the continue: a ticket is spent, none left is refused.

@@ -290,4 +290,52 @@ public class DebugSceneTests : IDisposable
 		Assert.NotSame(atlas.spriteMaterial, gray.testsprite.atlas.spriteMaterial);
 		Assert.Same(atlas, gray.sourcesprite.atlas);
 	}
+
+	[Fact]
+	public void DebugResultSignsInAndShowsTheFirstQuestTutorialsResult()
+	{
+		Registered("200000037");
+		Open("GameResultScene", "Debug_Result");
+		// Signed up, the first quest tutorial not yet cleared: the result is the one its clearing gives.
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000037" }, { "char_id", "2" } });
+		Func<string, string> text = (path) => Get<UILabel>(path).text;
+		WaitFor(() => Root.data != null && Root.data.questAwardsData != null && text("getexpnum_obj") == "150", 30f);
+		Assert.Null(Shell.Find("Debug_Result"));
+		Assert.Equal("はじまりの村", text("GameResultViewController/QuestName"));
+		Assert.Equal(1, Start.Server.State.FindPlayer("200000037").Get("flow_tutorial_state"));
+		GameResultViewController result = Get<GameResultViewController>("GameResultViewController");
+		Assert.Equal("icon_0003", result.katanapanel_cs.takaraicon_list[0].charaicon_obj.GetComponent<UISprite>().spriteName);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The battle's debug panels run in GameScene. Its GameViewController.Awake starts the battle before anyone has signed
+	// in, which fails (GetSkill reads the deck) and is logged; the panels below do not need that battle.
+	[Fact]
+	public void DebugSkillWritesTheSkillIntoItsLabels()
+	{
+		Open("GameScene", "Debug_Skill");
+		Engine.Run(0.5f);
+		Debug_Skill panel = Get<Debug_Skill>("GameScene/Debug_Skill");
+		panel.skill_name = "砕撃";
+		panel.skill_needcommand = "斬 砕";
+		panel.skill_needcombonum = "5";
+		Assert.Equal("砕撃", Get<UILabel>("Debug_Skill/skillName").text);
+		Assert.Equal("斬 砕", Get<UILabel>("Debug_Skill/skillNeedCommand").text);
+		Assert.Equal("5", Get<UILabel>("Debug_Skill/skillNeedcomboNum").text);
+	}
+
+	[Fact]
+	public void DebugTsuigekiSignsInAndShowsTheLeadersChaseAttack()
+	{
+		Registered("200000047");
+		Open("GameScene", "Debug_Tsuigeki");
+		SetUp("200000047");
+		TsuigekiManager tsuigeki = Get<Debug_Tsuigeki>("GameScene/Debug_Tsuigeki").tsuigekimanager;
+		WaitFor(() => tsuigeki.cutinchara_cs.mainTexture != null && tsuigeki.ui_root.activeSelf);
+		Assert.True(tsuigeki.mycamera.enabled);
+		int leader = Root.data.weaponPocketList.GetWeaponPocketDataById(Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId).weaponId;
+		Assert.Equal("cutin_" + NumberUtil.StepDegits(leader, 4), tsuigeki.cutinchara_cs.mainTexture.name);
+		Assert.Equal(920, tsuigeki.cutinchara_cs.width);
+		Assert.NotNull(Root.data.questStatusData);
+	}
 }

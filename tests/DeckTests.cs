@@ -12,11 +12,6 @@ public class DeckTests : IDisposable
 {
 	const string Device = "200000013";
 
-	// DeckScene needs its pages' drop areas, which the scene held in list fields the page classes start empty and
-	// share (DeckKyoukaPageViewController.dropareas: four on the formation page, seven for enhance, four to evolve,
-	// ten to sell). Until the engine's SceneBuilder fills an empty list from the table and reads a list's lines by
-	// the holder's own class first, the screen does not open; null runs the tests below.
-	const string NeedsListLines = "SceneBuilder leaves DeckScene's drop area lists empty (see the comment above)";
 	readonly string dir = Path.Combine(Path.GetTempPath(), "deck-tests-" + Guid.NewGuid().ToString("N"));
 	readonly StringWriter output = new StringWriter();
 
@@ -107,7 +102,7 @@ public class DeckTests : IDisposable
 
 	// ---------------------------------------------------------------- through the player
 
-	[Fact(Skip = NeedsListLines)]
+	[Fact]
 	public void HomeListsTheWeaponsSortedAsChosenWithFavouritesAndTheDetailFloat()
 	{
 		OpenDeck();
@@ -129,6 +124,8 @@ public class DeckTests : IDisposable
 		Do("tap currentDeckInfoView/droparea0", "wait 1");
 		Assert.Contains("label_id \"1\"", Screen("shousaifloatview"));
 		Assert.Contains("label_hp \"320\"", Screen("shousaifloatview/floatview"));
+		Assert.Contains("label_m \"斬撃\"", Screen("floatview/skillInfoView_1"));
+		Assert.Contains("label_xrensa \"3連鎖\"", Screen("floatview/skillInfoView_1"));
 		WaitFor(() => Shell.Find("floatview/caradimage").GetComponent<UITexture>().mainTexture != null);
 		Do("tap shousaifloatview/btn_fav OnClickFav");
 		Assert.True(DeckMasterDataManagerProxy.IsFavoriteID("p1"));
@@ -148,7 +145,7 @@ public class DeckTests : IDisposable
 		Assert.True(icons[1].shoulder.star.gameObject.activeSelf);
 	}
 
-	[Fact(Skip = NeedsListLines)]
+	[Fact]
 	public void FormationShowsTheTotalsAgainstTheMaxCostAndOverItSavingIsOff()
 	{
 		OpenDeck();
@@ -173,7 +170,7 @@ public class DeckTests : IDisposable
 		Assert.False(Root.alert.isOpened);
 	}
 
-	[Fact(Skip = NeedsListLines)]
+	[Fact]
 	public void EncyclopediaListsEveryWeaponSeenOrNotAndOpensAWeaponsPageInTheWebView()
 	{
 		OpenDeck();
@@ -206,7 +203,7 @@ public class DeckTests : IDisposable
 		Assert.Contains("<h1>国広</h1>", Start.Server.State.Page("/contents/book/detail.php", new Dictionary<string, string> { { "wid", "1" } }));
 	}
 
-	[Fact(Skip = NeedsListLines)]
+	[Fact]
 	public void BuyingMoreWeaponPocketsIsRefusedAsUnpaid()
 	{
 		OpenDeck();

@@ -193,6 +193,6 @@ public class GachaTests : IDisposable
 		Do("tap gachaareabtn_obj", "wait 1", "tap card_cs");
 		Assert.True(Shown("tutorialdomybtn_obj"));
 		Do("tap tutorialdomybtn_obj", "wait 1");
-		Assert.Equal(33, Root.tutorial.stepId);
+		Assert.Equal(37, Root.tutorial.stepId);
 	}
 }

@@ -110,6 +110,13 @@ public class ResultTests : IDisposable
 		Assert.False(Shown("nextbtn_obj"));
 		Do("tap CardDetailBtn_obj CardDetailAppear");
 		Assert.True(Shown("shousaifloatview_obj/skillInfoView_1"));
+		// The detail shows weapon 8: its skill, its stats, its unit art and leader skill.
+		Assert.Equal("砕撃", Text("skillInfoView_1/label_m"));
+		Assert.Equal("5連鎖", Text("skillInfoView_1/label_xrensa"));
+		Assert.Equal(new[] { "200", "50", "20", "2", "01" }, new[] { Text("shousaifloatview_obj/label_hp"), Text("shousaifloatview_obj/label_attack"), Text("shousaifloatview_obj/label_kaifuku"), Text("shousaifloatview_obj/label_cost"), Text("shousaifloatview_obj/label_level") });
+		Assert.Equal("( 最大Lv.20 )", Text("shousaifloatview_obj/label_level_max"));
+		Assert.Equal("一閃", Text("shousaifloatview_obj/label_ua_name"));
+		Assert.Equal("鼓舞", Text("shousaifloatview_obj/label_ls_name"));
 		Assert.True(Shown("returnbtn_obj"));
 		Do("tap returnbtn_obj CardDetailClick");
 		WaitFor(() => Shown("nextbtn_obj"));

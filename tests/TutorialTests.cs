@@ -135,7 +135,7 @@ public class TutorialTests : IDisposable
 		SignIn(1, 1, 1);
 		WaitFor(() => Root.navigation.currentSceneName == "GachaScene" && Shown("GachaViewController"));
 		Assert.False(Root.questTutorialFinished);
-		Assert.Equal(31, Tutorial.stepId);
+		Assert.Equal(33, Tutorial.stepId);
 		Assert.Null(Root.data.questStartData);
 		Assert.Single(Root.data.gachaAwardWeaponDataList);
 		AssertFooterLocked();

@@ -1,4 +1,6 @@
 // Stand-in for the SpriteStudio player's animation part (see DESIGN.md): raises its user-data key when the sprite's frames pass it.
+// Key frames: a part's user-data key sits on its animation's middle frame, but a part that reports a position keys on
+// frame 0, as the real effects held it (where to stand is read before the animation plays, the hit comes later).
 using UnityEngine;
 
 public class SsPart {

@@ -106,7 +106,7 @@ public class SsSprite : MonoBehaviour {
 				return part;
 			}
 		}
-		SsPart made = new SsPart (this, name, Animation.UserDataFrame);
+		SsPart made = new SsPart (this, name, name.EndsWith ("position") ? 0 : Animation.UserDataFrame);
 		parts.Add (made);
 		return made;
 	}
@@ -116,7 +116,14 @@ public class SsSprite : MonoBehaviour {
 	}
 
 	void Update () {
-		if (!playing || Animation == null) {
+		if (Animation == null) {
+			return;
+		}
+		if (!playing) {
+			// Held on a frame: the player still evaluates it, so its keys are raised (once).
+			if (!finished && lastFrame < (int)Math.Floor (_animeFrame)) {
+				PassFrames ((int)Math.Floor (_animeFrame), changes);
+			}
 			return;
 		}
 		SsAnimation anime = Animation;
@@ -145,13 +152,14 @@ public class SsSprite : MonoBehaviour {
 		PassFrames ((int)Math.Floor (_animeFrame), change);
 	}
 
-	/// <summary>Raises the user-data keys of the frames after the last one passed, up to the given one; false if a key handler changed the animation.</summary>
+	/// <summary>Raises the user-data keys of the frames after the last one passed, up to the given one; false if a key handler changed the animation or played/paused it.</summary>
 	bool PassFrames (int upTo, int change) {
 		int after = lastFrame;
+		bool was = playing;
 		lastFrame = upTo;
 		foreach (SsPart part in parts.ToArray ()) {
 			part.PassFrames (after, upTo);
-			if (changes != change || !playing) {
+			if (changes != change || playing != was) {
 				return false;
 			}
 		}

@@ -94,10 +94,15 @@ namespace UnityEngine
 		{
 			List<object> items = new List<object>();
 			bool isObject = et == typeof(GameObject);
+			// The lines of the owner's own class, else those of the nearest base class that has some (pages that share a
+			// field hold different elements).
+			string key = f.DeclaringType.Name + "." + f.Name;
+			for (Type t = owner.GetType(); t != f.DeclaringType; t = t.BaseType)
+				if (Extra.Exists(l => l.owner == t.Name + "." + f.Name)) { key = t.Name + "." + f.Name; break; }
 			if (isObject || typeof(Component).IsAssignableFrom(et))
 				foreach (var line in Extra)
 				{
-					if (line.owner != f.DeclaringType.Name + "." + f.Name) continue;
+					if (line.owner != key) continue;
 					GameObject go = owner.gameObjectRef;
 					foreach (string part in (line.path ?? "").Split('/'))
 						if (part.Length > 0) go = Child(go, part);
@@ -137,8 +142,14 @@ namespace UnityEngine
 				(Component c, int depth) = queue.Dequeue();
 				for (Type t = c.GetType(); t != null && Own(t); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(Flags))
-						if (Cloner.Serialized(f) && f.GetValue(c) == null) FillField(c, f, depth, top, queue);
+						if (Cloner.Serialized(f) && (f.GetValue(c) == null || EmptyList(f.GetValue(c)))) FillField(c, f, depth, top, queue);
 			}
+		}
+
+		// An empty array or list the class starts with: what the scene held replaces it, as the engine's loading does.
+		static bool EmptyList(object v)
+		{
+			return v is System.Collections.IList l && l.Count == 0 && (v is Array || v.GetType().IsGenericType);
 		}
 
 		// The game's components on go and below it, with their depth below the object the build started from.
@@ -264,7 +275,7 @@ namespace UnityEngine
 				foreach (Component x in level)
 					foreach (Component h in HeldAll(x))
 					{
-						if (!seen.Add(h)) continue;
+						if (h == owner || !seen.Add(h)) continue;
 						if (h != owner && type.IsInstanceOfType(h)) return h;
 						next.Add(h);
 					}
