@@ -352,6 +352,9 @@ namespace Game.Player
 			("TsuigekiManager.white", "", new[] { "TsuigekiFlash", "UISprite" }),
 			("TsuigekiManager.infotext", "", new[] { "UISprite" }),
 			("GameScene", "GameViewController/Main Camera", new[] { "UnityEngine.Camera" }),
+			// The unit art panel's six backings, faded with it.
+			("UnitArtComponent.bg_list", "bg0", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg1", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg2", new[] { "UISprite" }),
+			("UnitArtComponent.bg_list", "bg3", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg4", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg5", new[] { "UISprite" }),
 			// ---- Issue 11 (battle-special-2): end
 			// ---- Issue 17, the debug scenes of the battle and the result (helper "debug-battle"): begin
 			// The result scene's own view controller, which Debug_Result's field held.

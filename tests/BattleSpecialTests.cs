@@ -74,6 +74,9 @@ public class BattleSpecialTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
+	internal void StartQuestPublic() { StartQuest(); }
+	internal void DoPublic(params string[] lines) { Do(lines); }
+
 	// The screen points of a path over adjacent coins of one kind (of the given kind, if any), as "X Y X Y ...".
 	static string Chain(int length = 3, ActionType kind = ActionType.NONE)
 	{
