@@ -1,38 +1,26 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is one static world, so tests that drive it must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
 /// The game's client against the server stand-in, through RootManager.Initialize on the RootScene
 /// the player builds (issue 7).
 /// </summary>
 [Collection("Engine")]
-public class ApiTests : IDisposable
+public class ApiTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "apitests-" + Guid.NewGuid().ToString("N"));
 	readonly RootManager root;
 
 	GameServer.Server server { get { return Start.Server; } }
 
-	public ApiTests()
+	public ApiTests() : base("apitests")
 	{
 		Start.Game(dir);
 		Engine.Run(2f);
 		root = GameObject.Find("RootManager").GetComponent<RootManager>();
-	}
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
 
 	// A new device: sign-in finds no player and the sign-up scene opens; the player registers, and the

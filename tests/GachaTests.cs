@@ -8,55 +8,14 @@ using Xunit;
 
 // Issue 14: the gacha screen (normal, paid, free draws, single and multiple), driven by the player's commands.
 [Collection("Engine")]
-public class GachaTests : IDisposable
+public class GachaTests : GameTest
 {
-	const string Device = "200000014";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "gacha-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
-
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
-	static string Label(string path)
-	{
-		return Shell.Find(path).GetComponent<UILabel>().text;
-	}
+	public GachaTests() : base("gacha-tests", "200000014", 30f) { }
 
 	// A device past the tutorials, signed in from the title, on the gacha top.
 	void OpenGacha(Action<GameServer.Player> setUp = null)
 	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
+		Register();
 		if (setUp != null) setUp(Player);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
@@ -71,13 +30,7 @@ public class GachaTests : IDisposable
 	// A device at the tutorial's gacha step (flow_tutorial_state 1): the title opens the gacha screen.
 	void OpenTutorialGacha()
 	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 1);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
+		Register(1);
 		Player.Set("credit", 0);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
@@ -111,7 +64,7 @@ public class GachaTests : IDisposable
 	{
 		OpenGacha(p => p.Set("gacha_point", 450));
 		Do("tap paidgachabtn", "wait 1");
-		Assert.Equal("450", Label("gachapointNum"));
+		Assert.Equal("450", Text("gachapointNum"));
 		Do("tap normalgachapanel_cs/singleBtn");
 		WaitFor(() => Root.data.gachaAwardWeaponDataList != null);
 		Assert.Equal(250, Player.Get("gacha_point"));
@@ -119,7 +72,7 @@ public class GachaTests : IDisposable
 		GachaAwardWeaponData award = Assert.Single(Root.data.gachaAwardWeaponDataList);
 		Assert.Equal(award.weaponId, Root.data.weaponPocketList.GetWeaponPocketDataById(award.pocketId).weaponId);
 		PlaySingle();
-		Assert.Equal("250", Label("gachapointNum"));
+		Assert.Equal("250", Text("gachapointNum"));
 		Assert.Contains(Player.pockets, x => (string)x["id"] == award.pocketId);
 	}
 
@@ -150,12 +103,12 @@ public class GachaTests : IDisposable
 	{
 		OpenGacha(p => p.Set("gacha_point", 200));
 		Do("tap freegachabtn", "wait 1");
-		Assert.Equal("200", Label("Freepoint"));
+		Assert.Equal("200", Text("Freepoint"));
 		Do("tap FreeGachaButton");
 		WaitFor(() => Root.data.gachaAwardWeaponDataList != null);
 		Assert.Equal(0, Player.Get("gacha_point"));
 		PlaySingle();
-		Assert.Equal("0", Label("Freepoint"));
+		Assert.Equal("0", Text("Freepoint"));
 	}
 
 	[Fact]

@@ -1,24 +1,13 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using Game.Player;
 using UnityEngine;
 using Xunit;
 
 // Issue 8: the game started as the player starts it, driven by the player's own commands.
 [Collection("Engine")]
-public class PlayerTests : IDisposable
+public class PlayerTests : GameTest
 {
-	const string Device = "200000001";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "player-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
+	public PlayerTests() : base("player-tests", "200000001") { }
 
 	void Begin()
 	{
@@ -29,28 +18,8 @@ public class PlayerTests : IDisposable
 	// A device the server already knows, past the tutorials, so the title routes to QuestScene.
 	void BeginRegistered()
 	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		GameServer.Player p = Start.Server.State.FindPlayer(Device);
-		p.Set("flow_tutorial_state", 4);
-		p.Set("compose_tutorial_state", 1);
-		p.Set("evolution_tutorial_state", 1);
+		Register();
 		Engine.Run(1.5f);
-	}
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
 	}
 
 	[Fact]

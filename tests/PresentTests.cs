@@ -8,59 +8,27 @@ using Xunit;
 
 // Issue 15: the present box and the options screen, driven by the player's commands.
 [Collection("Engine")]
-public class PresentTests : IDisposable
+public class PresentTests : GameTest
 {
-	const string Device = "200000015";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "present-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	// What the game prints (the stand-ins' reports of web views, pages and dialogs).
 	readonly StringWriter printed = new StringWriter();
 
-	public PresentTests()
+	public PresentTests() : base("present-tests", "200000015")
 	{
 		Console.SetOut(printed);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		Console.SetOut(console);
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
-
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
-	}
-
-	// A device the server already knows, past the tutorials (the title routes it to QuestScene).
-	void Begin()
-	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
+		base.Dispose();
 	}
 
 	// Signs in from the title, closes the news, then opens the scene with its footer button.
 	void Open(string button, string method, string scene)
 	{
-		if (Start.Server == null) Begin();
+		if (Start.Server == null) Register();
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.popup.webView.gameObject.activeSelf);
@@ -79,13 +47,11 @@ public class PresentTests : IDisposable
 
 	static PresentViewController Box { get { return GameObject.Find("PresentViewController").GetComponent<PresentViewController>(); } }
 
-	static string Text(string path) { return Shell.Find(path).GetComponent<UILabel>().text; }
-
 	// The box lists the presents, newest first, each with its sender, shortened message and icon.
 	[Fact]
 	public void BoxListsPresentsWithTheirMessages()
 	{
-		Begin();
+		Register();
 		Give("debug/increment", "kind", "credit", "value", "1000");
 		Give("serial/send", "type", "preregist", "code", "PREREG0001");
 		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
@@ -106,7 +72,7 @@ public class PresentTests : IDisposable
 	[Fact]
 	public void ReceivingAddsThePresentAndRemovesIt()
 	{
-		Begin();
+		Register();
 		Give("debug/increment", "kind", "credit", "value", "1000");
 		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
 		Assert.Equal("3,000", Text("header/creditOutput"));
@@ -125,7 +91,7 @@ public class PresentTests : IDisposable
 	[Fact]
 	public void ReceiveAllEmptiesTheBox()
 	{
-		Begin();
+		Register();
 		Give("debug/increment", "kind", "credit", "value", "1000");
 		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
 		int pockets = Player.pockets.Count;
@@ -146,7 +112,7 @@ public class PresentTests : IDisposable
 	[Fact]
 	public void WeaponPresentFillsAPocketAndFullPocketsRefuse()
 	{
-		Begin();
+		Register();
 		Player.Set("max_weapon_pocket", Player.pockets.Count);
 		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
 		int pockets = Root.data.weaponPocketList.list.Count;
@@ -202,7 +168,7 @@ public class PresentTests : IDisposable
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
 
 		Start.Stop();
-		Begin();
+		Register();
 		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
 		Assert.True(Root.sound.volume.MuteBGM);
 		Assert.False(Root.sound.volume.MuteSE);
@@ -249,7 +215,7 @@ public class PresentTests : IDisposable
 	[Fact]
 	public void InvitationAndPreRegistrationCodesBringTheirRewards()
 	{
-		Begin();
+		Register();
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000016" }, { "char_id", "1" } });
 		GameServer.Player friend = Start.Server.State.FindPlayer("200000016");
 		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
@@ -311,7 +277,7 @@ public class PresentTests : IDisposable
 	[Fact]
 	public void CreditPurchaseShowsItsOfferAndIsRefusedAsUnpaid()
 	{
-		Begin();
+		Register();
 		Player.Set("credit", 0);
 		Open("gachaSceneButton", "onClickGachaButton", "GachaScene");
 		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn", "wait 1");

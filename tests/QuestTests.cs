@@ -1,68 +1,15 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using Game.Player;
 using UnityEngine;
 using Xunit;
 
 // Issue 9: the quest screen (world map, area map, quest start, its popups), driven by the player's commands.
 [Collection("Engine")]
-public class QuestTests : IDisposable
+public class QuestTests : GameTest
 {
-	const string Device = "200000009";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+	public QuestTests() : base("quest-tests", "200000009") { }
 
 	static QuestViewController Quest { get { return GameObject.Find("QuestViewController").GetComponent<QuestViewController>(); } }
-
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
-	// A device the server knows, past the tutorials, signed in from the title; the news and the login bonus
-	// (when the server gives one) are closed unless asked to stay.
-	void SignIn(bool closePopups = true, Action<GameServer.Player> setUp = null)
-	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
-		if (setUp != null) setUp(Player);
-		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		if (!closePopups) return;
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
-	}
 
 	void OpenQuest(int questId)
 	{

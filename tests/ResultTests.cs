@@ -1,73 +1,25 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Game.Player;
 using UnityEngine;
 using Xunit;
 
 // Issue 12: the result screen after a cleared quest, opened as BattleStateManager.ResultEnd opens it after a win.
 [Collection("Engine")]
-public class ResultTests : IDisposable
+public class ResultTests : GameTest
 {
-	const string Device = "200000012";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "result-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+	public ResultTests() : base("result-tests", "200000012", 30f) { }
 
 	static GameResultViewController Result { get { return GameObject.Find("GameResultViewController").GetComponent<GameResultViewController>(); } }
-
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
-	static string Text(string path)
-	{
-		return Shell.Find(path).GetComponent<UILabel>().text;
-	}
 
 	// Signs in past the tutorials with some exp (weapon 6 already met, weapon 8 not), starts quest 1 whose bronze box
 	// is dropped by the enemy at dropIndex of its second battle (0: weapon 8, 1: weapon 6), wins it with these skill
 	// counts and opens the result as BattleStateManager.ResultEnd does.
 	void WinQuest1(int exp, int dropIndex, int great = 0, int good = 0, int finish = 0)
 	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
-		Player.Set("exp", exp);
-		Player.weaponHistory[6] = '1';
-		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		SignIn(true, p => {
+			p.Set("exp", exp);
+			p.weaponHistory[6] = '1';
+		});
 
 		bool started = false;
 		Root.api.onCompleteLoadQuestStartData += () => started = true;
