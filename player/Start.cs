@@ -238,37 +238,37 @@ namespace Game.Player
 			// Issue 17: end
 			// ---- Issue 13, the deck screen (DeckScene, helper "deck-run"): begin. List fields are keyed by the holder's own class.
 			("RootScene", "EnterFrameController", new[] { "EnterFrameController" }),
-			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
+			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-78,110,0" }),
+			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-26,110,0" }),
+			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=26,110,0" }),
+			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=78,110,0" }),
 			("DeckDeckInfoVIewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
 			("DeckDeckInfoVIewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
 			("DeckDeckInfoVIewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
 			("DeckDeckInfoVIewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
 			("DeckHenseiPageViewController.deckinfoviews", "currentDeckInfoView", new[] { "DeckDeckInfoVIewController" }),
 			("DeckScene", "DeckViewController/henseiview/rensadropview", new[] { "GameFloatRensaDropViewController", "GameFloatRensaDropViewUpdateController" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea4", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea5", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckKyoukaPageViewController.dropareas", "droparea6", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSinkaPageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSinkaPageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSinkaPageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSinkaPageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea4", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea5", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea6", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea7", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea8", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
-			("DeckSalePageViewController.dropareas", "droparea9", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,170,0" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-130,100,0" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-78,100,0" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-26,100,0" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea4", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=26,100,0" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea5", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=78,100,0" }),
+			("DeckKyoukaPageViewController.dropareas", "droparea6", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=130,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,170,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-52,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=52,100,0" }),
+			("DeckSalePageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-104,170,0" }),
+			("DeckSalePageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-52,170,0" }),
+			("DeckSalePageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,170,0" }),
+			("DeckSalePageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=52,170,0" }),
+			("DeckSalePageViewController.dropareas", "droparea4", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=104,170,0" }),
+			("DeckSalePageViewController.dropareas", "droparea5", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-104,118,0" }),
+			("DeckSalePageViewController.dropareas", "droparea6", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-52,118,0" }),
+			("DeckSalePageViewController.dropareas", "droparea7", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,118,0" }),
+			("DeckSalePageViewController.dropareas", "droparea8", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=52,118,0" }),
+			("DeckSalePageViewController.dropareas", "droparea9", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=104,118,0" }),
 			("DeckKyoukaPageViewController.scrollList", "", new[] { "UIPanel" }),
 			("DeckDropInfoGTP.gtp_stars", "gtp_star0", new[] { "UISprite" }),
 			("DeckDropInfoGTP.gtp_stars", "gtp_star1", new[] { "UISprite" }),
@@ -306,6 +306,12 @@ namespace Game.Player
 			("DeckScene", "DeckViewController/result_sinka_view/shousai/skillInfoView_2", new[] { "GameFloatRensaDropViewController" }),
 			("DeckScene", "DeckViewController/result_sinka_view/shousai/skillInfoView_3", new[] { "GameFloatRensaDropViewController" }),
 			("DeckZukanPageViewController.zukanIcon", "", new[] { "DeckZukanIconController", "UnityEngine.BoxCollider" }),
+						// The UI camera's object holds the camera it sees through; the deck is laid out in half-size units (2 screen
+			// pixels each, 1/284 of the camera's world unit); the icons and drop areas are pressed and dropped on by touch.
+			("RootScene", "NavigationManager/uicamera", new[] { "UnityEngine.Camera" }),
+			("DeckScene", "DeckViewController", new[] { "UnityEngine.Transform localScale=0.003521127,0.003521127,0.003521127" }),
+			("DeckKyoukaPageViewController.Prefab_IconBtn", "", new[] { "UnityEngine.BoxCollider size=52,52,1", "UIButtonMessage trigger=OnPress functionName=OnPressIconBtn_Kyouka",
+				"UIButtonMessage trigger=OnRelease functionName=OnReleaseIconBtn_Kyouka", "UIButtonMessage functionName=OnClickIconBtn_Kyouka" }),
 			// ---- Issue 13: end
 			// Issue 14, the gacha screen (GachaScene): begin
 			("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
@@ -366,6 +372,14 @@ namespace Game.Player
 			// ---- Issue 17 (debug-battle): end
 		};
 
+		// Values a test scene's objects held in the editor's inspector, set as the scene opens (before any Start): the script
+		// the scene was made for, the object's path under RootScene, its component, the field and the value.
+		public static readonly (string script, string path, Type component, string field, object value)[] Held = {
+			// Issue 17 (debug-battle-2): BattleTest's scene signs in a player past the tutorials, its RootManager marked so
+			// (the title would set it); the battle then starts without the tutorial's steps.
+			("BattleTest", "RootManager", typeof(RootManager), "questTutorialFinished", true),
+		};
+
 		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene.
 		public static readonly string[] Hidden = {
 			"AlertManager/normal", "AlertManager/serial", "AlertManager/tips", "AlertManager/purchase",
@@ -408,6 +422,12 @@ namespace Game.Player
 			}
 			RootScene.transform.Find("RootManager").gameObject.tag = "RootManager";
 			if (scene != null) SceneBuilder.BuildScene(scene);
+			foreach (var h in Held)
+			{
+				if (scene == null || Array.IndexOf(scripts ?? new string[0], h.script) < 0) continue;
+				Component c = RootScene.transform.Find(h.path).GetComponent(h.component);
+				c.GetType().GetField(h.field).SetValue(c, h.value);
+			}
 			return RootScene;
 		}
 

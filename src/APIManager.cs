@@ -610,16 +610,23 @@ public class APIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows message and calls onCancel once the player closes it; when another alert is already
-	/// up (the caller's own), onCancel is called at once and that alert stays.
+	/// Shows message and calls onCancel once the player closes it; an alert still closing (its touch
+	/// block gone) is let finish first. When another alert stays up (the caller's own), onCancel is
+	/// called at once and that alert stays.
 	/// </summary>
 	private void Fail(string message, System.Action onCancel)
 	{
 		Debug.Log("APIManager : " + message);
+		StartCoroutine(ShowFailure(message, onCancel));
+	}
+
+	private IEnumerator ShowFailure(string message, System.Action onCancel)
+	{
+		while (root.alert != null && root.alert.isOpened && !root.alert.touchBlockCollider.activeSelf) yield return null;
 		if (root.alert == null || root.alert.isOpened)
 		{
 			if (onCancel != null) onCancel();
-			return;
+			yield break;
 		}
 		root.alert.ShowAlert(AlertType.NORMAL, "エラー", message, () => {
 			root.alert.HideAlert(() => {

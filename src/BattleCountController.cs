@@ -35,7 +35,20 @@ public class BattleCountController : MonoBehaviour
 
 	void Update()
 	{
-		if (label != null && label.gameObject.activeSelf && Time.time >= hideTime) label.gameObject.SetActive(false);
+		if (label != null && label.gameObject.activeSelf && Time.time >= hideTime) {
+			label.gameObject.SetActive(false);
+			OnCountFinished();
+		}
+	}
+
+	// The first tutorial goes on when the sign of its first battle (step 7) and of its second (step 14) is gone.
+	private void OnCountFinished()
+	{
+		RootManager root = GameObject.Find("RootManager").GetComponent<RootManager>();
+		if (root.questTutorialFinished || root.tutorial == null) return;
+		BattleStateManager stateManager = GameObject.Find("UI Root (2D)Battle").GetComponent<BattleStateManager>();
+		if (root.tutorial.stepId == 7) stateManager.onCountFinishedTutorial8();
+		else if (root.tutorial.stepId == 14) stateManager.ShowTutorialPanel15();
 	}
 
 	public void Destroy()

@@ -126,15 +126,35 @@ public class GameManager : MonoBehaviour
 		if (ROOT2D_fall == null) ROOT2D_fall = ROOT2D_coin;
 		if (ROOT2D_ef == null) ROOT2D_ef = ROOT2D_coin;
 		if (gsObject != null) gsObject.SetActive(false);
+		battleManager.gameManager = this;
+		battleManager.OnInitializeComplete += OnBattleInitializeComplete;
+		// The quest screen loads the quest before this scene opens. A test scene opened by itself signs in and loads
+		// it later, then starts the battle itself (BattleTest): the parts that read the deck wait for that load.
+		if (root.data == null || root.data.questStartData == null) return;
+		InitializeParts();
+		battleManager.Initialize();
+	}
+
+	void Start()
+	{
+		// RootManager has made its data and client by now (its Start runs first).
+		if (root != null && root.data.questStartData == null) root.api.onCompleteLoadQuestStartData += OnQuestStartDataLoaded;
+	}
+
+	private void OnQuestStartDataLoaded()
+	{
+		root.api.onCompleteLoadQuestStartData -= OnQuestStartDataLoaded;
+		InitializeParts();
+	}
+
+	private void InitializeParts()
+	{
 		if (gsInstance != null) gsInstance.Initialize(root);
 		if (uac != null) uac.initialize();
 		if (tsuigekiManager != null) {
 			tsuigekiManager.gameManager = this;
 			tsuigekiManager.Initialize();
 		}
-		battleManager.gameManager = this;
-		battleManager.OnInitializeComplete += OnBattleInitializeComplete;
-		battleManager.Initialize();
 	}
 
 	private void OnBattleInitializeComplete()

@@ -74,9 +74,6 @@ public class BattleSpecialTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
-	internal void StartQuestPublic() { StartQuest(); }
-	internal void DoPublic(params string[] lines) { Do(lines); }
-
 	// The screen points of a path over adjacent coins of one kind (of the given kind, if any), as "X Y X Y ...".
 	static string Chain(int length = 3, ActionType kind = ActionType.NONE)
 	{
@@ -380,6 +377,53 @@ public class BattleSpecialTests : IDisposable
 		WaitFor(() => !Board.isLock && !Param.isHissatsuTurn, 20f);
 		Assert.False(tm.ui_root.activeSelf);
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// The leader's unit art, once charged (its points gathered, its recharge turns run out): a tap on the samurai
+	// opens the panel, the run button fires it; its cut-in plays with its name, the points are spent, its recharge
+	// starts again and its enhancement (zan life at 150% for 3 turns) joins the quest's; then the battle goes on.
+	[Fact]
+	public void AChargedUnitArtFiresFromThePanelAndAddsItsEnhancement()
+	{
+		StartQuest();
+		UnitArtData art = Root.data.weaponPocketList.GetWeaponPocketDataById(Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId).unitArtData;
+		Status.zanPoint = Status.totsuPoint = Status.saiPoint = Status.gekiPoint = 10;
+		Status.rechargeTurn1 = 0;
+		Do("tap PanelBattle/samurai OnPressPlayer", "wait 1");
+		Assert.Contains("<unitskill_skillbtn>", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
+		Do("tap UnitArtComponent/artrunbtn onClickRunArtBtn", "wait 0.5");
+		Assert.Equal(10 - art.needZanPt, Status.zanPoint);
+		Assert.Equal(art.rechargeTurn, Status.rechargeTurn1);
+		WaitFor(() => Status.enhancements.Exists(e => e.pocketId == art.pocketId), 10f);
+		EnhancementData added = Status.enhancements.Find(e => e.pocketId == art.pocketId);
+		Assert.Equal(EnhancementData.EnhancementType.ZanHp, added.type);
+		Assert.Equal(150, added.ratio);
+		Assert.Equal(Root.data.deckList.GetCurrentDeckData().totalZanHp * 150 / 100 + Root.data.deckList.GetCurrentDeckData().totalTotsuHp
+			+ Root.data.deckList.GetCurrentDeckData().totalSaiHp + Root.data.deckList.GetCurrentDeckData().totalGekiHp, Status.totalHp);
+		WaitFor(() => !Board.isLock, 10f);
+		int hp = Status.enemies[0].hp;
+		Do("drag " + AttackChain());
+		WaitFor(() => Status.enemies[0].hp < hp);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// An art is ready only with its recharge run out and its points gathered: otherwise the run button is off.
+	[Fact]
+	public void AUnitArtIsOffWhileRechargingOrShortOfPoints()
+	{
+		StartQuest();
+		string leader = Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId;
+		UnitArtData art = Root.data.weaponPocketList.GetWeaponPocketDataById(leader).unitArtData;
+		Assert.True(art.rechargeTurn > 0 && art.needZanPt > 0);
+		Status.zanPoint = Status.totsuPoint = Status.saiPoint = Status.gekiPoint = 10;
+		Status.rechargeTurn1 = 1;
+		Assert.False(ArtUtil.GetActive(leader));
+		Status.rechargeTurn1 = 0;
+		Assert.True(ArtUtil.GetActive(leader));
+		Status.zanPoint = art.needZanPt - 1;
+		Assert.False(ArtUtil.GetActive(leader));
+		Do("tap PanelBattle/samurai OnPressPlayer", "wait 1");
+		Assert.Contains("<unitskill_skillbtn_off>", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
 	}
 
 	// The server's side of the continue: a ticket is spent, none left is refused.

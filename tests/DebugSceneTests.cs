@@ -338,4 +338,15 @@ public class DebugSceneTests : IDisposable
 		Assert.Equal(920, tsuigeki.cutinchara_cs.width);
 		Assert.NotNull(Root.data.questStatusData);
 	}
+
+	[Fact]
+	public void BattleTestSignsInLoadsTheQuestAndStartsTheBattle()
+	{
+		Registered("200000057");
+		Open("GameScene", "BattleTest");
+		SetUp("200000057");
+		GameManager board = Get<GameManager>("GameViewController/GameManagerObject");
+		WaitFor(() => board.blocks != null && board.blocks[0, 0] != null, 30f);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI library's UIButtonMessage (see DESIGN.md): on a click, sends functionName to target.
+// Stand-in for the NGUI library's UIButtonMessage (see DESIGN.md): on a click, press or release, sends functionName to target.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -6,6 +6,8 @@ public class UIButtonMessage : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
+		OnPress,
+		OnRelease,
 	}
 
 	public string functionName;
@@ -23,6 +25,11 @@ public class UIButtonMessage : MonoBehaviour
 	void OnClick ()
 	{
 		if (enabled && trigger == Trigger.OnClick) Send();
+	}
+
+	void OnPress (bool isPressed)
+	{
+		if (enabled && trigger == (isPressed ? Trigger.OnPress : Trigger.OnRelease)) Send();
 	}
 
 	void Send ()

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI library's UICamera (see DESIGN.md): delivers taps to the tapped object as OnPress and OnClick.
+// Stand-in for the NGUI library's UICamera (see DESIGN.md): delivers taps and the engine's touches to the object under them as OnPress and OnClick.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,6 +35,51 @@ public class UICamera : MonoBehaviour
 		mList.Remove(this);
 	}
 
+	// Where touch 0 went down, the object it pressed, and whether its release still makes a click.
+	GameObject mPressed;
+	Vector2 mPressPos;
+	bool mClick;
+
+	// NGUI's touch click threshold: a touch that moved further is a drag and makes no click.
+	const float ClickThreshold = 40f;
+
+	/// <summary>
+	/// The engine's touch 0, through the main camera onto the nearest box collider: OnPress(true) to the
+	/// object where it begins, OnPress(false) to that object where it ends, then OnClick if it ends on the same
+	/// object without having moved past the click threshold.
+	/// </summary>
+	void Update ()
+	{
+		Camera cam = GetComponent<Camera>();
+		if (cam == null || cam != mainCamera || Input.touchCount == 0) return;
+		Touch touch = Input.GetTouch(0);
+		if (touch.phase == TouchPhase.Began)
+		{
+			mPressPos = touch.position;
+			mClick = true;
+			mPressed = Hit(cam, touch.position);
+			if (mPressed != null) Press(mPressed);
+			return;
+		}
+		if (mPressed == null) return;
+		float dx = touch.position.x - mPressPos.x, dy = touch.position.y - mPressPos.y;
+		if (dx * dx + dy * dy > ClickThreshold * ClickThreshold) mClick = false;
+		if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) return;
+		GameObject go = mPressed;
+		mPressed = null;
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		if (mClick && Hit(cam, touch.position) == go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	// The object whose collider the ray through screen point p meets first, if a touch can reach it.
+	static GameObject Hit (Camera cam, Vector2 p)
+	{
+		RaycastHit hit;
+		if (!Physics.Raycast(cam.ScreenPointToRay(new Vector3(p.x, p.y, 0f)), out hit)) return null;
+		GameObject go = hit.collider.gameObject;
+		return Lands(go) ? go : null;
+	}
+
 	/// <summary>
 	/// A tap on go, as NGUI delivers one: OnPress(true), OnPress(false), then OnClick; a text input
 	/// tapped gets the focus and any other loses it. Returns false when the tap does not reach go: it
@@ -44,6 +89,15 @@ public class UICamera : MonoBehaviour
 	/// </summary>
 	public static bool Tap (GameObject go)
 	{
+		if (!Lands(go)) return false;
+		Press(go);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	static bool Lands (GameObject go)
+	{
 		if (go == null || !go.activeInHierarchy) return false;
 		foreach (UICamera c in mList)
 			if (c != null && c.enabled && c.gameObject.activeInHierarchy && !c.useTouch) return false;
@@ -52,16 +106,16 @@ public class UICamera : MonoBehaviour
 		UIImageButton button = go.GetComponent<UIImageButton>();
 		if (button != null && !button.isEnabled) return false;
 		UICamera owner = Over(go.transform);
-		if (owner != null && !owner.enabled) return false;
+		return owner == null || owner.enabled;
+	}
 
+	// A press on go: a text input pressed gets the focus and any other loses it.
+	static void Press (GameObject go)
+	{
 		if (UIInput.focus != null && UIInput.focus.gameObject != go) UIInput.focus.selected = false;
 		UIInput input = go.GetComponent<UIInput>();
 		if (input != null && input.enabled) input.selected = true;
-
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		return true;
 	}
 
 	/// <summary>The nearest UICamera on t, above it, or beside one of those (NGUI's camera sits under the root).</summary>

@@ -78,14 +78,43 @@ namespace UnityEngine
 			}
 		}
 
+		// An entry is a class name, then any settings the scene gave that component ("field=value", a vector as
+		// "x,y,z"); within a line the k-th entry of a class is the object's k-th component of it (Transform: its own).
 		static void AddComponents(GameObject go, string[] components)
 		{
-			foreach (string c in components ?? new string[0])
+			Dictionary<Type, int> seen = new Dictionary<Type, int>();
+			foreach (string entry in components ?? new string[0])
 			{
-				Type t = Engine.FindType(c);
-				if (t == null) Engine.LogError("SceneBuilder: no component class named '" + c + "'");
-				else if (go.GetComponent(t) == null) go.AddComponent(t);
+				string[] parts = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				Type t = Engine.FindType(parts[0]);
+				if (t == null) { Engine.LogError("SceneBuilder: no component class named '" + parts[0] + "'"); continue; }
+				int k;
+				seen.TryGetValue(t, out k);
+				seen[t] = k + 1;
+				List<Component> have = new List<Component>(go.GetComponents<Component>()).FindAll(c => t.IsInstanceOfType(c));
+				Component comp = k < have.Count ? have[k] : go.AddComponent(t);
+				for (int i = 1; i < parts.Length; i++) Set(comp, parts[i]);
 			}
+		}
+
+		static void Set(Component c, string setting)
+		{
+			int eq = setting.IndexOf('=');
+			string name = setting.Substring(0, eq), text = setting.Substring(eq + 1);
+			const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			PropertyInfo p = c.GetType().GetProperty(name, any);
+			FieldInfo f = p == null ? c.GetType().GetField(name, any) : null;
+			if (p == null && f == null) { Engine.LogError("SceneBuilder: " + c.GetType().Name + " has no " + name); return; }
+			Type type = p != null ? p.PropertyType : f.FieldType;
+			object value;
+			if (type.IsEnum) value = Enum.Parse(type, text);
+			else if (type == typeof(Vector3))
+			{
+				float[] v = Array.ConvertAll(text.Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+				value = new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
+			}
+			else value = Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+			if (p != null) p.SetValue(c, value); else f.SetValue(c, value);
 		}
 
 		// An array or list field holds one element for each Extra line naming it ("Class.field"), in line order, at the
