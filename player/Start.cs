@@ -236,6 +236,13 @@ namespace Game.Player
 			("UIButtonScene", "UIButtonActivate", new[] { "UnityEngine.BoxCollider" }),
 			("UIButtonScene", "UIButtonKeyBinding", new[] { "UIButtonActivate" }),
 			// Issue 17: end
+			// Issue 11, the leader tap float's own three chain-drop rows, the drops' panel (helper "battle-special-3"): begin
+			("GameViewController.float_leadertap", "rensaDropView1", new[] { "GameFloatRensaDropViewController" }),
+			("GameViewController.float_leadertap", "rensaDropView2", new[] { "GameFloatRensaDropViewController" }),
+			("GameViewController.float_leadertap", "rensaDropView3", new[] { "GameFloatRensaDropViewController" }),
+			// What a beaten enemy drops pops up on the battle panel, where the enemies stand.
+			("EnemyManager.panelBattle", "../../PanelBattle", new string[0]),
+			// Issue 11: end
 			// ---- Issue 13, the deck screen (DeckScene, helper "deck-run"): begin. List fields are keyed by the holder's own class.
 			("RootScene", "EnterFrameController", new[] { "EnterFrameController" }),
 			("DeckHenseiPageViewController.dropareas", "currentDeckInfoView/droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-78,110,0" }),
@@ -256,9 +263,12 @@ namespace Game.Player
 			("DeckKyoukaPageViewController.dropareas", "droparea5", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=78,100,0" }),
 			("DeckKyoukaPageViewController.dropareas", "droparea6", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=130,100,0" }),
 			("DeckSinkaPageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,170,0" }),
-			("DeckSinkaPageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-52,100,0" }),
-			("DeckSinkaPageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,100,0" }),
-			("DeckSinkaPageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=52,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-130,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-78,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea3", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-26,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea4", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=26,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea5", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=78,100,0" }),
+			("DeckSinkaPageViewController.dropareas", "droparea6", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=130,100,0" }),
 			("DeckSalePageViewController.dropareas", "droparea0", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-104,170,0" }),
 			("DeckSalePageViewController.dropareas", "droparea1", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=-52,170,0" }),
 			("DeckSalePageViewController.dropareas", "droparea2", new[] { "DeckDropAreaController", "UnityEngine.BoxCollider size=48,48,1", "UnityEngine.Transform localPosition=0,170,0" }),
@@ -370,14 +380,37 @@ namespace Game.Player
 			("Debug_Skill.skillNeedCommand", "", new[] { "UILabel" }),
 			("Debug_Skill.skillNeedcomboNum", "", new[] { "UILabel" }),
 			// ---- Issue 17 (debug-battle): end
+			// ---- Issue 17, the rage cut-in's debug scene (Debug_IKariScene, helper "debug-battle-2"): begin. OugiManager is
+			// only in this scene, which left its gameManager empty; its parts call back the object it is on ("..").
+			("Debug_IKariScene", "IkariCamera", new[] { "UnityEngine.Camera" }),
+			("OugiManager.gameManager", null, null),
+			("OugiManager.bg", "", new[] { "Bg", "UISprite" }),
+			("OugiManager.wave", "", new[] { "WaveAnimation" }),
+			("OugiManager.wave", "Wave", new[] { "UISprite" }),
+			("OugiManager.text1", "", new[] { "IkariText", "UISprite" }),
+			("OugiManager.text2", "", new[] { "IkariText", "UISprite" }),
+			("OugiManager.white", "", new[] { "White", "UISprite" }),
+			("OugiManager.up", "", new[] { "FlickBG", "UISprite" }),
+			("OugiManager.down", "", new[] { "FlickBG", "UISprite" }),
+			("OugiManager.chara1", "", new[] { "Chara1", "UISprite" }),
+			("OugiManager.chara2", "", new[] { "Chara2", "UISprite" }),
+			("OugiManager.zancnt", "", new[] { "ZanCount" }),
+			("OugiManager.slider", "", new[] { "TimeBarControl", "UISlider" }),
+			("ZanCount.zan", "", new[] { "UISprite" }),
+			("ZanCount.num", "", new[] { "UILabel" }),
+			("TimeBarControl.bar", "", new[] { "UISprite" }),
+			("Bg.ikaricomponent", "..", new string[0]),
+			("IkariText.ikaricomponent", "..", new string[0]),
+			("Chara1.ikaricomponent", "..", new string[0]),
+			("Chara2.ikaricomponent", "..", new string[0]),
+			// ---- Issue 17 (debug-battle-2): end
 		};
 
-		// Values a test scene's objects held in the editor's inspector, set as the scene opens (before any Start): the script
-		// the scene was made for, the object's path under RootScene, its component, the field and the value.
-		public static readonly (string script, string path, Type component, string field, object value)[] Held = {
+		// Lines held only by the scene made for one script, added when that script is opened: the script, a line as in Scene.
+		public static readonly (string script, (string owner, string path, string[] components) line)[] ForScript = {
 			// Issue 17 (debug-battle-2): BattleTest's scene signs in a player past the tutorials, its RootManager marked so
-			// (the title would set it); the battle then starts without the tutorial's steps.
-			("BattleTest", "RootManager", typeof(RootManager), "questTutorialFinished", true),
+			// (the title would set it), so the battle starts without the tutorial's steps.
+			("BattleTest", ("RootScene", "RootManager", new[] { "RootManager questTutorialFinished=true" })),
 		};
 
 		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene.
@@ -412,6 +445,8 @@ namespace Game.Player
 			SceneBuilder.Extra.AddRange(Scene);
 			if (scene != null)
 				foreach (string s in scripts ?? new string[0]) SceneBuilder.Extra.Add((scene, s, new[] { s }));
+			foreach (var f in ForScript)
+				if (scene != null && Array.IndexOf(scripts ?? new string[0], f.script) >= 0) SceneBuilder.Extra.Add(f.line);
 
 			Application.loadedLevelName = scene ?? "RootScene";
 			RootScene = SceneBuilder.BuildScene("RootScene");
@@ -422,12 +457,6 @@ namespace Game.Player
 			}
 			RootScene.transform.Find("RootManager").gameObject.tag = "RootManager";
 			if (scene != null) SceneBuilder.BuildScene(scene);
-			foreach (var h in Held)
-			{
-				if (scene == null || Array.IndexOf(scripts ?? new string[0], h.script) < 0) continue;
-				Component c = RootScene.transform.Find(h.path).GetComponent(h.component);
-				c.GetType().GetField(h.field).SetValue(c, h.value);
-			}
 			return RootScene;
 		}
 

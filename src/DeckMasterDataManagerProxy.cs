@@ -49,7 +49,7 @@ public static class DeckMasterDataManagerProxy
 
 	public static string[] GetMyPocketIDs()
 	{
-		List<WeaponPocketData> list = root.data.weaponPocketList.list;
+		List<WeaponPocketData> list = ShowingTutorialPockets() ? tutorialPockets : root.data.weaponPocketList.list;
 		string[] ids = new string[list.Count];
 		for (int i = 0; i < ids.Length; i++) ids[i] = list[i].id;
 		return ids;
@@ -92,12 +92,24 @@ public static class DeckMasterDataManagerProxy
 
 	public static void RefreshMyPocketDataForKyoukaTutorial()
 	{
+		tutorialIsCompose = true;
 		SetTutorialPockets(root.tutorial.composePocketList);
 	}
 
 	public static void RefreshMyPocketDataForSinkaTutorial()
 	{
+		tutorialIsCompose = false;
 		SetTutorialPockets(root.tutorial.evolutionPocketList);
+	}
+
+	private static bool tutorialIsCompose;
+
+	// While the deck screen leads that tutorial, until it is cleared, the pages' own refreshes list the sample pockets.
+	private static bool ShowingTutorialPockets()
+	{
+		DeckViewController deck = DeckViewController.instance;
+		if (tutorialPockets.Count == 0 || deck == null || deck.isPlayingTut != (tutorialIsCompose ? 3 : 4)) return false;
+		return tutorialIsCompose ? !root.composeTutorialFinished : !root.evolutionTutorialFinished;
 	}
 
 	// The sample pockets become the deck's pocket list, oldest first (the order the tutorial

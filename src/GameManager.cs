@@ -160,6 +160,8 @@ public class GameManager : MonoBehaviour
 	private void OnBattleInitializeComplete()
 	{
 		battleManager.OnInitializeComplete -= OnBattleInitializeComplete;
+		// The first tutorial opens the board itself (NextTurn in its steps' callbacks).
+		if (isTutorial()) isLock = true;
 		QuestStatusData status = root.data.questStatusData;
 		if (!LoadBlockTable(status.puzzleTable)) {
 			for (int i = 0; i < WIDTH; i++) {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Game.Player;
@@ -440,4 +441,202 @@ public class BattleSpecialTests : IDisposable
 		Assert.Equal(0, Player.Get("continue_ticket"));
 	}
 
+	// ---- helper battle-special-3: drops, the leader tap and chain-drop floats, attack and heal unit arts.
+
+	// An enemy of the running battle (its index in the battle) that the next strike beats.
+	static void Frail(int i)
+	{
+		int id = Status.enemyRemaining + i;
+		Param.enemyManager.enemyLifeBarControllers[i].SetLifeValue(1);
+		if (Param.questEnemies[id].drawTypeId == 1) Param.enemyManager.bossController.power = 1;
+		else Param.enemyManager.zakoControllers[i].power = 1;
+		Status.enemies[id].hp = 1;
+	}
+
+	// Which enemy of each battle drops is the server's choice, sent with the quest start; the client keeps it.
+	[Fact]
+	public void TheServerChoosesWhichEnemyOfEachBattleDrops()
+	{
+		StartQuest();
+		IList drops = (IList)Player.quest["drop_enemy_indices"];
+		IList battles = (IList)Player.quest["battles"];
+		Assert.Equal(battles.Count, drops.Count);
+		Assert.Equal(battles.Count, Param.questStartData.dropEnemyIndices.Count);
+		for (int n = 0; n < drops.Count; n++)
+		{
+			Assert.Equal(Convert.ToInt32(drops[n]), Param.questStartData.dropEnemyIndices[n]);
+			Assert.InRange(Param.questStartData.dropEnemyIndices[n], 0, ((IList)((IDictionary)battles[n])["enemies"]).Count - 1);
+		}
+		// The quest's credit is shared by the battles, the last one taking what the shares leave.
+		int total = 0;
+		foreach (BattleData b in Param.questStartData.battles) total += b.awardCredit;
+		Assert.Equal(Root.masterData.quest.GetQuestDataById(1).awardCredit, total);
+		Assert.Equal(1, Param.questStartData.battles[1].bronzeDrop);
+	}
+
+	// The drop enemy, beaten, leaves its battle's coins (counted up in the header) and treasure boxes (bronze in
+	// quest 1's second battle), which join the quest's totals; the other enemy leaves nothing.
+	[Fact]
+	public void ABeatenDropEnemyLeavesCoinsAndTreasureBoxes()
+	{
+		StartQuest();
+		int credit1 = Param.questStartData.battles[0].awardCredit;
+		Assert.True(credit1 > 0);
+		Frail(0);
+		Do("drag " + AttackChain());
+		WaitFor(() => Status.credit == credit1);
+		Assert.NotNull(Shell.Find("PanelBattle/item_coin"));
+		WaitFor(() => Param.battleHeaderController.coin == credit1);
+		Assert.Equal(0, Status.bronzeDrop);
+
+		WaitFor(() => Status.battleCount == 2 && Param.enemyManager.enemyLifeBarControllers.Count == 2 && Param.stateManager.isActiveBattle && !Board.isLock, 40f);
+		int drop = Param.questStartData.dropEnemyIndices[1], other = 1 - drop;
+		int credit2 = Param.questStartData.battles[1].awardCredit;
+		Frail(other);
+		Param.enemyManager.enemyID = other;
+		Do("drag " + AttackChain());
+		WaitFor(() => Param.enemyManager.zakoControllers[other].isDie, 20f);
+		Do("wait 1");
+		Assert.Equal(credit1, Status.credit);
+		Assert.Null(Shell.Find("PanelBattle/takara_bronze"));
+		WaitFor(() => !Board.isLock && !Board.isWaitingNextTurnCall, 30f);
+		Frail(drop);
+		Do("drag " + AttackChain());
+		WaitFor(() => Status.bronzeDrop == 1, 20f);
+		Assert.Equal(credit1 + credit2, Status.credit);
+		Assert.NotNull(Shell.Find("PanelBattle/takara_bronze"));
+		WaitFor(() => Param.battleHeaderController.takara == 1, 5f);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// A tap on the life bar shows the leader weapon's skills: each slot its chain kinds, chains, name, attack at
+	// one chain and description; a slot without a skill says so. A tap on the float closes it.
+	[Fact]
+	public void ATapOnTheLeaderShowsItsSkillsAndATapClosesIt()
+	{
+		StartQuest();
+		GameViewController view = GameObject.Find("GameViewController").GetComponent<GameViewController>();
+		GameFloatLeaderTapVIewController tap = view.float_leadertap;
+		Assert.False(tap.image.gameObject.activeSelf);
+		Do("tap PanelBattleUI/lifeBar OnClickLifeBar");
+		Assert.True(tap.image.gameObject.activeInHierarchy && tap.cam.enabled);
+		Assert.Equal(1, view.floatingnum);
+		SkillData skill = Root.masterData.skill.GetSkillDataById(1);
+		Assert.Equal("攻撃力:" + BattleFormula.CalcSkill(skill.param0, Param.deckdata.leaderAtk, skill.reflectRate, 1), tap.label_a1.text);
+		Assert.Equal(skill.description + "とは", tap.label_d1.text);
+		Assert.Equal(skill.name, tap.rensaDropView1.label_m.text);
+		Assert.Equal("3連鎖", tap.rensaDropView1.label_xrensa.text);
+		Assert.Equal("drop_2", tap.rensaDropView1.drop1.spriteName);
+		Assert.True(tap.rensaDropView1.drop1.gameObject.activeInHierarchy && !tap.rensaDropView1.drop2.gameObject.activeSelf);
+		Assert.NotSame(tap.rensaDropView1, tap.rensaDropView2);
+		Assert.Equal("game_leadertap_m1_slash", tap.rensaDropView1.head.spriteName);
+		Assert.False(tap.label_a2.gameObject.activeSelf || tap.label_a3.gameObject.activeSelf);
+		Assert.True(tap.rensaDropView2.label_nasi.gameObject.activeSelf && tap.rensaDropView3.label_nasi.gameObject.activeSelf);
+		Do("tap float_leadertap/image OnClickLeaderTap");
+		Assert.False(tap.image.gameObject.activeSelf || tap.cam.enabled);
+		Assert.Equal(0, view.floatingnum);
+		// Not while a chain is being drawn.
+		view.gameManager.isTouching = true;
+		Do("tap PanelBattleUI/lifeBar OnClickLifeBar");
+		Assert.False(tap.image.gameObject.activeSelf);
+	}
+
+	// The chain-drop float of the battle menu shows the leader's first skill and, every 91 frames, the next of
+	// its three (none for an empty slot), back to the first.
+	[Fact]
+	public void TheMenusChainDropFloatCyclesThroughTheLeadersSkills()
+	{
+		StartQuest();
+		Do("tap btn_menu OnClickMenuButton");
+		GameFloatRensaDropViewController view = Shell.Find("float_menu/rensa_drop_view").GetComponent<GameFloatRensaDropViewController>();
+		Assert.True(view.isShowing);
+		Assert.Equal("斬撃", view.label_m.text);
+		Assert.Equal("game_leadertap_m1_slash", view.head.spriteName);
+		Assert.True(view.drop1.gameObject.activeSelf && view.label_xrensa.gameObject.activeSelf && !view.label_nasi.gameObject.activeSelf);
+		Engine.Run(91 / 30f);
+		Assert.Equal("game_leadertap_m2_slash", view.head.spriteName);
+		Assert.True(view.label_nasi.gameObject.activeSelf && !view.drop1.gameObject.activeSelf && !view.label_m.gameObject.activeSelf);
+		Engine.Run(91 / 30f);
+		Assert.Equal("game_leadertap_m3_slash", view.head.spriteName);
+		Engine.Run(91 / 30f);
+		Assert.Equal("game_leadertap_m1_slash", view.head.spriteName);
+		Assert.Equal("斬撃", view.label_m.text);
+		Assert.True(view.drop1.gameObject.activeSelf && !view.label_nasi.gameObject.activeSelf);
+	}
+
+	// Gives the deck's leader the unit art of a sub weapon's pocket (on the server, before the quest starts).
+	void LeaderArt(int art)
+	{
+		SignInOnly();
+		foreach (Dictionary<string, object> pocket in Player.pockets)
+			if ((string)pocket["id"] == (string)Player.decks[0]["leader_weapon_pocket_id"]) pocket["unit_art"] = art;
+	}
+
+	void SignInOnly()
+	{
+		Directory.CreateDirectory(dir);
+		Start.Game(dir);
+		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
+		Player.Set("flow_tutorial_state", 4);
+		Player.Set("compose_tutorial_state", 1);
+		Player.Set("evolution_tutorial_state", 1);
+	}
+
+	void FireLeaderArt()
+	{
+		Status.zanPoint = Status.totsuPoint = Status.saiPoint = Status.gekiPoint = 10;
+		Status.rechargeTurn1 = 0;
+		Do("tap PanelBattle/samurai OnPressPlayer", "wait 1");
+		Do("tap UnitArtComponent/artrunbtn onClickRunArtBtn", "wait 0.5");
+	}
+
+	// An attack art (8026000, totsu, ratio 300): when its cut-in ends the samurai strikes the target for the
+	// deck's totsu attack at the art's ratio, less the enemy's defence; then the battle goes on.
+	[Fact]
+	public void AnAttackUnitArtStrikesTheTargetAsTheFormulaSays()
+	{
+		LeaderArt(2);
+		StartQuest();
+		UnitArtData art = Root.data.weaponPocketList.GetWeaponPocketDataById(Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId).unitArtData;
+		Assert.Equal("突破", art.name);
+		Sturdy();
+		EnhancementData d = art.GetEnhancementDataList()[0];
+		Assert.Equal(8026000, d.type);
+		int expected = BattleFormula.CalcUnitArtAttack(d, Param.questEnemies[0], Status.enemies[0]);
+		Assert.True(expected > 0);
+		int hp = Status.enemies[0].hp;
+		FireLeaderArt();
+		Assert.Equal(10 - art.needTotsuPt, Status.totsuPoint);
+		WaitFor(() => Status.enemies[0].hp < hp, 15f);
+		Assert.Equal(hp - expected, Status.enemies[0].hp);
+		Assert.Equal(hp - expected, Param.enemyManager.enemyLifeBarControllers[0].GetLifeValue());
+		WaitFor(() => !Board.isLock && Param.id == "idle", 15f);
+		Assert.Equal("idle", Param.id);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// A heal art (8296000, ratio 30): the party gets back 30% of its full life (the bar shows it); then the battle
+	// goes on.
+	[Fact]
+	public void AHealUnitArtRestoresItsShareOfTheFullLife()
+	{
+		LeaderArt(3);
+		StartQuest();
+		UnitArtData art = Root.data.weaponPocketList.GetWeaponPocketDataById(Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId).unitArtData;
+		Assert.Equal("癒し", art.name);
+		EnhancementData d = art.GetEnhancementDataList()[0];
+		int heal = BattleFormula.CalcUnitArtHeal(d);
+		Assert.Equal(Root.data.deckList.GetCurrentDeckData().totalHp * 30 / 100, heal);
+		Param.lifeBarController.SetLifeValue(10);
+		Status.hp = 10;
+		int enemyHp = Status.enemies[0].hp;
+		FireLeaderArt();
+		Assert.Equal(10 - art.needSaiPt, Status.saiPoint);
+		WaitFor(() => Status.hp > 10, 15f);
+		Assert.Equal(10 + heal, Status.hp);
+		Assert.Equal(10 + heal, Param.lifeBarController.GetLifeValue());
+		Assert.Equal(enemyHp, Status.enemies[0].hp);
+		WaitFor(() => !Board.isLock && Param.id == "idle", 15f);
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
 }

@@ -308,8 +308,8 @@ public class DebugSceneTests : IDisposable
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The battle's debug panels run in GameScene. Its GameViewController.Awake starts the battle before anyone has signed
-	// in, which fails (GetSkill reads the deck) and is logged; the panels below do not need that battle.
+	// The battle's debug panels run in GameScene. Opened by itself, before anyone has signed in, its GameManager waits for a
+	// quest's data before it sets up its parts; the panels below do not need that battle.
 	[Fact]
 	public void DebugSkillWritesTheSkillIntoItsLabels()
 	{
@@ -346,7 +346,40 @@ public class DebugSceneTests : IDisposable
 		Open("GameScene", "BattleTest");
 		SetUp("200000057");
 		GameManager board = Get<GameManager>("GameViewController/GameManagerObject");
-		WaitFor(() => board.blocks != null && board.blocks[0, 0] != null, 30f);
+		BattleParamManager param = Get<BattleParamManager>("GameViewController/UI Root (2D)Battle");
+		WaitFor(() => board.blocks != null && board.blocks[0, 0] != null && param.enemyManager.enemyLifeBarControllers.Count > 0, 30f);
+		// Quest 1 of type 1, loaded after sign-in, its first battle on screen and the board open for the first turn.
+		Assert.Same(param.GetComponent<BattleStateManager>(), Get<BattleTest>("GameScene/BattleTest").battleStateManager);
+		Assert.Equal(1, Root.data.questStartData.id);
+		Assert.Equal(Root.data.questStartData.battleCount, param.battleMaxCount);
+		Assert.Equal(300, param.enemyManager.enemyLifeBarControllers[0].GetLifeValue());
+		Assert.Equal(Root.data.questStatusData.totalHp, param.lifeBarController.GetLifeValue());
+		int coins = 0;
+		foreach (BlockData d in board.blocks) if (d != null && d.block != null) coins++;
+		Assert.Equal(GameManager.WIDTH * GameManager.HEIGHT, coins);
+		Assert.False(board.isLock);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The rage cut-in plays, its slash window opens; each swipe of 50 pixels or more counts, shown by the counter, and
+	// the wave turns to the swipe. When the window closes the cut-in fades out and is ready again (no game manager).
+	[Fact]
+	public void DebugIKariPlaysTheRageCutInAndCountsTheSlashes()
+	{
+		Open("Debug_IKariScene", "Debug_IKari");
+		OugiManager ougi = Get<Debug_IKari>("Debug_IKariScene/Debug_IKari").ougimanager;
+		Assert.Null(ougi.gameManager);
+		Assert.Same(ougi.gameObject, ougi.bg.GetComponent<Bg>().ikaricomponent);
+		UISlider slider = ougi.slider.GetComponent<UISlider>();
+		WaitFor(() => slider.value < 1f, 5f);
+		Assert.Equal(1f, ougi.bg.GetComponent<UISprite>().alpha, 2);
+		Do("drag 100 300 300 500", "wait 0.2", "drag 400 600 200 200", "wait 0.2", "drag 300 300 310 310", "wait 0.2");
+		Assert.Equal("2", ougi.zancnt.GetComponent<ZanCount>().num.GetComponent<UILabel>().text);
+		Assert.Equal("shockwave_00007", Get<UISprite>("ougimanager/wave/Wave").spriteName);
+		Assert.Equal(45f, ougi.wave.transform.rotation.eulerAngles.z, 2);
+		WaitFor(() => slider.value == 1f && ougi.chara2.transform.localScale.x == 876f, 10f);
+		Assert.Equal(0f, ougi.bg.GetComponent<UISprite>().alpha, 2);
+		Assert.False(ougi.zancnt.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
 }

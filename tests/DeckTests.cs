@@ -19,6 +19,10 @@ public class DeckTests : IDisposable
 	{
 		Start.Stop();
 		Engine.Reset();
+		// The deck's per-frame callbacks sit in EnterFrameController's static registry, which outlives a run: a game
+		// ends with its process, these tests start many in one, so what a run left pending goes with it.
+		foreach (string field in new[] { "dictfunc", "dictremoval" })
+			((Dictionary<System.Action, System.Action>)typeof(EnterFrameController).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
 
@@ -223,9 +227,138 @@ public class DeckTests : IDisposable
 		}
 		Assert.Contains("purchase weapon_pocket_5 (精霊枠+5) for 100 coins: Cancel", printed.ToString());
 		Assert.Contains("APIManager : 購入がキャンセルされました。", printed.ToString());
+		// The message shows once the purchase alert has closed.
+		WaitFor(() => Shown("AlertManager/normal"));
+		Assert.Contains("購入がキャンセルされました。", Screen("AlertManager/normal"));
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.False(Root.alert.isOpened);
 		Assert.Equal(30, Player.Get("max_weapon_pocket"));
 		Assert.Equal(30, Root.data.userStatus.maxWeaponPocket);
 		Assert.Contains("label_katana_max \"30\"", Screen("homeview"));
+	}
+
+	// ---------------------------------------------------------------- dragging weapons into the slots
+
+	// Where the player touches an object of the deck: its screen point through the deck's camera, as "X Y".
+	static string At(GameObject go)
+	{
+		Vector3 p = Shell.Find("DeckViewController").GetComponent<DeckViewController>().cam.WorldToScreenPoint(go.transform.position);
+		return Math.Round(p.x) + " " + Math.Round(p.y);
+	}
+
+	static string At(string path) { return At(Shell.Find(path)); }
+
+	// The icon of a pocket on a page's list.
+	static GameObject Icon(string page, string pocketId)
+	{
+		foreach (Transform t in Shell.Find(page + "/layer_icon").transform)
+			if (t.gameObject.activeSelf && t.GetComponent<DeckIconBtnController>().pocketdata.m_pocket.id == pocketId) return t.gameObject;
+		throw new InvalidOperationException("no icon of " + pocketId + " on " + page);
+	}
+
+	// A finger held on the icon (so the list does not scroll), then drawn to the slot and lifted there.
+	void Drag(string page, string pocketId, string slot)
+	{
+		string from = At(Icon(page, pocketId));
+		Do("drag " + from + " " + from + " " + At(slot), "wait 0.5");
+	}
+
+	static DeckViewController Deck { get { return Shell.Find("DeckViewController").GetComponent<DeckViewController>(); } }
+
+	static DeckDropAreaController Slot(string path) { return Shell.Find(path).GetComponent<DeckDropAreaController>(); }
+
+	void Confirm()
+	{
+		WaitFor(() => Root.alert.isOpened && Shown("AlertManager/normal"));
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+	}
+
+	[Fact]
+	public void AWeaponDraggedIntoTheFormationChangesItAndSavingSendsIt()
+	{
+		OpenDeck(p => Give(p, "p9", 6));
+		OpenFormation();
+		Assert.Equal("529 596", At(Icon("henseiview", "p9")));
+		Assert.Equal("268 788", At("currentDeckInfoView/droparea1"));
+		Do("drag 529 596 529 596 268 788", "wait 0.5");
+		Assert.Equal("p9", Slot("currentDeckInfoView/droparea1").btn.pocketdata.m_pocket.id);
+		string info = Screen("currentDeckInfoView");
+		Assert.Contains("droparea1\n    image <icon_0006>", info);
+		Assert.Contains("label_costCurrent \"17\"", info);
+
+		Do("tap henseiview/btn_kyouka OnClickHensei");
+		Confirm();
+		WaitFor(() => Convert.ToString(Player.decks[0]["sub_weapon_pocket_id0"]) == "p9");
+		Assert.Equal("p1", Convert.ToString(Player.decks[0]["leader_weapon_pocket_id"]));
+		WaitFor(() => Root.data.deckList.GetCurrentDeckData().subWeaponPocketId0 == "p9");
+		Assert.Equal(17, Root.data.deckList.GetCurrentDeckData().totalCost);
+		WaitFor(() => Deck.currentPage == Deck.henseiview && !Root.alert.isOpened);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void EnhanceFromTheDraggedBaseAndMaterialsRaisesTheBaseAndShowsTheResult()
+	{
+		OpenDeck(p => { Give(p, "p9", 6); Give(p, "p10", 6); });
+		Do("tap homeview/btn3 OnClickHomeBtn_3");
+		WaitFor(() => Shown("kyoukaview/layer_icon"));
+		Drag("kyoukaview", "p1", "kyoukaview/droparea0");
+		Drag("kyoukaview", "p9", "kyoukaview/droparea1");
+		Drag("kyoukaview", "p10", "kyoukaview/droparea2");
+		Assert.Equal("p1", Slot("kyoukaview/droparea0").btn.pocketdata.m_pocket.id);
+		Assert.Equal("p10", Slot("kyoukaview/droparea2").btn.pocketdata.m_pocket.id);
+		string page = Screen("kyoukaview");
+		Assert.Contains("label_expGet \"400\"", page);
+		Assert.Contains("label_goldRequire \"550\"", page);
+
+		Do("tap kyoukaview/btn_kyouka OnClickKyouka");
+		Confirm();
+		WaitFor(() => Player.pockets.Count == 4);
+		Assert.Equal(2450, Player.Get("credit"));
+		WaitFor(() => Root.data.weaponPocketList.GetWeaponPocketDataById("p1").level == 2);
+		Assert.Null(Root.data.weaponPocketList.GetWeaponPocketDataById("p9"));
+		// The compose animation plays, then the result page shows the base's new level.
+		WaitFor(() => Deck.currentPage == Deck.result_kyouka_view, 30f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void EvolveFromTheDraggedWeaponTakesItsMaterialAndBecomesTheNextWeapon()
+	{
+		// Only a weapon at its max level evolves.
+		OpenDeck(p => { Give(p, "p9", 8); p.Set("credit", 6000); p.pockets[0]["level"] = 40; });
+		Do("tap homeview/btn4 OnClickHomeBtn_4");
+		WaitFor(() => Shown("sinkaview/layer_icon"));
+		Drag("sinkaview", "p1", "sinkaview/droparea0");
+		Assert.Equal("p1", Slot("sinkaview/droparea0").btn.pocketdata.m_pocket.id);
+		Assert.Equal("p9", Slot("sinkaview/droparea1").btn.pocketdata.m_pocket.id);
+		Assert.Contains("btn_kyouka [on]", Screen("sinkaview"));
+
+		Do("tap sinkaview/btn_kyouka OnClickSinka");
+		Confirm();
+		WaitFor(() => Player.pockets.Count == 4);
+		Assert.Equal(1000, Player.Get("credit"));
+		WaitFor(() => Root.data.weaponPocketList.GetWeaponPocketDataById("p1").weaponId == 2);
+		// The evolution's animation starts.
+		WaitFor(() => Deck.currentPage == Deck.enshutu_sinka_view && Deck.enshutu_sinka_view.isPlaying);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void SellTheDraggedWeaponForItsPrice()
+	{
+		OpenDeck(p => Give(p, "p9", 8));
+		Do("tap homeview/btn5 OnClickHomeBtn_5");
+		WaitFor(() => Shown("saleview/layer_icon"));
+		Drag("saleview", "p9", "saleview/droparea0");
+		Assert.Equal("p9", Slot("saleview/droparea0").btn.pocketdata.m_pocket.id);
+
+		Do("tap saleview/btn_kyouka OnClickSale");
+		WaitFor(() => Player.pockets.Count == 4);
+		Assert.Equal(3100, Player.Get("credit"));
+		WaitFor(() => Root.data.userStatus.credit == 3100);
+		Assert.Null(Root.data.weaponPocketList.GetWeaponPocketDataById("p9"));
+		Assert.Empty(Engine.Errors);
 	}
 
 	// ---------------------------------------------------------------- the rules, through the game's proxy

@@ -104,6 +104,113 @@ public class QuestTests : GameTest
 		Assert.Contains("quest1 \"はじまりの村  スタミナ 3  CLEAR\"", Shell.Show());
 	}
 
+	// The quests before `last` cleared on the server before sign-in.
+	static Action<GameServer.Player> ClearedUpTo(int last)
+	{
+		return p => {
+			for (int id = 1; id <= last; id++) p.cleared[id] = '1';
+			p.Set("cleared_quest_id", last);
+			p.Set("actpoint", 30);
+		};
+	}
+
+	// Plays a story quest from the map it is on and wins it (as BattleStateManager.ResultEnd would), back to the quest screen.
+	void WinQuest(int areaId, int placeId, int questId)
+	{
+		Do("tap areaGrid/area" + areaId);
+		WaitFor(() => Shown("placeGrid/place" + placeId));
+		Do("tap placeGrid/place" + placeId, "tap questGrid/quest" + questId, "tap AreaMapViewController/startButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);
+		Root.data.questStatusData.isCleared = true;
+		Root.navigation.PushViewController("GameResultScene");
+		WaitFor(() => Root.data.questAwardsData != null && Shown("GameResultViewController"), 40f);
+		Do("send GameResultViewController NextBtnClick");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened, 40f);
+	}
+
+	// Waits for the next popup of the queue and confirms it (or cancels it).
+	void Answer(AlertViewController alert, string title = null, bool confirm = true)
+	{
+		WaitFor(() => Root.alert.isOpened && Root.alert.current == alert);
+		if (title != null) Assert.Equal(title, alert.titleString);
+		Do("tap AlertManager/" + alert.name + (confirm ? "/confirmButton onClickConfirmButton" : "/cancelButton onClickCancelButton"), "wait 1");
+	}
+
+	// News and login bonus on arrival; clearing the first area's last quest then queues clear bonus, new area and review.
+	[Fact]
+	public void PopupQueueRunsInOrderAndTheNewAreaIsChosen()
+	{
+		SignIn(false, p => { ClearedUpTo(2)(p); p.loginDay--; });
+		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
+		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
+		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		Assert.True(Root.popup.loginBonusView.gameObject.activeSelf);
+		Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		Assert.False(Root.alert.isOpened);
+		Assert.DoesNotContain("西の国", Shell.Show());
+
+		WinQuest(1, 2, 3);
+		// A new area opened, so the world map is shown with it as its newest area.
+		Assert.True(Shown("WorldMapViewController"));
+		Assert.False(Shown("AreaMapViewController"));
+		Assert.Equal("西の国", Text("areaGrid/area2/areaname"));
+		Answer(Root.alert.clearBonus);
+		Answer(Root.alert.normal, "おめでとうございます！");
+		Assert.False(Player.reviewed);
+		Answer(Root.alert.review, "レビューのお願い");
+		WaitFor(() => Player.reviewed && !Root.alert.isOpened && Root.data.questAwardsData == null);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(PrefsKey.REVIEW_SUGGESTED_KEY));
+
+		Do("tap areaGrid/area2");
+		WaitFor(() => Shown("placeGrid/place3"));
+		Do("tap placeGrid/place3");
+		Assert.Contains("quest4 \"西の関所  スタミナ 5  NEW\"", Shell.Show());
+	}
+
+	[Fact]
+	public void DecliningTheReviewSendsNothingAndIsNotAskedAgain()
+	{
+		SignIn(true, ClearedUpTo(2));
+		WinQuest(1, 2, 3);
+		Answer(Root.alert.clearBonus);
+		Answer(Root.alert.normal, "おめでとうございます！");
+		Answer(Root.alert.review, "レビューのお願い", false);
+		WaitFor(() => !Root.alert.isOpened && Root.data.questAwardsData == null);
+		Assert.False(Player.reviewed);
+		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(PrefsKey.REVIEW_SUGGESTED_KEY));
+	}
+
+	// The first world's last quest opens the second world, which the map then shows; the last quest gives its message.
+	[Fact]
+	public void ClearingAWorldOpensTheNextAndTheLastQuestSaysSo()
+	{
+		SignIn(true, ClearedUpTo(3));
+		Assert.Contains("worldName \"日ノ本\"", Shell.Show());
+		WinQuest(2, 3, 4);
+		Assert.True(Shown("WorldMapViewController"));
+		Assert.Equal("常世", Text("WorldMapViewController/worldName"));
+		Assert.Equal("常世の里", Text("areaGrid/area3/areaname"));
+		Assert.True(Shown("WorldMapViewController/prevWorldButton"));
+		Answer(Root.alert.clearBonus);
+		Answer(Root.alert.normal, "おめでとうございます！");
+		WaitFor(() => !Root.alert.isOpened && Root.data.questAwardsData == null);
+		// The arrows move between the open worlds.
+		Assert.False(Shown("WorldMapViewController/nextWorldButton"));
+		Do("tap WorldMapViewController/prevWorldButton");
+		WaitFor(() => Text("WorldMapViewController/worldName") == "日ノ本" && Shown("areaGrid/area2"));
+		Assert.True(Shown("WorldMapViewController/nextWorldButton"));
+		Do("tap WorldMapViewController/nextWorldButton");
+		WaitFor(() => Text("WorldMapViewController/worldName") == "常世" && Shown("areaGrid/area3"));
+
+		WinQuest(3, 4, 5);
+		Assert.True(Shown("AreaMapViewController"));
+		Assert.Equal(3, Quest.selectedAreaId);
+		Answer(Root.alert.clearBonus);
+		Answer(Root.alert.normal, "物語の続きは・・・");
+		WaitFor(() => !Root.alert.isOpened && Root.data.questAwardsData == null);
+		Assert.Equal(5, EncryptedPlayerPrefs.GetInt(PrefsKey.FINAL_QUEST_CLEARED_KEY));
+	}
+
 	[Fact]
 	public void PopupsComeInOrderNewsThenLoginBonus()
 	{

@@ -264,4 +264,212 @@ public class TutorialTests : IDisposable
 		Assert.Equal(7, Tutorial.stepId);
 		Assert.Empty(Engine.Errors);
 	}
+	// ---------------------------------------------------------------- the first run played through (the board, the result,
+	// the gacha, the deck), and the compose and evolution tutorials on the deck screen
+
+	static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
+
+	// The screen points of three adjacent coins of one kind (of the given kind, if any), as "X Y X Y X Y".
+	static string Chain(ActionType kind = ActionType.NONE)
+	{
+		GameManager gm = Board;
+		for (int j = 0; j < GameManager.HEIGHT; j++)
+			for (int i = 0; i < GameManager.WIDTH; i++)
+			{
+				if (gm.blocks[i, j] == null || gm.blocks[i, j].block == null) continue;
+				if (kind != ActionType.NONE && gm.blocks[i, j].block.get_dropnum() != kind) continue;
+				List<BlockData> path = new List<BlockData> { gm.blocks[i, j] };
+				if (!Grow(gm, path)) continue;
+				List<string> points = new List<string>();
+				foreach (BlockData d in path)
+				{
+					Vector3 v = gm.Cam2.WorldToScreenPoint(d.block.transform.position);
+					points.Add((int)Math.Round(v.x) + " " + (int)Math.Round(v.y));
+				}
+				return string.Join(" ", points);
+			}
+		return null;
+	}
+
+	static bool Grow(GameManager gm, List<BlockData> path)
+	{
+		if (path.Count == 3) return true;
+		BlockData last = path[path.Count - 1];
+		for (int i = last.index_i - 1; i <= last.index_i + 1; i++)
+			for (int j = last.index_j - 1; j <= last.index_j + 1; j++)
+			{
+				if (i < 0 || j < 0 || i >= GameManager.WIDTH || j >= GameManager.HEIGHT) continue;
+				BlockData d = gm.blocks[i, j];
+				if (d == null || d.block == null || path.Contains(d) || d.block.get_dropnum() != last.block.get_dropnum()) continue;
+				path.Add(d);
+				if (Grow(gm, path)) return true;
+				path.RemoveAt(path.Count - 1);
+			}
+		return false;
+	}
+
+	// The chase attack's swipe along its arrow (by the angle it points at).
+	static readonly Dictionary<int, (int x, int y)> Swipes = new Dictionary<int, (int, int)> {
+		{ 0, (0, -350) }, { 135, (250, 250) }, { 90, (350, 0) }, { 180, (0, 300) },
+		{ 270, (-300, 0) }, { 315, (-250, -300) }, { 225, (-250, 300) }, { 45, (250, -300) } };
+
+	static string Swipe(TsuigekiManager tm)
+	{
+		int angle = ((int)Math.Round(tm.arrowanimation_cs.transform.rotation.eulerAngles.z) % 360 + 360) % 360;
+		return "drag 320 560 " + (320 + Swipes[angle].x) + " " + (560 + Swipes[angle].y);
+	}
+
+	// Where the player touches an object of the deck screen, as "X Y".
+	static string At(GameObject go)
+	{
+		Vector3 p = Shell.Find("DeckViewController").GetComponent<DeckViewController>().cam.WorldToScreenPoint(go.transform.position);
+		return (int)Math.Round(p.x) + " " + (int)Math.Round(p.y);
+	}
+
+	// The icons of a deck page's list that take a touch.
+	static List<DeckIconBtnController> OpenIcons(string page)
+	{
+		List<DeckIconBtnController> open = new List<DeckIconBtnController>();
+		foreach (Transform t in Shell.Find(page + "/layer_icon").transform)
+			if (t.gameObject.activeSelf && !t.GetComponent<DeckIconBtnController>().isLocked) open.Add(t.GetComponent<DeckIconBtnController>());
+		return open;
+	}
+
+	// Each step's first dialog line, as the player met it.
+	readonly Dictionary<int, string> met = new Dictionary<int, string>();
+
+	void Note()
+	{
+		if (Shown("TutorialManager/dialog") && !met.ContainsKey(Tutorial.stepId)) met[Tutorial.stepId] = DialogText.Split('\n')[0];
+	}
+
+	// A new player after sign-up plays the first run as the tutorial leads it, each step's target only: the messages,
+	// the board, the leader icon and the command window, the chase attack, the result, the free draw and its card, the
+	// leader dragged into the formation and confirmed, until the world map's step. The server keeps each state.
+	[Fact]
+	public void NewPlayerIsLedThroughTheFirstBattleTheGachaAndTheDeckToTheQuestStep()
+	{
+		Start.Game(dir);
+		Engine.Run(1.5f);
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
+		Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
+		WaitFor(() => GameObject.Find("prologue") != null);
+		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
+		GameServer.Player player = Start.Server.State.FindPlayer(Root.data.mobageId);
+		Dictionary<string, int> flowAt = new Dictionary<string, int>();
+		bool gachaLocked = false, deckLocked = false;
+		for (int n = 0; n < 300 && !(Root.navigation.currentSceneName == "QuestScene" && Tutorial.stepId == 47); n++)
+		{
+			Note();
+			string scene = Root.navigation.currentSceneName;
+			if (!flowAt.ContainsKey(scene)) flowAt[scene] = player.Get("flow_tutorial_state");
+			int step = Tutorial.stepId;
+			if (Shown("TutorialManager/dialog"))
+			{
+				if (step == 33 && !gachaLocked) { AssertFooterLocked(); gachaLocked = true; }
+				Do("tap dialog onClickDialog");
+			}
+			else if (Shown("TutorialManager/leaderIcon")) Do("tap TutorialManager/leaderIcon");
+			else if (Shown("TutorialManager/commandWindow")) Do("tap TutorialManager/commandWindow");
+			else if (Root.alert.isOpened) Do("tap AlertManager/tips/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton");
+			else if (scene == "GameResultScene" && Shown("nextbtn_obj")) Do("tap nextbtn_obj NextBtnClick");
+			else if (scene == "GachaScene" && Shown("gachatop_cs/paidgachabtn") && Shell.Find("paidgachabtn").GetComponent<UIButtonMessage>().enabled) Do("tap paidgachabtn");
+			else if (scene == "GachaScene" && Shown("multimode_SingleBtn")) Do("tap multimode_SingleBtn");
+			else if (scene == "GachaScene" && Shown("gachaareabtn_obj") && Shell.Find("gachaareabtn_obj").GetComponent<BoxCollider>().enabled) Do("tap gachaareabtn_obj");
+			else if (scene == "GachaScene" && Shown("tutorialdomybtn_obj")) Do("tap tutorialdomybtn_obj");
+			else if (scene == "GachaScene" && Shown("card_cs")) Do("tap card_cs");
+			else if (scene == "DeckScene" && step == 40 && Shown("homeview/btn2")) Do("tap homeview/btn2 OnClickHomeBtn_2");
+			else if (scene == "DeckScene" && step == 41)
+			{
+				// Only the drawn weapon takes a touch, and only the leader's slot a drop.
+				List<DeckIconBtnController> open = OpenIcons("henseiview");
+				Assert.Single(open);
+				Assert.Equal(player.pockets.Count, Root.data.weaponPocketList.list.Count);
+				if (!deckLocked) { AssertFooterLocked(); deckLocked = true; }
+				Assert.True(Shown("TutorialManager/arrow9"));
+				string from = At(open[0].gameObject);
+				Do("drag " + from + " " + from + " " + At(Shell.Find("currentDeckInfoView/droparea0")));
+				WaitFor(() => Tutorial.stepId == 43, 5f);
+				Assert.True(Shown("TutorialManager/arrow11"));
+				Assert.Equal(open[0].pocketdata.m_pocket.id, DeckMasterDataManagerProxy.leader_pocket_id);
+			}
+			else if (scene == "DeckScene" && step == 43) Do("tap henseiview/btn_kyouka OnClickHensei");
+			else if (Board != null && Board.tsuigekiManager != null && Board.tsuigekiManager.ui_root.activeSelf) Do("wait 0.5", Swipe(Board.tsuigekiManager));
+			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall && step == 17)
+			{
+				// "Let us watch the kappa a while": a healing chain (made so on the board), and the kappa strikes.
+				for (int i = 0; i < 3; i++) Board.blocks[i, 0].block.set_dropnum(ActionType.MEI);
+				Do("drag " + Chain(ActionType.MEI));
+			}
+			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall && Chain() != null) Do("drag " + Chain());
+			Do("wait 0.5");
+			Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+		}
+		Note();
+		Assert.True(Tutorial.stepId == 47, "at step " + Tutorial.stepId + (Board == null ? "" : " lock " + Board.isLock + " waiting " + Board.isWaitingNextTurnCall + " state " + GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>().id));
+		Assert.Equal("QuestScene", Root.navigation.currentSceneName);
+
+		// The battle's messages each at its step: the first enemy when the battle's sign is gone, the leader's icon, the
+		// several enemies of the second battle when its sign is gone, the kappa's attack, the boss, the win.
+		Assert.StartsWith("敵妖怪があらわれました", met[8]);
+		Assert.StartsWith("さあ、", met[9]);
+		Assert.StartsWith("素晴らしい", met[11]);
+		Assert.StartsWith("リーダー精霊のアイコンをタップすると", met[12]);
+		Assert.StartsWith("敵妖怪が複数あらわれました", met[15]);
+		Assert.StartsWith("きゃっ！攻撃されてしまいました", met[18]);
+		Assert.StartsWith("いよいよ決戦です", met[27]);
+		Assert.StartsWith("やりました！クエストクリアです", met[33]);
+		Assert.StartsWith("おめでとう御座います", met[37]);
+		Assert.StartsWith("編成では", met[39]);
+		Assert.StartsWith("精霊の追加だけでなく", met[44]);
+		Assert.StartsWith("これで編成は完ぺきです", met[45]);
+		Assert.StartsWith("「妖刀 あらしとふぶき」には", met[47]);
+		Assert.True(gachaLocked && deckLocked);
+		// The server moved on: the battle won (state 1) before the result's page, the draw (2), the formation (3).
+		Assert.Equal(1, flowAt["GachaScene"]);
+		Assert.Equal(2, flowAt["DeckScene"]);
+		Assert.Equal(3, player.Get("flow_tutorial_state"));
+		Assert.False(Root.questTutorialFinished);
+		AssertFooterLocked();
+	}
+
+	// The first visit to enhance (or evolve) on the deck screen starts its tutorial: the footer locked, its messages,
+	// the sample weapons in the list with only the step's one taking a touch, the arrow on it; dragged to the base
+	// slot, the next message and the next arrow.
+	[Theory]
+	[InlineData("compose", "homeview/btn3 OnClickHomeBtn_3", "kyoukaview", 2, "「強化合成」とは精霊を鍛え", 17, "わたくしが差し上げた、", 19)]
+	[InlineData("evolution", "homeview/btn4 OnClickHomeBtn_4", "sinkaview", 4, "「進化合成」とは精霊を進化させ", 22, "進化させたい精霊をお選びいただくと", 24)]
+	public void FirstEnhanceOrEvolveOnTheDeckScreenLeadsItsTutorial(string kind, string button, string page, int samples, string second, int arrow, string third, int nextArrow)
+	{
+		bool compose = kind == "compose";
+		SignIn(4, compose ? 0 : 1, compose ? 1 : 0);
+		CloseNews();
+		Do("tap weaponSceneButton onClickWeaponButton");
+		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn3"));
+		Do("wait 1", "tap " + button);
+		int first = compose ? 101 : 201;
+		WaitFor(() => Tutorial.stepId == first && Shown("TutorialManager/dialog"));
+		Assert.StartsWith(compose ? "ふぶき様。" : "さて、戦いにも慣れてきたところで", DialogText);
+		AssertFooterLocked();
+		Do("tap dialog onClickDialog", "wait 1");
+		Assert.StartsWith(second, DialogText);
+		Do("tap dialog onClickDialog", "wait 1");
+		Assert.Equal(first + 2, Tutorial.stepId);
+		Assert.True(Shown("TutorialManager/arrow" + arrow));
+		DeckKyoukaPageViewController view = Shell.Find(page).GetComponent<DeckKyoukaPageViewController>();
+		Assert.Equal(samples, view.pocketdatas.Count);
+		Assert.All(view.pocketdatas, p => Assert.StartsWith("-", p.id));
+		List<DeckIconBtnController> open = OpenIcons(page);
+		Assert.Single(open);
+		string from = At(open[0].gameObject);
+		Do("drag " + from + " " + from + " " + At(Shell.Find(page + "/droparea0")), "wait 1");
+		Assert.Equal(open[0].pocketdata.id, view.dropareas[0].btn.pocketdata.id);
+		Assert.StartsWith(third, DialogText);
+		Do("tap dialog onClickDialog", "wait 1");
+		Assert.Equal(first + 5, Tutorial.stepId);
+		Assert.True(Shown("TutorialManager/arrow" + nextArrow));
+		Assert.False(compose ? Root.composeTutorialFinished : Root.evolutionTutorialFinished);
+		Assert.Empty(Engine.Errors);
+	}
 }

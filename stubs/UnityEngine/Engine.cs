@@ -92,6 +92,7 @@ namespace UnityEngine
 			time = 0;
 			frame = 0;
 			Time.timeScale = 1f;
+			Random.Reset();
 			QuitRequested = false;
 			Application.loadedLevelName = "";
 		}

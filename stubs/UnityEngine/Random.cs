@@ -2,7 +2,13 @@
 namespace UnityEngine {
 	// A fixed seed, so runs repeat exactly.
 	public static class Random {
-		static System.Random rng = new System.Random(20130401);
+		const int Seed = 20130401;
+		static System.Random rng = new System.Random(Seed);
+
+		// A new run starts the sequence again.
+		internal static void Reset() {
+			rng = new System.Random(Seed);
+		}
 
 		// The upper bound is excluded; an empty range gives min.
 		public static int Range(int min, int max) {

@@ -209,6 +209,18 @@ namespace UnityEngine
 			}
 			bool isComponent = ft != typeof(GameObject);
 			if (isComponent && (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))) return;
+			// A "Class.field" line with a null path: the scene left the field empty. A path from "..": the field points at the
+			// object at that path from the owner's object ("..": its parent), or at its component of the field's type.
+			var to = Extra.Find(l => l.owner == f.DeclaringType.Name + "." + f.Name && (l.path == null || l.path.StartsWith("..")));
+			if (to.owner != null)
+			{
+				if (to.path == null) return;
+				GameObject at = owner.gameObjectRef;
+				foreach (string part in to.path.Split('/'))
+					at = part == ".." ? at.transform.parentRef.gameObject : Child(at, part);
+				f.SetValue(owner, isComponent ? (object)at.GetComponent(ft) : at);
+				return;
+			}
 			string lower = f.Name.ToLowerInvariant();
 			bool prefab = lower.Contains("prefab") || lower.Contains("prefub");
 			GameObject holder = null;
