@@ -1,60 +1,24 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using Game.Player;
 using UnityEngine;
 using Xunit;
 
 // Issue 11: special attacks, chase attacks, rage, unit arts, continue and resume, played through the player.
 [Collection("Engine")]
-public class BattleSpecialTests : IDisposable
+public class BattleSpecialTests : GameTest
 {
-	const string Device = "200000011";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "battle-special-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
+	public BattleSpecialTests() : base("battle-special", "200000011") { }
 
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
 	static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
 	static BattleParamManager Param { get { return GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>(); } }
 	static QuestStatusData Status { get { return Root.data.questStatusData; } }
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
 
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out in " + Root.navigation.currentSceneName + "; errors: " + string.Join("\n", Engine.Errors) + "\n" + Shell.Show());
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
+	// From the title: the game started and the player registered first unless a set-up or a run before did so.
 	void SignIn()
 	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		if (Start.Server == null) Start.Game(dir);
-		if (Player == null) {
-			Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-			Player.Set("flow_tutorial_state", 4);
-			Player.Set("compose_tutorial_state", 1);
-			Player.Set("evolution_tutorial_state", 1);
-		}
+		if (Start.Server == null) Register();
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
 	}
@@ -62,10 +26,7 @@ public class BattleSpecialTests : IDisposable
 	void StartQuest()
 	{
 		SignIn();
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		CloseNews();
 		Do("tap areaGrid/area1");
 		WaitFor(() => Shown("placeGrid/place1"));
 		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
@@ -185,12 +146,7 @@ public class BattleSpecialTests : IDisposable
 	[Fact]
 	public void WithoutATicketThePurchaseIsRefusedUnpaidAndTheLosePathGoesOn()
 	{
-		Directory.CreateDirectory(dir);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
+		Register();
 		Player.Set("continue_ticket", 0);
 		StartQuest();
 		LoseFirstBattle();
@@ -567,19 +523,9 @@ public class BattleSpecialTests : IDisposable
 	// Gives the deck's leader the unit art of a sub weapon's pocket (on the server, before the quest starts).
 	void LeaderArt(int art)
 	{
-		SignInOnly();
+		Register();
 		foreach (Dictionary<string, object> pocket in Player.pockets)
 			if ((string)pocket["id"] == (string)Player.decks[0]["leader_weapon_pocket_id"]) pocket["unit_art"] = art;
-	}
-
-	void SignInOnly()
-	{
-		Directory.CreateDirectory(dir);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
 	}
 
 	void FireLeaderArt()

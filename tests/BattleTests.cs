@@ -1,47 +1,18 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Game.Player;
 using UnityEngine;
 using Xunit;
 
 // Issue 10: the puzzle battle (GameScene), started from the quest screen and played with the player's drags.
 [Collection("Engine")]
-public class BattleTests : IDisposable
+public class BattleTests : GameTest
 {
-	const string Device = "200000010";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "battle-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
+	public BattleTests() : base("battle-tests", "200000010") { }
 
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
 	static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
 	static BattleParamManager Param { get { return GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>(); } }
 	static QuestStatusData Status { get { return Root.data.questStatusData; } }
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out in " + Root.navigation.currentSceneName + "; errors: " + string.Join("\n", Engine.Errors) + "\n" + output + Shell.Show());
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
 
 	// A device past the tutorials signs in from the title, opens quest 1 on the map and starts it; the unit art
 	// tutorial that quest 1 shows first is closed.
@@ -54,23 +25,6 @@ public class BattleTests : IDisposable
 		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
 		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
 		Assert.Empty(Engine.Errors);
-	}
-
-	void SignIn()
-	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
-		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
 	}
 
 	// The screen points of a path over adjacent coins of one kind (the first found, row by row), as "X Y X Y ...".

@@ -7,19 +7,9 @@ using Xunit;
 
 // Issue 17: the debug and test scenes, each opened as the player opens SCENE SCRIPT, with RootScene around it.
 [Collection("Engine")]
-public class DebugSceneTests : IDisposable
+public class DebugSceneTests : GameTest
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "debug-scene-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
+	public DebugSceneTests() : base("debug-scene-tests") { }
 
 	static T Get<T>(string path) where T : Component { return Shell.Find(path).GetComponent<T>(); }
 
@@ -43,17 +33,6 @@ public class DebugSceneTests : IDisposable
 		p.Set("flow_tutorial_state", 4);
 		p.Set("compose_tutorial_state", 1);
 		p.Set("evolution_tutorial_state", 1);
-	}
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
 	}
 
 	// What the editor's import left in the cache for the check scenes: the server stand-in's bundles.

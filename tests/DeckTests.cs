@@ -8,44 +8,9 @@ using Xunit;
 // Issue 13: the deck screen (weapons, formation, encyclopedia, pockets) driven by the player's commands, and the
 // server rules its operations rest on, sent through the game's own DeckMasterDataManagerProxy.
 [Collection("Engine")]
-public class DeckTests : IDisposable
+public class DeckTests : GameTest
 {
-	const string Device = "200000013";
-
-	readonly string dir = Path.Combine(Path.GetTempPath(), "deck-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		// The deck's per-frame callbacks sit in EnterFrameController's static registry, which outlives a run: a game
-		// ends with its process, these tests start many in one, so what a run left pending goes with it.
-		foreach (string field in new[] { "dictfunc", "dictremoval" })
-			((Dictionary<System.Action, System.Action>)typeof(EnterFrameController).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
-
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
+	public DeckTests() : base("deck-tests", "200000013") { }
 
 	static string Screen(string path)
 	{
@@ -62,29 +27,10 @@ public class DeckTests : IDisposable
 	}
 
 	// A device the server knows (new player: pockets p1-p4 holding weapons 1, 3, 4, 5, all four in the deck), past
-	// the tutorials, signed in from the title with the news and login bonus closed.
-	void SignIn(Action<GameServer.Player> setUp = null)
-	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", 4);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
-		if (setUp != null) setUp(Player);
-		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
-	}
-
-	// The footer's weapon button, up to the deck home.
+	// the tutorials, signed in, then the footer's weapon button, up to the deck home.
 	void OpenDeck(Action<GameServer.Player> setUp = null)
 	{
-		SignIn(setUp);
+		SignIn(true, setUp);
 		Do("tap weaponSceneButton onClickWeaponButton");
 		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn2"));
 	}
@@ -384,7 +330,7 @@ public class DeckTests : IDisposable
 	[Fact]
 	public void DeckSaveOverTheMaxCostIsRefusedAndWithinItIsSaved()
 	{
-		SignIn(p => Give(p, "p9", 2));
+		SignIn(true, p => Give(p, "p9", 2));
 		DeckMasterDataManagerProxy.OnCompleteHenseiEvent += Done;
 		try
 		{
@@ -407,7 +353,7 @@ public class DeckTests : IDisposable
 	[Fact]
 	public void EnhanceGivesExpAndLevelsForItsPriceConsumesTheMaterialsAndIsRefusedWhenCreditsAreShort()
 	{
-		SignIn(p => { Give(p, "p9", 6); Give(p, "p10", 6); p.Set("credit", 500); });
+		SignIn(true, p => { Give(p, "p9", 6); Give(p, "p10", 6); p.Set("credit", 500); });
 		DeckMasterDataManagerProxy.OnCompleteKyoukaGouseiEvent += Done;
 		try
 		{
@@ -442,7 +388,7 @@ public class DeckTests : IDisposable
 	[Fact]
 	public void EvolveIsRefusedWithoutItsMaterialsOrCreditsAndThenBecomesTheNextWeapon()
 	{
-		SignIn(p => { Give(p, "p9", 8); Give(p, "p10", 6); });
+		SignIn(true, p => { Give(p, "p9", 8); Give(p, "p10", 6); });
 		DeckMasterDataManagerProxy.OnCompleteSinkaGouseiEvent += Done;
 		try
 		{
@@ -473,7 +419,7 @@ public class DeckTests : IDisposable
 	[Fact]
 	public void SellIsRefusedForADeckWeaponAndOtherwiseGivesTheSalePrice()
 	{
-		SignIn(p => Give(p, "p9", 8));
+		SignIn(true, p => Give(p, "p9", 8));
 		DeckMasterDataManagerProxy.OnCompleteSaleEvent += Done;
 		try
 		{

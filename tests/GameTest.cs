@@ -29,6 +29,10 @@ public abstract class GameTest : IDisposable
 	{
 		Start.Stop();
 		Engine.Reset();
+		// The per-frame callbacks sit in EnterFrameController's static registry, which outlives a run: a game
+		// ends with its process, these tests start many in one, so what a run left pending goes with it.
+		foreach (string field in new[] { "dictfunc", "dictremoval" })
+			((Dictionary<System.Action, System.Action>)typeof(EnterFrameController).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		try { Directory.Delete(dir, true); } catch (IOException) { }
 	}
 
@@ -44,7 +48,9 @@ public abstract class GameTest : IDisposable
 	protected void WaitFor(Func<bool> done, float? seconds = null)
 	{
 		for (float t = 0; t < (seconds ?? wait) && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output);
+		if (done()) return;
+		string scene = GameObject.Find("RootManager") == null || Root.navigation == null ? "" : " in " + Root.navigation.currentSceneName;
+		Assert.Fail("timed out" + scene + "; errors: " + string.Join("\n", Engine.Errors) + "\n" + output + "\n" + Shell.Show());
 	}
 
 	protected static bool Shown(string path)
@@ -58,28 +64,34 @@ public abstract class GameTest : IDisposable
 		return Shell.Find(path).GetComponent<UILabel>().text;
 	}
 
-	// The game started on a device the server knows, at this step of the flow tutorial and past the others.
-	protected void Register(int flow = 4)
+	// The game started on a device the server knows, at these steps of the tutorials (past them by default).
+	protected void Register(int flow = 4, int compose = 1, int evolution = 1)
 	{
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
 		Start.Game(dir);
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
 		Player.Set("flow_tutorial_state", flow);
-		Player.Set("compose_tutorial_state", 1);
-		Player.Set("evolution_tutorial_state", 1);
+		Player.Set("compose_tutorial_state", compose);
+		Player.Set("evolution_tutorial_state", evolution);
 	}
 
-	// Such a device signed in from the title onto the world map; the news and the login bonus (when the server
-	// gives one) are closed unless asked to stay.
+	// Such a device signed in from the title onto the world map; the news and the login bonus are closed unless
+	// asked to stay.
 	protected void SignIn(bool closePopups = true, Action<GameServer.Player> setUp = null)
 	{
 		Register();
 		if (setUp != null) setUp(Player);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
+		if (closePopups) CloseNews();
+		else WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
+	}
+
+	// Once the start is tapped: on the world map, the news closed, and the login bonus when the server gives one.
+	protected void CloseNews()
+	{
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		if (!closePopups) return;
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");

@@ -7,60 +7,16 @@ using Xunit;
 
 // Issue 16: the tutorials (title routing by the saved states, compose, evolution, unit art), driven by the player's commands.
 [Collection("Engine")]
-public class TutorialTests : IDisposable
+public class TutorialTests : GameTest
 {
-	const string Device = "200000016";
-	readonly string dir = Path.Combine(Path.GetTempPath(), "tutorial-tests-" + Guid.NewGuid().ToString("N"));
-	readonly StringWriter output = new StringWriter();
-
-	public void Dispose()
-	{
-		Start.Stop();
-		Engine.Reset();
-		try { Directory.Delete(dir, true); } catch (IOException) { }
-	}
-
-	static RootManager Root { get { return GameObject.Find("RootManager").GetComponent<RootManager>(); } }
-
-	GameServer.Player Player { get { return Start.Server.State.FindPlayer(Device); } }
-
-	void Do(params string[] lines)
-	{
-		foreach (string line in lines) Shell.Do(line, output);
-	}
-
-	void WaitFor(Func<bool> done, float seconds = 20f)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Do("wait 0.5");
-		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors) + "\n" + output + "\n" + Shell.Show());
-	}
-
-	static bool Shown(string path)
-	{
-		GameObject go = Shell.Find(path);
-		return go != null && go.activeInHierarchy;
-	}
+	public TutorialTests() : base("tutorial-tests", "200000016") { }
 
 	// A device the server knows with the given tutorial states, started from the title.
 	void SignIn(int flow, int compose, int evolution)
 	{
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "mobage_user_id.txt"), Device);
-		Start.Game(dir);
-		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", Device }, { "char_id", "2" } });
-		Player.Set("flow_tutorial_state", flow);
-		Player.Set("compose_tutorial_state", compose);
-		Player.Set("evolution_tutorial_state", evolution);
+		Register(flow, compose, evolution);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
-	}
-
-	void CloseNews()
-	{
-		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
-		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
 	}
 
 	TutorialManager Tutorial { get { return Root.tutorial; } }
