@@ -11,9 +11,6 @@ public class BattleSpecialTests : GameTest
 {
 	public BattleSpecialTests() : base("battle-special", "200000011") { }
 
-	static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
-	static BattleParamManager Param { get { return GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>(); } }
-	static QuestStatusData Status { get { return Root.data.questStatusData; } }
 
 	// From the title: the game started and the player registered first unless a set-up or a run before did so.
 	void SignIn()
@@ -48,35 +45,6 @@ public class BattleSpecialTests : GameTest
 				if (Grow(gm, path, length)) return Points(path);
 			}
 		return null;
-	}
-
-	static string Points(List<BlockData> path)
-	{
-		List<string> points = new List<string>();
-		foreach (BlockData d in path)
-		{
-			Vector3 p = Board.Cam2.WorldToScreenPoint(d.block.transform.position);
-			points.Add((int)Math.Round(p.x) + " " + (int)Math.Round(p.y));
-		}
-		return string.Join(" ", points);
-	}
-
-	static bool Grow(GameManager gm, List<BlockData> path, int length)
-	{
-		if (path.Count == length) return true;
-		BlockData last = path[path.Count - 1];
-		for (int di = -1; di <= 1; di++)
-			for (int dj = -1; dj <= 1; dj++)
-			{
-				int i = last.index_i + di, j = last.index_j + dj;
-				if (i < 0 || j < 0 || i >= GameManager.WIDTH || j >= GameManager.HEIGHT) continue;
-				BlockData d = gm.blocks[i, j];
-				if (path.Contains(d) || d.block.get_dropnum() != last.block.get_dropnum()) continue;
-				path.Add(d);
-				if (Grow(gm, path, length)) return true;
-				path.RemoveAt(path.Count - 1);
-			}
-		return false;
 	}
 
 	// Sets the coin at (i, j) to a kind (a test's way to make a wanted chain possible).
@@ -216,13 +184,6 @@ public class BattleSpecialTests : GameTest
 		foreach (BlockData d in Board.blocks)
 			if (d == null || d.block == null || !d.block.gameObject.activeSelf || d.step != BlockData.STEP.IDLE) return false;
 		return true;
-	}
-
-	static int CoinsOnBoard()
-	{
-		int n = 0;
-		foreach (BlockData d in Board.blocks) if (d != null && d.block != null) n++;
-		return n;
 	}
 
 	// The special attack is the leader weapon's skill whose chain kinds the turn's chains hold: skill 1 (of weapon 1,

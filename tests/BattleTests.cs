@@ -10,9 +10,6 @@ public class BattleTests : GameTest
 {
 	public BattleTests() : base("battle-tests", "200000010") { }
 
-	static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
-	static BattleParamManager Param { get { return GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>(); } }
-	static QuestStatusData Status { get { return Root.data.questStatusData; } }
 
 	// A device past the tutorials signs in from the title, opens quest 1 on the map and starts it; the unit art
 	// tutorial that quest 1 shows first is closed.
@@ -39,42 +36,6 @@ public class BattleTests : GameTest
 				if (Grow(gm, path, length)) return Points(path);
 			}
 		return null;
-	}
-
-	static string Points(List<BlockData> path)
-	{
-		List<string> points = new List<string>();
-		foreach (BlockData d in path)
-		{
-			Vector3 p = Board.Cam2.WorldToScreenPoint(d.block.transform.position);
-			points.Add((int)Math.Round(p.x) + " " + (int)Math.Round(p.y));
-		}
-		return string.Join(" ", points);
-	}
-
-	static bool Grow(GameManager gm, List<BlockData> path, int length)
-	{
-		if (path.Count == length) return true;
-		BlockData last = path[path.Count - 1];
-		for (int di = -1; di <= 1; di++)
-			for (int dj = -1; dj <= 1; dj++)
-			{
-				int i = last.index_i + di, j = last.index_j + dj;
-				if (i < 0 || j < 0 || i >= GameManager.WIDTH || j >= GameManager.HEIGHT) continue;
-				BlockData d = gm.blocks[i, j];
-				if (path.Contains(d) || d.block.get_dropnum() != last.block.get_dropnum()) continue;
-				path.Add(d);
-				if (Grow(gm, path, length)) return true;
-				path.RemoveAt(path.Count - 1);
-			}
-		return false;
-	}
-
-	static int CoinsOnBoard()
-	{
-		int n = 0;
-		foreach (BlockData d in Board.blocks) if (d != null && d.block != null) n++;
-		return n;
 	}
 
 	// Plays turns (a chain each, then the turn runs out) until done holds.

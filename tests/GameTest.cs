@@ -96,4 +96,47 @@ public abstract class GameTest : IDisposable
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
 	}
+
+	// The battle: its board, its parameters and the quest's status.
+	protected static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
+	protected static BattleParamManager Param { get { return GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>(); } }
+	protected static QuestStatusData Status { get { return Root.data.questStatusData; } }
+
+	// The screen points of a path of coins, as "X Y X Y ...".
+	protected static string Points(List<BlockData> path)
+	{
+		List<string> points = new List<string>();
+		foreach (BlockData d in path)
+		{
+			Vector3 p = Board.Cam2.WorldToScreenPoint(d.block.transform.position);
+			points.Add((int)Math.Round(p.x) + " " + (int)Math.Round(p.y));
+		}
+		return string.Join(" ", points);
+	}
+
+	// Extends the path over adjacent coins of its kind (diagonals count) until it has length coins.
+	protected static bool Grow(GameManager gm, List<BlockData> path, int length)
+	{
+		if (path.Count == length) return true;
+		BlockData last = path[path.Count - 1];
+		for (int di = -1; di <= 1; di++)
+			for (int dj = -1; dj <= 1; dj++)
+			{
+				int i = last.index_i + di, j = last.index_j + dj;
+				if (i < 0 || j < 0 || i >= GameManager.WIDTH || j >= GameManager.HEIGHT) continue;
+				BlockData d = gm.blocks[i, j];
+				if (path.Contains(d) || d.block.get_dropnum() != last.block.get_dropnum()) continue;
+				path.Add(d);
+				if (Grow(gm, path, length)) return true;
+				path.RemoveAt(path.Count - 1);
+			}
+		return false;
+	}
+
+	protected static int CoinsOnBoard()
+	{
+		int n = 0;
+		foreach (BlockData d in Board.blocks) if (d != null && d.block != null) n++;
+		return n;
+	}
 }
