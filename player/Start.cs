@@ -323,6 +323,9 @@ namespace Game.Player
 			("DeckKyoukaPageViewController.Prefab_IconBtn", "", new[] { "UnityEngine.BoxCollider size=52,52,1", "UIButtonMessage trigger=OnPress functionName=OnPressIconBtn_Kyouka",
 				"UIButtonMessage trigger=OnRelease functionName=OnReleaseIconBtn_Kyouka", "UIButtonMessage functionName=OnClickIconBtn_Kyouka" }),
 			// ---- Issue 13: end
+			// ---- Issue 16, the tutorials (helper "tutorial-3"): begin. The enhance result's rising "level up" sprite.
+			("DeckViewController.Prefab_Sprite_LevelUp", "", new[] { "UISprite" }),
+			// ---- Issue 16 (tutorial-3): end
 			// Issue 14, the gacha screen (GachaScene): begin
 			("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
 			("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),

@@ -223,7 +223,6 @@ public class TutorialTests : GameTest
 	// ---------------------------------------------------------------- the first run played through (the board, the result,
 	// the gacha, the deck), and the compose and evolution tutorials on the deck screen
 
-	static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
 
 	// The screen points of three adjacent coins of one kind (of the given kind, if any), as "X Y X Y X Y".
 	static string Chain(ActionType kind = ActionType.NONE)
@@ -426,6 +425,47 @@ public class TutorialTests : GameTest
 		Assert.Equal(first + 5, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow" + nextArrow));
 		Assert.False(compose ? Root.composeTutorialFinished : Root.evolutionTutorialFinished);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The compose tutorial played through on the deck screen: the base and then the material dragged to their slots as
+	// the arrows show, the enhance button, its animation and result, the closing messages, then the quest screen with the
+	// bonus shown once; the server keeps the tutorial cleared.
+	[Fact]
+	public void ComposeTutorialRunsFromTheDeckToItsEndThenTheBonusShowsOnce()
+	{
+		SignIn(4, 0, 1);
+		CloseNews();
+		Do("tap weaponSceneButton onClickWeaponButton");
+		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn3"));
+		Do("wait 1", "tap homeview/btn3 OnClickHomeBtn_3");
+		WaitFor(() => Tutorial.stepId == 101 && Shown("TutorialManager/dialog"));
+		Do("tap dialog onClickDialog", "wait 1", "tap dialog onClickDialog", "wait 1");
+		for (int slot = 0; slot < 2; slot++)
+		{
+			List<DeckIconBtnController> open = OpenIcons("kyoukaview");
+			Assert.Single(open);
+			string from = At(open[0].gameObject);
+			Do("drag " + from + " " + from + " " + At(Shell.Find("kyoukaview/droparea" + slot)), "wait 1");
+			if (slot == 0) Do("tap dialog onClickDialog", "wait 1");
+		}
+		Assert.Equal(108, Tutorial.stepId);
+		Assert.True(Shown("TutorialManager/arrow21"));
+		Assert.True(Shell.Find("kyoukaview/btn_kyouka").GetComponent<UIImageButton>().isEnabled);
+		Do("tap kyoukaview/btn_kyouka OnClickKyouka");
+		WaitFor(() => Shown("TutorialManager/dialog"));
+		Assert.Equal(1, Player.Get("compose_tutorial_state"));
+		Assert.Equal("DeckScene", Root.navigation.currentSceneName);
+		Assert.StartsWith("おめでとう御座います", DialogText);
+		Do("tap dialog onClickDialog", "wait 1");
+		Assert.Contains("以上が「強化合成」の方法で御座います", DialogText);
+		Do("tap dialog onClickDialog");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
+		Assert.Contains("精霊カード「越中住兼明」をプレゼント", Shell.Show());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.False(Root.alert.isOpened);
+		Assert.True(Root.composeTutorialFinished);
+		Assert.False(Root.needToShowComposeTutorialBonus);
 		Assert.Empty(Engine.Errors);
 	}
 }
