@@ -100,6 +100,13 @@ public class APIManager : MonoBehaviour
 				root.data.ParseNextBonusData(res["next_bonus"] as IDictionary);
 			}
 			ParseUser((IDictionary)res["user"]);
+			// The title's tutorial button: a player who finished the tutorials goes through them again.
+			if (root.isTutorialDebug)
+			{
+				root.data.userStatus.flowTutorialState = 0;
+				root.data.userStatus.composeTutorialState = 0;
+				root.data.userStatus.evolutionTutorialState = 0;
+			}
 			resumeQuest();
 			if (onInitComplete != null) onInitComplete();
 		}, null));

@@ -85,6 +85,22 @@ public class TutorialTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// The title's tutorial button replays the first tutorial for a player who finished them all; the server's
+	// saved states stay as they were.
+	[Fact]
+	public void TutorialButtonReplaysTheFirstTutorialForAPlayerWhoFinishedIt()
+	{
+		Register(4, 1, 1);
+		Engine.Run(1.5f);
+		Do("send TitleViewController onClickTutorialButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Shown("TutorialManager/dialog"));
+		Assert.False(Root.questTutorialFinished);
+		Assert.Equal(0, Tutorial.stepId);
+		Assert.StartsWith("「妖刀 あらしとふぶき」の世界へようこそ", DialogText);
+		Assert.Equal(4, Player.Get("flow_tutorial_state"));
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Fact]
 	public void RestartAtTheGachaStepOpensTheGachaWithTheFooterLocked()
 	{
