@@ -326,6 +326,13 @@ namespace Game.Player
 			// ---- Issue 16, the tutorials (helper "tutorial-3"): begin. The enhance result's rising "level up" sprite.
 			("DeckViewController.Prefab_Sprite_LevelUp", "", new[] { "UISprite" }),
 			// ---- Issue 16 (tutorial-3): end
+			// ---- Issues 13/16, animation lengths (helper "evolve-end"): begin. The play ranges the scene gave the sprites whose
+			// frames the deck's code follows past the stand-in's 30: the evolved card's (cues to 106, a tap after 120) and the
+			// compose animations' card sprite (the material icons fade in after 61, out after 90).
+			("DeckEnshutuSinka2PageViewController.s5", "", new[] { "SsSprite _endAnimeFrame=130" }),
+			("DeckEnshutuKyoukaPageViewController.s1", "", new[] { "SsSprite _endAnimeFrame=120" }),
+			("DeckEnshutuSinkaPageViewController.s1", "", new[] { "SsSprite _endAnimeFrame=120" }),
+			// ---- Issues 13/16, animation lengths: end
 			// Issue 14, the gacha screen (GachaScene): begin
 			("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
 			("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),

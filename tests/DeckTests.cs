@@ -285,8 +285,14 @@ public class DeckTests : GameTest
 		WaitFor(() => Player.pockets.Count == 4);
 		Assert.Equal(1000, Player.Get("credit"));
 		WaitFor(() => Root.data.weaponPocketList.GetWeaponPocketDataById("p1").weaponId == 2);
-		// The evolution's animation starts.
+		// The evolution's animation starts; its second part shows the evolved card and, past its last cue, waits for a
+		// touch, which ends on the evolved weapon's detail.
 		WaitFor(() => Deck.currentPage == Deck.enshutu_sinka_view && Deck.enshutu_sinka_view.isPlaying);
+		WaitFor(() => Shown("s5") && Deck.enshutu_sinka2_view.s5.AnimFrame > 120, 30f);
+		Do("touch 160 240", "wait 2");
+		Assert.False(Shown("s5"));
+		Assert.True(Shown("shousaifloatview/floatview"));
+		Assert.Contains("label_id \"2\"", Screen("shousaifloatview"));
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -151,8 +151,8 @@ public class TutorialTests : GameTest
 
 	// The end of the compose and evolution tutorials as the deck screen leaves them (its enhance / evolve button clears
 	// the tutorial on the server, its result page moves the step on): the closing messages, then the quest screen with
-	// the bonus shown once and the bonus weapon in the present box. The deck screen itself does not open yet (see the
-	// report), so the test makes the deck's two calls.
+	// the bonus shown once and the bonus weapon in the present box. The test makes the deck's two calls itself, so the
+	// tutorial's end is seen from another screen than the deck.
 	[Theory]
 	[InlineData("compose", 108, 6, "精霊カード「越中住兼明」をプレゼント")]
 	[InlineData("evolution", 207, 7, "精霊カード「越中住兼明（真打）」をプレゼント")]
@@ -482,6 +482,44 @@ public class TutorialTests : GameTest
 		Assert.False(Root.alert.isOpened);
 		Assert.True(Root.composeTutorialFinished);
 		Assert.False(Root.needToShowComposeTutorialBonus);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// The evolution tutorial played through on the deck screen: the base dragged to its slot as the arrow shows, the
+	// evolve button, the two-part animation and a touch past its end, the evolved weapon's detail and the closing
+	// message, then the quest screen with the bonus shown once; the server keeps the tutorial cleared.
+	[Fact]
+	public void EvolutionTutorialRunsFromTheDeckToItsEndThenTheBonusShowsOnce()
+	{
+		SignIn(4, 1, 0);
+		CloseNews();
+		Do("tap weaponSceneButton onClickWeaponButton");
+		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn4"));
+		Do("wait 1", "tap homeview/btn4 OnClickHomeBtn_4");
+		WaitFor(() => Tutorial.stepId == 201 && Shown("TutorialManager/dialog"));
+		Do("tap dialog onClickDialog", "wait 1", "tap dialog onClickDialog", "wait 1");
+		List<DeckIconBtnController> open = OpenIcons("sinkaview");
+		Assert.Single(open);
+		string from = At(open[0].gameObject);
+		Do("drag " + from + " " + from + " " + At(Shell.Find("sinkaview/droparea0")), "wait 1", "tap dialog onClickDialog", "wait 1");
+		Assert.Equal(206, Tutorial.stepId);
+		Assert.True(Shown("TutorialManager/arrow24"));
+		Do("tap sinkaview/btn_kyouka OnClickSinka");
+		WaitFor(() => Shown("s5") && Shell.Find("s5").GetComponent<SsSprite>().AnimFrame > 120, 30f);
+		Assert.Equal(207, Tutorial.stepId);
+		Do("touch 160 240");
+		WaitFor(() => Shown("TutorialManager/dialog"));
+		Assert.Equal(1, Player.Get("evolution_tutorial_state"));
+		Assert.Equal("DeckScene", Root.navigation.currentSceneName);
+		Assert.True(Shown("shousaifloatview/floatview"));
+		Assert.Contains("精霊の「進化合成」に成功しました", DialogText);
+		Do("tap dialog onClickDialog");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
+		Assert.Contains("精霊カード「越中住兼明（真打）」をプレゼント", Shell.Show());
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Assert.False(Root.alert.isOpened);
+		Assert.True(Root.evolutionTutorialFinished);
+		Assert.False(Root.needToShowEvolutionTutorialBonus);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -1,4 +1,5 @@
 // Stand-in for the SpriteStudio player's sprite component (see DESIGN.md): plays its animation's frames over simulated time.
+// _endAnimeFrame: the play range's last frame as the scene held it (0: the animation's own last frame).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +14,7 @@ public class SsSprite : MonoBehaviour {
 
 	public float _animeFrame;
 	public int _startAnimeFrame;
+	public int _endAnimeFrame;
 	public bool PlayAtStart = true;
 	public int PlayCount = 1;
 	public Vector3 Scale = Vector3.one;
@@ -39,6 +41,7 @@ public class SsSprite : MonoBehaviour {
 			animation = value;
 			changes++;
 			_startAnimeFrame = 0;
+			_endAnimeFrame = 0;
 			_animeFrame = 0f;
 			lastFrame = -1;
 			playedCount = 0;
@@ -61,6 +64,10 @@ public class SsSprite : MonoBehaviour {
 		set { _startAnimeFrame = value; }
 	}
 
+	int EndFrame {
+		get { return _endAnimeFrame > 0 ? _endAnimeFrame : Animation.EndFrame; }
+	}
+
 	void Awake () {
 		parts = new List<SsPart> ();
 	}
@@ -76,7 +83,7 @@ public class SsSprite : MonoBehaviour {
 		if (Animation == null) {
 			return;
 		}
-		if (finished || _animeFrame > Animation.EndFrame) {
+		if (finished || _animeFrame > EndFrame) {
 			AnimFrame = StartFrame;
 		}
 		playedCount = 0;
@@ -96,7 +103,7 @@ public class SsSprite : MonoBehaviour {
 		if (Animation == null) {
 			return;
 		}
-		_animeFrame = Math.Max (StartFrame, Math.Min (_animeFrame, Animation.EndFrame));
+		_animeFrame = Math.Max (StartFrame, Math.Min (_animeFrame, EndFrame));
 	}
 
 	/// <summary>The part of that name; the stand-in animation holds every part asked for.</summary>
@@ -126,9 +133,8 @@ public class SsSprite : MonoBehaviour {
 			}
 			return;
 		}
-		SsAnimation anime = Animation;
-		int start = Math.Min (StartFrame, anime.EndFrame);
-		int end = anime.EndFrame;
+		int end = EndFrame;
+		int start = Math.Min (StartFrame, end);
 		int change = changes;
 		_animeFrame += Time.deltaTime * SsAnimation.FPS;
 		while ((int)Math.Floor (_animeFrame) > end) {
