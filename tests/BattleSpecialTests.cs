@@ -11,7 +11,6 @@ public class BattleSpecialTests : GameTest
 {
 	public BattleSpecialTests() : base("battle-special", "200000011") { }
 
-
 	// From the title: the game started and the player registered first unless a set-up or a run before did so.
 	void SignIn()
 	{
@@ -24,11 +23,7 @@ public class BattleSpecialTests : GameTest
 	{
 		SignIn();
 		CloseNews();
-		Do("tap areaGrid/area1");
-		WaitFor(() => Shown("placeGrid/place1"));
-		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
-		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
-		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
+		StartQuest1();
 		WaitFor(() => Param.stateManager.isActiveBattle && !Board.isLock);
 		Assert.Empty(Engine.Errors);
 	}

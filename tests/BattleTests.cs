@@ -16,11 +16,7 @@ public class BattleTests : GameTest
 	void StartQuest()
 	{
 		SignIn();
-		Do("tap areaGrid/area1");
-		WaitFor(() => Shown("placeGrid/place1"));
-		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
-		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
-		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
+		StartQuest1();
 		Assert.Empty(Engine.Errors);
 	}
 

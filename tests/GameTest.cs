@@ -97,6 +97,16 @@ public abstract class GameTest : IDisposable
 		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
 	}
 
+	// From the quest screen: quest 1 of area 1 started, and the unit art tutorial it shows first closed.
+	protected void StartQuest1()
+	{
+		Do("tap areaGrid/area1");
+		WaitFor(() => Shown("placeGrid/place1"));
+		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
+		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
+		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
+	}
+
 	// The battle: its board, its parameters and the quest's status.
 	protected static GameManager Board { get { GameObject o = GameObject.Find("GameManagerObject"); return o == null ? null : o.GetComponent<GameManager>(); } }
 	protected static BattleParamManager Param { get { return GameObject.Find("UI Root (2D)Battle").GetComponent<BattleParamManager>(); } }

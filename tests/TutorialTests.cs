@@ -405,22 +405,38 @@ public class TutorialTests : GameTest
 		AssertFooterLocked();
 	}
 
-	// The first visit to enhance (or evolve) on the deck screen starts its tutorial: the footer locked, its messages,
-	// the sample weapons in the list with only the step's one taking a touch, the arrow on it; dragged to the base
-	// slot, the next message and the next arrow.
-	[Theory]
-	[InlineData("compose", "homeview/btn3 OnClickHomeBtn_3", "kyoukaview", 2, "「強化合成」とは精霊を鍛え", 17, "わたくしが差し上げた、", 19)]
-	[InlineData("evolution", "homeview/btn4 OnClickHomeBtn_4", "sinkaview", 4, "「進化合成」とは精霊を進化させ", 22, "進化させたい精霊をお選びいただくと", 24)]
-	public void FirstEnhanceOrEvolveOnTheDeckScreenLeadsItsTutorial(string kind, string button, string page, int samples, string second, int arrow, string third, int nextArrow)
+	// A device past the first tutorial opens the deck and taps enhance (compose) or evolve: that tutorial starts.
+	void StartDeckTutorial(bool compose)
 	{
-		bool compose = kind == "compose";
 		SignIn(4, compose ? 0 : 1, compose ? 1 : 0);
 		CloseNews();
 		Do("tap weaponSceneButton onClickWeaponButton");
 		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn3"));
-		Do("wait 1", "tap " + button);
+		Do("wait 1", compose ? "tap homeview/btn3 OnClickHomeBtn_3" : "tap homeview/btn4 OnClickHomeBtn_4");
+		WaitFor(() => Tutorial.stepId == (compose ? 101 : 201) && Shown("TutorialManager/dialog"));
+	}
+
+	// The page's one icon that takes a touch, dragged to a slot of the page.
+	DeckIconBtnController DragOpenIcon(string page, string slot)
+	{
+		List<DeckIconBtnController> open = OpenIcons(page);
+		Assert.Single(open);
+		string from = At(open[0].gameObject);
+		Do("drag " + from + " " + from + " " + At(Shell.Find(page + "/" + slot)), "wait 1");
+		return open[0];
+	}
+
+	// The first visit to enhance (or evolve) on the deck screen starts its tutorial: the footer locked, its messages,
+	// the sample weapons in the list with only the step's one taking a touch, the arrow on it; dragged to the base
+	// slot, the next message and the next arrow.
+	[Theory]
+	[InlineData("compose", "kyoukaview", 2, "「強化合成」とは精霊を鍛え", 17, "わたくしが差し上げた、", 19)]
+	[InlineData("evolution", "sinkaview", 4, "「進化合成」とは精霊を進化させ", 22, "進化させたい精霊をお選びいただくと", 24)]
+	public void FirstEnhanceOrEvolveOnTheDeckScreenLeadsItsTutorial(string kind, string page, int samples, string second, int arrow, string third, int nextArrow)
+	{
+		bool compose = kind == "compose";
+		StartDeckTutorial(compose);
 		int first = compose ? 101 : 201;
-		WaitFor(() => Tutorial.stepId == first && Shown("TutorialManager/dialog"));
 		Assert.StartsWith(compose ? "ふぶき様。" : "さて、戦いにも慣れてきたところで", DialogText);
 		AssertFooterLocked();
 		Do("tap dialog onClickDialog", "wait 1");
@@ -431,11 +447,8 @@ public class TutorialTests : GameTest
 		DeckKyoukaPageViewController view = Shell.Find(page).GetComponent<DeckKyoukaPageViewController>();
 		Assert.Equal(samples, view.pocketdatas.Count);
 		Assert.All(view.pocketdatas, p => Assert.StartsWith("-", p.id));
-		List<DeckIconBtnController> open = OpenIcons(page);
-		Assert.Single(open);
-		string from = At(open[0].gameObject);
-		Do("drag " + from + " " + from + " " + At(Shell.Find(page + "/droparea0")), "wait 1");
-		Assert.Equal(open[0].pocketdata.id, view.dropareas[0].btn.pocketdata.id);
+		DeckIconBtnController dragged = DragOpenIcon(page, "droparea0");
+		Assert.Equal(dragged.pocketdata.id, view.dropareas[0].btn.pocketdata.id);
 		Assert.StartsWith(third, DialogText);
 		Do("tap dialog onClickDialog", "wait 1");
 		Assert.Equal(first + 5, Tutorial.stepId);
@@ -450,21 +463,11 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void ComposeTutorialRunsFromTheDeckToItsEndThenTheBonusShowsOnce()
 	{
-		SignIn(4, 0, 1);
-		CloseNews();
-		Do("tap weaponSceneButton onClickWeaponButton");
-		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn3"));
-		Do("wait 1", "tap homeview/btn3 OnClickHomeBtn_3");
-		WaitFor(() => Tutorial.stepId == 101 && Shown("TutorialManager/dialog"));
+		StartDeckTutorial(true);
 		Do("tap dialog onClickDialog", "wait 1", "tap dialog onClickDialog", "wait 1");
-		for (int slot = 0; slot < 2; slot++)
-		{
-			List<DeckIconBtnController> open = OpenIcons("kyoukaview");
-			Assert.Single(open);
-			string from = At(open[0].gameObject);
-			Do("drag " + from + " " + from + " " + At(Shell.Find("kyoukaview/droparea" + slot)), "wait 1");
-			if (slot == 0) Do("tap dialog onClickDialog", "wait 1");
-		}
+		DragOpenIcon("kyoukaview", "droparea0");
+		Do("tap dialog onClickDialog", "wait 1");
+		DragOpenIcon("kyoukaview", "droparea1");
 		Assert.Equal(108, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow21"));
 		Assert.True(Shell.Find("kyoukaview/btn_kyouka").GetComponent<UIImageButton>().isEnabled);
@@ -491,17 +494,10 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void EvolutionTutorialRunsFromTheDeckToItsEndThenTheBonusShowsOnce()
 	{
-		SignIn(4, 1, 0);
-		CloseNews();
-		Do("tap weaponSceneButton onClickWeaponButton");
-		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn4"));
-		Do("wait 1", "tap homeview/btn4 OnClickHomeBtn_4");
-		WaitFor(() => Tutorial.stepId == 201 && Shown("TutorialManager/dialog"));
+		StartDeckTutorial(false);
 		Do("tap dialog onClickDialog", "wait 1", "tap dialog onClickDialog", "wait 1");
-		List<DeckIconBtnController> open = OpenIcons("sinkaview");
-		Assert.Single(open);
-		string from = At(open[0].gameObject);
-		Do("drag " + from + " " + from + " " + At(Shell.Find("sinkaview/droparea0")), "wait 1", "tap dialog onClickDialog", "wait 1");
+		DragOpenIcon("sinkaview", "droparea0");
+		Do("tap dialog onClickDialog", "wait 1");
 		Assert.Equal(206, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow24"));
 		Do("tap sinkaview/btn_kyouka OnClickSinka");
