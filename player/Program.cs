@@ -9,7 +9,7 @@ namespace Game.Player
 	public static class Program
 	{
 		// Simulated seconds run after the start, so that the first screen is up before the first command.
-		const float Opening = 1.5f;
+		public const float Opening = 1.5f;
 
 		public static int Main(string[] args)
 		{

@@ -14,7 +14,7 @@ namespace Game.Player
 		// Simulated seconds run after each command.
 		public const float Settle = 0.5f;
 
-		const string Usage = "usage: tap PATH [METHOD] | send PATH METHOD [ARG] | key escape | touch X Y | drag X1 Y1 X2 Y2 ... | wait SECONDS | show [PATH] | quit";
+		const string Usage = "usage: tap PATH [METHOD] | send PATH METHOD [ARG] | key escape | touch X Y | drag X1 Y1 X2 Y2 ... | wait SECONDS | show [PATH] | restart | quit";
 
 		// Runs one command line, writing what it has to say to output, then runs frames; false once the game is to end.
 		public static bool Do(string line, TextWriter output)
@@ -26,6 +26,10 @@ namespace Game.Player
 			{
 			case "quit":
 				return false;
+			case "restart":
+				Start.Restart();
+				run = Program.Opening;
+				break;
 			case "show":
 				output.Write(Show(a.Length > 1 ? Find(a[1]) : null));
 				return true;
@@ -68,7 +72,7 @@ namespace Game.Player
 		{
 			GameObject go = Find(path);
 			if (go == null) { output.WriteLine("tap: no object " + path); return; }
-			if (!UICamera.Tap(go)) { output.WriteLine("tap: " + path + " did not land (inactive, disabled or touch locked)"); return; }
+			if (!UICamera.Tap(go)) { output.WriteLine("tap: " + path + " did not land (inactive, disabled, covered or touch locked)"); return; }
 			if (method == null) return;
 			for (Transform t = go.transform; t != null; t = t.parent)
 				if (Receives(t.gameObject, method)) { t.gameObject.SendMessage(method, go, SendMessageOptions.DontRequireReceiver); return; }

@@ -43,6 +43,10 @@ namespace Game.Player
 			("RootScene", "AlertManager/maintenance", new[] { "AlertViewController" }),
 			("RootScene", "TutorialManager", new[] { "TutorialManager" }),
 			("RootScene", "TutorialManager/UIRoot", new[] { "UIRoot", "UIRootScale" }),
+			// The tutorial draws over the screens with its own camera; its dialog's collider covers the screen and a tap
+			// anywhere on it goes on (issue 16).
+			("TutorialManager.camera", "", new[] { "UnityEngine.Camera depth=1", "UICamera" }),
+			("TutorialManager.dialog", "", new[] { "DialogViewController", "BoxCollider size=640,1136,1", "UIButtonMessage functionName=onClickDialog" }),
 			("TutorialManager.leaderIcon", "", new[] { "ClickButton", "UIButtonMessage" }),
 			("TutorialManager.commandWindow", "", new[] { "ClickButton", "UIButtonMessage" }),
 			// The tutorial's arrows (issue 16), each shown by its step; hidden below.
@@ -443,13 +447,23 @@ namespace Game.Player
 		public static GameObject Game(string dataDir, string scene = null, params string[] scripts)
 		{
 			Stop();
-			Engine.Reset();
-			Directory.CreateDirectory(dataDir);
-			Application.persistentDataPath = dataDir;
-
 			Server = new GameServer.Server();
 			Server.Start(FreePort());
 			APIManager.serverAddress = Server.BaseUrl;
+			opened = (dataDir, scene, scripts);
+			return Restart();
+		}
+
+		static (string dataDir, string scene, string[] scripts) opened;
+
+		// The game quits and starts again as last opened, on the same device and data folder; the server stand-in keeps
+		// running with its state, as the game's server would.
+		public static GameObject Restart()
+		{
+			(string dataDir, string scene, string[] scripts) = opened;
+			Engine.Reset();
+			Directory.CreateDirectory(dataDir);
+			Application.persistentDataPath = dataDir;
 
 			SceneBuilder.Extra.Clear();
 			SceneBuilder.Extra.AddRange(Scene);

@@ -148,17 +148,7 @@ public class BattleSpecialTests : GameTest
 		Assert.Equal(1, Player.Get("act_state"));
 
 		// The game quits and starts again on the same device and data folder; the server keeps its players.
-		Engine.Reset();
-		Application.persistentDataPath = dir;
-		Application.loadedLevelName = "RootScene";
-		GameObject rootScene = SceneBuilder.BuildScene("RootScene");
-		foreach (string path in Start.Hidden)
-		{
-			Transform t = rootScene.transform.Find(path);
-			if (t != null) t.gameObject.SetActive(false);
-		}
-		rootScene.transform.Find("RootManager").gameObject.tag = "RootManager";
-		SignIn();
+		Do("restart", "tap startButton onClickStartButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Board != null && Param.stateManager.isActiveBattle, 40f);
 		Assert.True(Status.isResume);
 		Assert.Equal(table, Status.puzzleTable);

@@ -138,6 +138,7 @@ public class GachaTests : GameTest
 		OpenTutorialGacha();
 		Assert.False(Shown("gachatop_cs/freegachabtn"));
 		int pockets = Player.pockets.Count;
+		for (int k = 0; k < 10 && Shown("TutorialManager/dialog"); k++) Do("tap dialog", "wait 1");
 		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn");
 		WaitFor(() => Player.Get("flow_tutorial_state") == 2);
 		Assert.Equal(pockets + 1, Player.pockets.Count);

@@ -45,8 +45,13 @@ public class TutorialTests : GameTest
 		Assert.Contains("まずは「始まりの小さな村」へ行って", Shell.Show());
 		AssertFooterLocked();
 
-		Do("tap dialog onClickDialog", "wait 1");
+		// The dialog lies over the world map: a tap on the area under it goes to the dialog, which moves on.
+		StringWriter said = new StringWriter();
+		Shell.Do("tap areaGrid/area1", said);
+		Assert.Contains("did not land", said.ToString());
+		Do("wait 1");
 		Assert.False(Shown("TutorialManager/dialog"));
+		Assert.False(Shown("placeGrid/place1"));
 		Assert.Equal(48, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow13"));
 		Do("tap areaGrid/area1");
@@ -65,7 +70,7 @@ public class TutorialTests : GameTest
 		Assert.Equal("QuestScene", Root.navigation.currentSceneName);
 		Assert.Null(Player.quest);
 
-		Do("tap dialog onClickDialog");
+		Do("tap dialog");
 		Assert.True(Root.questTutorialFinished);
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
 		Assert.Equal(1, Root.data.questStartData.id);
@@ -182,11 +187,11 @@ public class TutorialTests : GameTest
 		Assert.Contains(compose ? "精霊の「強化合成」に成功しました" : "精霊の「進化合成」に成功しました", DialogText);
 		if (compose)
 		{
-			Do("tap dialog onClickDialog", "wait 1");
+			Do("tap dialog", "wait 1");
 			Assert.Contains("以上が「強化合成」の方法で御座います", DialogText);
 		}
 		Assert.Equal("PresentScene", Root.navigation.currentSceneName);
-		Do("tap dialog onClickDialog");
+		Do("tap dialog");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
 		Assert.Contains(bonus, Shell.Show());
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
@@ -229,7 +234,7 @@ public class TutorialTests : GameTest
 			Assert.Equal(step, Tutorial.stepId);
 			Assert.StartsWith(starts[step], DialogText);
 			for (int a = 0; a < 3; a++) Assert.Equal(a == arrows[step], Shown("TutorialManager/arrow" + a));
-			Do("tap dialog onClickDialog");
+			Do("tap dialog");
 		}
 		Do("wait 1");
 		Assert.False(Shown("TutorialManager/dialog"));
@@ -339,7 +344,7 @@ public class TutorialTests : GameTest
 			if (Shown("TutorialManager/dialog"))
 			{
 				if (step == 33 && !gachaLocked) { AssertFooterLocked(); gachaLocked = true; }
-				Do("tap dialog onClickDialog");
+				Do("tap dialog");
 			}
 			else if (Shown("TutorialManager/leaderIcon")) Do("tap TutorialManager/leaderIcon");
 			else if (Shown("TutorialManager/commandWindow")) Do("tap TutorialManager/commandWindow");
@@ -439,9 +444,9 @@ public class TutorialTests : GameTest
 		int first = compose ? 101 : 201;
 		Assert.StartsWith(compose ? "ふぶき様。" : "さて、戦いにも慣れてきたところで", DialogText);
 		AssertFooterLocked();
-		Do("tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1");
 		Assert.StartsWith(second, DialogText);
-		Do("tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1");
 		Assert.Equal(first + 2, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow" + arrow));
 		DeckKyoukaPageViewController view = Shell.Find(page).GetComponent<DeckKyoukaPageViewController>();
@@ -450,7 +455,7 @@ public class TutorialTests : GameTest
 		DeckIconBtnController dragged = DragOpenIcon(page, "droparea0");
 		Assert.Equal(dragged.pocketdata.id, view.dropareas[0].btn.pocketdata.id);
 		Assert.StartsWith(third, DialogText);
-		Do("tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1");
 		Assert.Equal(first + 5, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow" + nextArrow));
 		Assert.False(compose ? Root.composeTutorialFinished : Root.evolutionTutorialFinished);
@@ -464,9 +469,9 @@ public class TutorialTests : GameTest
 	public void ComposeTutorialRunsFromTheDeckToItsEndThenTheBonusShowsOnce()
 	{
 		StartDeckTutorial(true);
-		Do("tap dialog onClickDialog", "wait 1", "tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1", "tap dialog", "wait 1");
 		DragOpenIcon("kyoukaview", "droparea0");
-		Do("tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1");
 		DragOpenIcon("kyoukaview", "droparea1");
 		Assert.Equal(108, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow21"));
@@ -476,9 +481,9 @@ public class TutorialTests : GameTest
 		Assert.Equal(1, Player.Get("compose_tutorial_state"));
 		Assert.Equal("DeckScene", Root.navigation.currentSceneName);
 		Assert.StartsWith("おめでとう御座います", DialogText);
-		Do("tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1");
 		Assert.Contains("以上が「強化合成」の方法で御座います", DialogText);
-		Do("tap dialog onClickDialog");
+		Do("tap dialog");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
 		Assert.Contains("精霊カード「越中住兼明」をプレゼント", Shell.Show());
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
@@ -495,9 +500,9 @@ public class TutorialTests : GameTest
 	public void EvolutionTutorialRunsFromTheDeckToItsEndThenTheBonusShowsOnce()
 	{
 		StartDeckTutorial(false);
-		Do("tap dialog onClickDialog", "wait 1", "tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1", "tap dialog", "wait 1");
 		DragOpenIcon("sinkaview", "droparea0");
-		Do("tap dialog onClickDialog", "wait 1");
+		Do("tap dialog", "wait 1");
 		Assert.Equal(206, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow24"));
 		Do("tap sinkaview/btn_kyouka OnClickSinka");
@@ -509,7 +514,7 @@ public class TutorialTests : GameTest
 		Assert.Equal("DeckScene", Root.navigation.currentSceneName);
 		Assert.True(Shown("shousaifloatview/floatview"));
 		Assert.Contains("精霊の「進化合成」に成功しました", DialogText);
-		Do("tap dialog onClickDialog");
+		Do("tap dialog");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
 		Assert.Contains("精霊カード「越中住兼明（真打）」をプレゼント", Shell.Show());
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");

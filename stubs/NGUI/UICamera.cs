@@ -71,29 +71,69 @@ public class UICamera : MonoBehaviour
 		if (mClick && Hit(cam, touch.position) == go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
-	// The object whose collider the ray through screen point p meets first, if a touch can reach it.
+	// The object whose collider the ray through screen point p meets first, if a touch can reach it; a collider
+	// that a camera drawn over that object's holds at p takes the touch instead.
 	static GameObject Hit (Camera cam, Vector2 p)
 	{
 		RaycastHit hit;
 		if (!Physics.Raycast(cam.ScreenPointToRay(new Vector3(p.x, p.y, 0f)), out hit)) return null;
-		GameObject go = hit.collider.gameObject;
+		GameObject go = Cover(hit.collider.gameObject, p) ?? hit.collider.gameObject;
 		return Lands(go) ? go : null;
+	}
+
+	/// <summary>
+	/// What lies on top of go at screen point p: NGUI asks its cameras for touches from the greatest depth down,
+	/// so an active collider drawn by a UICamera of greater depth than go's (the tutorial's dialog, say) takes a
+	/// touch meant for go. Null when nothing covers it.
+	/// </summary>
+	static GameObject Cover (GameObject go, Vector2 p)
+	{
+		float depth = Depth(Over(go.transform));
+		GameObject top = null;
+		float topDepth = depth;
+		foreach (UICamera c in mList)
+		{
+			Camera cam = c != null && c.enabled && c.useTouch && c.gameObject.activeInHierarchy ? c.GetComponent<Camera>() : null;
+			RaycastHit hit;
+			if (cam == null || cam.depth <= topDepth) continue;
+			if (!Physics.Raycast(cam.ScreenPointToRay(new Vector3(p.x, p.y, 0f)), out hit, float.PositiveInfinity, col => Over(col.transform) == c)) continue;
+			top = hit.collider.gameObject;
+			topDepth = cam.depth;
+		}
+		return top;
+	}
+
+	static float Depth (UICamera c)
+	{
+		Camera cam = c != null ? c.GetComponent<Camera>() : null;
+		if (cam == null) cam = mainCamera;
+		return cam != null ? cam.depth : 0f;
 	}
 
 	/// <summary>
 	/// A tap on go, as NGUI delivers one: OnPress(true), OnPress(false), then OnClick; a text input
 	/// tapped gets the focus and any other loses it. Returns false when the tap does not reach go: it
 	/// or a parent is inactive, its collider is off, its UIImageButton is disabled, the UICamera over
-	/// it is disabled, or touches are off (the top camera handles all events and the stand-in has no
-	/// camera depths, so any camera with useTouch off stops them).
+	/// it is disabled, or touches are off (any camera with useTouch off stops them), or a collider covers it
+	/// (see Cover), which then takes the tap.
 	/// </summary>
 	public static bool Tap (GameObject go)
 	{
 		if (!Lands(go)) return false;
+		UICamera owner = Over(go.transform);
+		Camera cam = owner != null && owner.GetComponent<Camera>() != null ? owner.GetComponent<Camera>() : mainCamera;
+		GameObject top = cam != null ? Cover(go, cam.WorldToScreenPoint(go.transform.position)) : null;
+		if (top != null && Lands(top)) Click(top);
+		if (top != null) return false;
+		Click(go);
+		return true;
+	}
+
+	static void Click (GameObject go)
+	{
 		Press(go);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		return true;
 	}
 
 	static bool Lands (GameObject go)

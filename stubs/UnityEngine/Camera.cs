@@ -18,6 +18,9 @@ namespace UnityEngine {
 			}
 		}
 
+		// The drawing order: a camera of greater depth draws over the others (and NGUI asks it first for touches).
+		public float depth;
+
 		float UnitsPerPixel { get { return OrthographicSize / (Screen.height * 0.5f); } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) {

@@ -9,11 +9,16 @@ namespace UnityEngine {
 
 		// The nearest hit within distance.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
+			return Raycast(ray, out hitInfo, distance, null);
+		}
+
+		// The nearest hit among the colliders that only accepts (all when null): a camera's event mask.
+		internal static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, Predicate<Collider> only) {
 			hitInfo = new RaycastHit();
 			float best = float.PositiveInfinity;
 			foreach (Object o in Object.FindObjectsOfType(typeof(BoxCollider))) {
 				BoxCollider box = (BoxCollider)o;
-				if (!box.enabled) continue;
+				if (!box.enabled || only != null && !only(box)) continue;
 				float t;
 				if (HitBox(box, ray, out t) && t <= distance && t < best) {
 					best = t;
