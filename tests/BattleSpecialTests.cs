@@ -303,10 +303,16 @@ public class BattleSpecialTests : GameTest
 		Assert.Equal(150, added.ratio);
 		Assert.Equal(Root.data.deckList.GetCurrentDeckData().totalZanHp * 150 / 100 + Root.data.deckList.GetCurrentDeckData().totalTotsuHp
 			+ Root.data.deckList.GetCurrentDeckData().totalSaiHp + Root.data.deckList.GetCurrentDeckData().totalGekiHp, Status.totalHp);
-		WaitFor(() => !Board.isLock, 10f);
-		int hp = Status.enemies[0].hp;
-		Do("drag " + AttackChain());
-		WaitFor(() => Status.enemies[0].hp < hp);
+		// It lasts its turns: each turn's end counts it down, and at none left it is gone with its share of life.
+		Assert.Equal(3, added.turn);
+		for (int left = 2; left >= 0; left--)
+		{
+			WaitFor(() => !Board.isLock && !Board.isWaitingNextTurnCall, 30f);
+			Do("drag " + AttackChain());
+			WaitFor(() => added.turn == left, 30f);
+		}
+		Assert.DoesNotContain(added, Status.enhancements);
+		Assert.Equal(Root.data.deckList.GetCurrentDeckData().totalHp, Status.totalHp);
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 	}
 
