@@ -150,13 +150,25 @@ namespace Game.Player
 		}
 
 		// The active objects as an indented tree, each with what it shows: "label text", <sprite>, [on]/[off] for
-		// an image button, =value for a slider.
+		// an image button, =value for a slider, and @X,Y the screen point of what takes a touch (for touch and drag).
 		public static string Show(GameObject from = null)
 		{
 			StringBuilder sb = new StringBuilder();
 			if (from != null) Show(from.transform, 0, sb);
 			else foreach (Transform root in Roots()) if (root.gameObject.activeInHierarchy) Show(root, 0, sb);
 			return sb.ToString();
+		}
+
+		// The camera that draws t: the nearest one on t, above it, or beside one of those.
+		static Camera Drawing(Transform t)
+		{
+			for (; t != null; t = t.parent)
+			{
+				if (t.GetComponent<Camera>() != null) return t.GetComponent<Camera>();
+				foreach (Transform child in t)
+					if (child.GetComponent<Camera>() != null) return child.GetComponent<Camera>();
+			}
+			return Camera.current;
 		}
 
 		static void Show(Transform t, int depth, StringBuilder sb)
@@ -170,6 +182,13 @@ namespace Game.Player
 			if (button != null) sb.Append(button.isEnabled ? " [on]" : " [off]");
 			UISlider slider = t.GetComponent<UISlider>();
 			if (slider != null) sb.Append(" =").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+			BoxCollider box = t.GetComponent<BoxCollider>();
+			Camera cam = box != null && box.enabled ? Drawing(t) : null;
+			if (cam != null)
+			{
+				Vector3 p = cam.WorldToScreenPoint(t.TransformPoint(box.center));
+				sb.Append(" @").Append((int)Math.Round(p.x)).Append(',').Append((int)Math.Round(p.y));
+			}
 			sb.Append('\n');
 			foreach (Transform c in t)
 				if (c.gameObject.activeSelf) Show(c, depth + 1, sb);

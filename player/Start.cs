@@ -43,10 +43,10 @@ namespace Game.Player
 			("RootScene", "AlertManager/maintenance", new[] { "AlertViewController" }),
 			("RootScene", "TutorialManager", new[] { "TutorialManager" }),
 			("RootScene", "TutorialManager/UIRoot", new[] { "UIRoot", "UIRootScale" }),
-			// The tutorial draws over the screens with its own camera; its dialog's collider covers the screen and a tap
-			// anywhere on it goes on (issue 16).
+			// The tutorial draws over the screens with its own camera; its dialog (which sits at the screen's bottom edge)
+			// holds a collider over the whole screen, and a tap anywhere on it goes on (issue 16).
 			("TutorialManager.camera", "", new[] { "UnityEngine.Camera depth=1", "UICamera" }),
-			("TutorialManager.dialog", "", new[] { "DialogViewController", "BoxCollider size=640,1136,1", "UIButtonMessage functionName=onClickDialog" }),
+			("TutorialManager.dialog", "", new[] { "DialogViewController", "BoxCollider center=0,568,0 size=640,1136,1", "UIButtonMessage functionName=onClickDialog" }),
 			("TutorialManager.leaderIcon", "", new[] { "ClickButton", "UIButtonMessage" }),
 			("TutorialManager.commandWindow", "", new[] { "ClickButton", "UIButtonMessage" }),
 			// The tutorial's arrows (issue 16), each shown by its step; hidden below.

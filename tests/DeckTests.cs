@@ -229,7 +229,7 @@ public class DeckTests : GameTest
 		Do("drag 529 596 529 596 268 788", "wait 0.5");
 		Assert.Equal("p9", Slot("currentDeckInfoView/droparea1").btn.pocketdata.m_pocket.id);
 		string info = Screen("currentDeckInfoView");
-		Assert.Contains("droparea1\n    image <icon_0006>", info);
+		Assert.Matches(@"droparea1 @\S+\n    image <icon_0006>", info);
 		Assert.Contains("label_costCurrent \"17\"", info);
 
 		Do("tap henseiview/btn_kyouka OnClickHensei");
