@@ -150,7 +150,8 @@ namespace Game.Player
 		}
 
 		// The active objects as an indented tree, each with what it shows: "label text", <sprite>, [on]/[off] for
-		// an image button, =value for a slider, and @X,Y the screen point of what takes a touch (for touch and drag).
+		// an image button, =value for a slider, rot=DEGREES when turned, and @X,Y the screen point of what takes a touch
+		// (for touch and drag).
 		public static string Show(GameObject from = null)
 		{
 			StringBuilder sb = new StringBuilder();
@@ -182,6 +183,8 @@ namespace Game.Player
 			if (button != null) sb.Append(button.isEnabled ? " [on]" : " [off]");
 			UISlider slider = t.GetComponent<UISlider>();
 			if (slider != null) sb.Append(" =").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+			int turn = (int)Math.Round(t.localEulerAngles.z) % 360;
+			if (turn != 0) sb.Append(" rot=").Append(turn);
 			BoxCollider box = t.GetComponent<BoxCollider>();
 			Camera cam = box != null && box.enabled ? Drawing(t) : null;
 			if (cam != null)
