@@ -75,6 +75,7 @@ public class TutorialTests : GameTest
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
 		Assert.Equal(1, Root.data.questStartData.id);
 		Assert.NotNull(Player.quest);
+		Assert.Equal(4, Player.Get("flow_tutorial_state"));
 		Assert.Empty(Engine.Errors);
 	}
 

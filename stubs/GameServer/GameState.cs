@@ -398,6 +398,8 @@ namespace GameServer
 			if (p.Get("actpoint") >= p.Get("max_actpoint")) p.Set("actpoint_linetime", Now);
 			p.Add("actpoint", -I(q, "cost"));
 			p.Set("act_state", 1);
+			// The first tutorial's last step starts this quest: the tutorial is over from here.
+			if (p.Get("flow_tutorial_state") == 3) p.Set("flow_tutorial_state", 4);
 
 			IDictionary plan = ((IDictionary)data["quest_battles"])[type + "-" + id] as IDictionary;
 			if (plan == null) return Error("no_quest", "クエストが見つかりません。");
@@ -450,7 +452,6 @@ namespace GameServer
 			}
 			if (id < cleared.Length) cleared[id] = '1';
 			if (type == 1 && id > p.Get("cleared_quest_id")) p.Set("cleared_quest_id", id);
-			if (p.Get("flow_tutorial_state") == 3) p.Set("flow_tutorial_state", 4);
 			// The skills the battle raised (the client's score) come as bonus coins on top of the quest's award.
 			var awards = Award(p, I(row, "award_exp"), I(row, "award_credit") + Math.Max(0, Int(form, "score")), I(row, "award_gacha_point"), weapons, first ? I(row, "bonus_id") : 0);
 			var a = Answer(p, "status", "weapon_pockets", "weapon_history", type == 2 ? "event_quest_history" : "quest_history");
