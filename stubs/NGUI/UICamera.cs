@@ -88,9 +88,9 @@ public class UICamera : MonoBehaviour
 	/// </summary>
 	static GameObject Cover (GameObject go, Vector2 p)
 	{
-		float depth = Depth(Over(go.transform));
+		Camera own = CameraOf(go);
 		GameObject top = null;
-		float topDepth = depth;
+		float topDepth = own != null ? own.depth : 0f;
 		foreach (UICamera c in mList)
 		{
 			Camera cam = c != null && c.enabled && c.useTouch && c.gameObject.activeInHierarchy ? c.GetComponent<Camera>() : null;
@@ -103,11 +103,12 @@ public class UICamera : MonoBehaviour
 		return top;
 	}
 
-	static float Depth (UICamera c)
+	// The camera that draws go: that of the UICamera over it, else the main one.
+	static Camera CameraOf (GameObject go)
 	{
+		UICamera c = Over(go.transform);
 		Camera cam = c != null ? c.GetComponent<Camera>() : null;
-		if (cam == null) cam = mainCamera;
-		return cam != null ? cam.depth : 0f;
+		return cam != null ? cam : mainCamera;
 	}
 
 	/// <summary>
@@ -120,11 +121,13 @@ public class UICamera : MonoBehaviour
 	public static bool Tap (GameObject go)
 	{
 		if (!Lands(go)) return false;
-		UICamera owner = Over(go.transform);
-		Camera cam = owner != null && owner.GetComponent<Camera>() != null ? owner.GetComponent<Camera>() : mainCamera;
+		Camera cam = CameraOf(go);
 		GameObject top = cam != null ? Cover(go, cam.WorldToScreenPoint(go.transform.position)) : null;
-		if (top != null && Lands(top)) Click(top);
-		if (top != null) return false;
+		if (top != null)
+		{
+			if (Lands(top)) Click(top);
+			return false;
+		}
 		Click(go);
 		return true;
 	}
