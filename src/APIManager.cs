@@ -275,9 +275,7 @@ public class APIManager : MonoBehaviour
 	/// </summary>
 	private void purchase(string item, bool andContinue, System.Action onComplete)
 	{
-		Dictionary<string, object> fields = new Dictionary<string, object>();
-		fields["item"] = item;
-		StartCoroutine(Post("shop/item", fields, (res) => {
+		GetShopItem(item, (res) => {
 			Bank.Debit(System.Convert.ToString(res["item_id"]), System.Convert.ToString(res["name"]), System.Convert.ToInt32(res["price"]), (TransactionResult result, string transactionId) => {
 				if (result != TransactionResult.Success)
 				{
@@ -293,7 +291,15 @@ public class APIManager : MonoBehaviour
 					onComplete();
 				}, cancelTransaction));
 			});
-		}, cancelTransaction));
+		});
+	}
+
+	// The item as the server names it: item_id, name and price.
+	public void GetShopItem(string item, System.Action<IDictionary> onComplete)
+	{
+		Dictionary<string, object> fields = new Dictionary<string, object>();
+		fields["item"] = item;
+		StartCoroutine(Post("shop/item", fields, onComplete, cancelTransaction));
 	}
 
 	private void cancelTransaction()

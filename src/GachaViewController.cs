@@ -381,7 +381,12 @@ public class GachaViewController : ViewController
 
 	private void ShowCreditPurchase(int price)
 	{
-		string msg = "クレジットが足りません。（必要なクレジット:" + price + "）\n\n100モバコインを使用して\nクレジットを購入しますか？";
+		root.api.GetShopItem("credit", (item) => ShowCreditPurchase(price, item));
+	}
+
+	private void ShowCreditPurchase(int price, IDictionary item)
+	{
+		string msg = "クレジットが足りません。（必要なクレジット:" + price + "）\n\n" + item["price"] + "モバコインを使用して\nクレジットを購入しますか？";
 		root.alert.ShowAlert(AlertType.PURCHASE, "クレジット不足", msg, () => {
 			root.alert.HideAlert(() => {
 				APIManager.onCompleteDelegate onComplete = null;

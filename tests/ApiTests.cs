@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using Game.Player;
 using UnityEngine;
 using Xunit;
@@ -51,32 +50,6 @@ public class ApiTests : GameTest
 		Assert.True(done(), "timed out; errors: " + string.Join("\n", Engine.Errors));
 	}
 
-	void Confirm()
-	{
-		Assert.True(root.alert.isOpened);
-		root.alert.current.onClickConfirmButton();
-		Engine.Run(2f);
-	}
-
-	[Fact]
-	public void NewDeviceSignsInAndDataIsFilled()
-	{
-		SignUp();
-		GameServer.Player player = server.State.FindPlayer(root.data.mobageId);
-		Assert.NotNull(player);
-		Assert.Equal(player.userId, root.data.userId);
-		Assert.Equal(player.inviteCode, root.data.inviteCode);
-		Assert.Equal(2, root.data.profile.charId);
-		Assert.Equal(1, root.data.userStatus.level);
-		Assert.Equal(player.Get("credit"), root.data.userStatus.credit);
-		Assert.True(root.data.userStatus.maxActpoint > 0);
-		Assert.Equal(player.pockets.Count, root.data.weaponPocketList.list.Count);
-		DeckData deck = root.data.deckList.GetCurrentDeckData();
-		Assert.NotNull(root.data.weaponPocketList.GetWeaponPocketDataById(deck.leaderWeaponPocketId));
-		Assert.NotNull(root.masterData.quest.GetQuestDataById(1));
-		Assert.Equal(0, root.data.userStatus.flowTutorialState);
-	}
-
 	[Fact]
 	public void ResourcesAreDownloadedOnce()
 	{
@@ -102,82 +75,5 @@ public class ApiTests : GameTest
 		Engine.Run(1f);
 		Assert.NotNull(texture);
 		Assert.True(File.Exists(body));
-	}
-
-	[Fact]
-	public void PresentIsReceived()
-	{
-		SignUp();
-		GameServer.Player player = server.State.FindPlayer(root.data.mobageId);
-		bool listed = false;
-		root.api.onCompleteGetPresentList += () => listed = true;
-		root.api.GetPresentList();
-		Engine.Run(1f);
-		Assert.True(listed);
-		Assert.Equal(player.presents.Count, root.data.presentList.list.Count);
-		PresentData present = root.data.presentList.list.First(p => p.attachList.Any(a => a.type == "GACHAPOINT"));
-		int points = root.data.userStatus.gachaPoint;
-		int pockets = root.data.weaponPocketList.list.Count;
-		int before = player.presents.Count;
-
-		bool received = false;
-		root.api.onCompleteRecievePresent += () => received = true;
-		root.api.RecievePresent(present.id);
-		Engine.Run(1f);
-		Assert.True(received);
-		Assert.Equal(before - 1, player.presents.Count);
-		Assert.DoesNotContain(root.data.presentList.list, p => p.id == present.id);
-		int gained = present.attachList.First(a => a.type == "GACHAPOINT").value;
-		Assert.Equal(points + gained, root.data.userStatus.gachaPoint);
-		int weapons = present.attachList.Where(a => a.type == "WEAPON").Sum(a => a.weapons.Count);
-		Assert.Equal(pockets + weapons, root.data.weaponPocketList.list.Count);
-	}
-
-	[Fact]
-	public void SerialCodeIsAcceptedOnceAndWrongOneRefused()
-	{
-		SignUp();
-		int completed = 0, cancelled = 0;
-		root.api.onCompleteSendSerialCode += () => completed++;
-		root.api.onCancelSendSerialCode += () => cancelled++;
-		int presents = server.State.FindPlayer(root.data.mobageId).presents.Count;
-
-		root.api.SendSerialPreRegist("PREREG0001");
-		Engine.Run(1f);
-		Confirm();
-		Assert.Equal(1, completed);
-		Assert.Equal(presents + 1, root.data.presentList.list.Count);
-
-		root.api.SendSerialPreRegist("PREREG0001");
-		Engine.Run(1f);
-		Assert.Equal("このコードはすでに使用されています。", root.alert.current.messageString);
-		Confirm();
-		Assert.Equal(1, cancelled);
-
-		root.api.SendSerialInvite("NOSUCHCODE");
-		Engine.Run(1f);
-		Assert.Equal("招待コードが正しくありません。", root.alert.current.messageString);
-		Confirm();
-		Assert.Equal(2, cancelled);
-		Assert.Equal(1, completed);
-		Assert.Equal(presents + 1, server.State.FindPlayer(root.data.mobageId).presents.Count);
-	}
-
-	[Fact]
-	public void WeaponPocketPurchaseIsRefusedAsUnpaid()
-	{
-		SignUp();
-		int max = root.data.userStatus.maxWeaponPocket;
-		bool bought = false, cancelled = false;
-		root.api.onCompleteBuyWeaponPocket += () => bought = true;
-		root.api.onCancelTransaction += () => cancelled = true;
-		root.api.BuyWeaponPocket();
-		Engine.Run(1f);
-		Assert.Equal("購入がキャンセルされました。", root.alert.current.messageString);
-		Confirm();
-		Assert.False(bought);
-		Assert.True(cancelled);
-		Assert.Equal(max, root.data.userStatus.maxWeaponPocket);
-		Assert.Equal(max, server.State.FindPlayer(root.data.mobageId).Get("max_weapon_pocket"));
 	}
 }

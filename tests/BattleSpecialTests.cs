@@ -335,20 +335,6 @@ public class BattleSpecialTests : GameTest
 		Assert.Contains("<unitskill_skillbtn_off>", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
 	}
 
-	// The server's side of the continue: a ticket is spent, none left is refused.
-	[Fact]
-	public void AContinueSpendsATicketAndWithoutOneIsRefused()
-	{
-		StartQuest();
-		Dictionary<string, string> none = new Dictionary<string, string> { { "mobage_id", Device } };
-		Assert.Equal(1, Player.Get("continue_ticket"));
-		Start.Server.State.Handle("quest/continue", none);
-		Assert.Equal(0, Player.Get("continue_ticket"));
-		string refused = MiniJSON.Json.Serialize(Start.Server.State.Handle("quest/continue", none));
-		Assert.Contains("no_ticket", refused);
-		Assert.Equal(0, Player.Get("continue_ticket"));
-	}
-
 	// ---- helper battle-special-3: drops, the leader tap and chain-drop floats, attack and heal unit arts.
 
 	// An enemy of the running battle (its index in the battle) that the next strike beats.

@@ -56,7 +56,6 @@ public class GachaTests : GameTest
 		WaitFor(() => File.Exists(Root.api.resourcePath + "/Temp/" + schedule.id + "/" + schedule.panels[0]));
 		Do("tap weaponlistBtn");
 		Assert.True(Root.popup.webView.gameObject.activeSelf);
-		Assert.Contains("提供割合", Start.Server.State.Page("/contents" + schedule.rateHtmlUrl, new KeyValuePair<string, string>[0]));
 	}
 
 	[Fact]

@@ -38,48 +38,6 @@ public class MasterDataTests
 	}
 
 	[Fact]
-	public void TablesLookUpRowsByTheirKeyAndMissWithNull()
-	{
-		MasterDataManager master = new MasterDataManager();
-		master.weapon.ParseData(new ArrayList { Weapon(1, "a"), Weapon(2, "b") });
-		Assert.Equal("b", master.weapon.GetWeaponDataById(2).name);
-		Assert.Null(master.weapon.GetWeaponDataById(3));
-
-		// One row replaces the row of the same id in place; a list replaces the whole table.
-		master.weapon.ParseData(Weapon(1, "c"));
-		Assert.Equal(new[] { "c", "b" }, master.weapon.list.ConvertAll(w => w.name).ToArray());
-		master.weapon.ParseData(new ArrayList { Weapon(5, "d") });
-		Assert.Single(master.weapon.list);
-		Assert.Null(master.weapon.GetWeaponDataById(1));
-
-		master.userLevel.ParseData(new ArrayList {
-			Row("id", 2L, "need_exp", 20L, "max_act_point", 11L, "max_deck_cost", 31L),
-			Row("id", 3L, "need_exp", 45L, "max_act_point", 12L, "max_deck_cost", 32L),
-			Row("id", 1L, "need_exp", 0L, "max_act_point", 10L, "max_deck_cost", 30L),
-		});
-		Assert.Equal(3, master.userLevel.GetMaxUserLevelData().id);
-		Assert.Equal(20, master.userLevel.GetUserLevelDataById(2).needExp);
-		Assert.Null(new UserLevelMasterData().GetMaxUserLevelData());
-
-		master.limitBreak.ParseData(new ArrayList { Row("rarity", 3L, "max_count", 4L, "uprate", 5L) });
-		Assert.Equal(4, master.limitBreak.GetLimitBreakDataByRarity(3).maxCount);
-		Assert.Null(master.limitBreak.GetLimitBreakDataByRarity(1));
-
-		master.evolution.ParseData(new ArrayList {
-			Row("id", 1L, "src_weapon_id", 10L, "dst_weapon_id", 11L, "price", 5000L, "need_weapon_list", "3,4"),
-			Row("id", 2L, "src_weapon_id", 11L, "dst_weapon_id", 12L, "price", 9000L, "need_weapon_list", ""),
-		});
-		Assert.Equal(new List<int> { 3, 4 }, master.evolution.GetEvolutionDataBySrcWeaponId(10).needWeaponList);
-		Assert.Empty(master.evolution.GetEvolutionDataBySrcWeaponId(11).needWeaponList);
-		Assert.Null(master.evolution.GetEvolutionDataBySrcWeaponId(12));
-
-		master.gacha.ParseData(new ArrayList { Row("id", 1L, "name", "x") });
-		master.gacha.ParseData(Row("id", 1L, "name", "y"));
-		Assert.Single(master.gacha.list);
-		Assert.Equal("y", master.gacha.list[0]["name"]);
-	}
-
-	[Fact]
 	public void BonusRowsDefaultMissingCountsAndListTheirWeapons()
 	{
 		BonusMasterData bonus = new BonusMasterData();

@@ -93,8 +93,7 @@ public class PlayerTests : GameTest
 			Do("tap " + hop[0] + " " + hop[1]);
 			Assert.DoesNotContain("did not land", output.ToString());
 			WaitFor(() => Root.navigation.currentSceneName == hop[2]);
-			// A screen whose view controller is not in the build cannot load, and the navigation waits for it.
-			if (!Loads(hop[2])) return;
+			Assert.True(Loads(hop[2]), hop[2] + "'s view controller is not in the build");
 			Assert.Equal(Root.data.userStatus.credit.ToString("#,0"), GameObject.Find("header/creditOutput").GetComponent<UILabel>().text);
 		}
 	}

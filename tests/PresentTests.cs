@@ -284,7 +284,7 @@ public class PresentTests : GameTest
 		Assert.True(Root.alert.purchase.gameObject.activeSelf);
 		string screen = Shell.Show(Root.alert.purchase.gameObject);
 		Assert.Contains("titleOutput \"クレジット不足\"", screen);
-		Assert.Contains("100モバコインを使用して", screen);
+		Assert.Contains("300モバコインを使用して", screen);
 		Assert.Contains("legalButton [on]", screen);
 		Do("tap AlertManager/purchase/legalButton onClickLegalButton");
 		Assert.Contains("[Mobage] open document kLegalTerms (dismissed)", printed.ToString());
@@ -293,7 +293,7 @@ public class PresentTests : GameTest
 		Do("tap AlertManager/purchase/confirmButton onClickConfirmButton", "wait 1");
 		WaitFor(() => Root.alert.normal.gameObject.activeSelf);
 		Assert.Contains("購入がキャンセルされました。", Shell.Show(Root.alert.normal.gameObject));
-		Assert.Contains("purchase credit_3000 (クレジット3000) for 100 coins: Cancel", printed.ToString());
+		Assert.Contains("purchase credit_3000 (クレジット3000) for 300 coins: Cancel", printed.ToString());
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.Equal(0, Player.Get("credit"));

@@ -1,8 +1,6 @@
+// Stand-in for the encrypted prefs plug-in: keeps its settings through PlayerPrefs under the same keys, with no cipher.
 using UnityEngine;
 
-/// <summary>
-/// Settings kept through PlayerPrefs under the same keys (no cipher here).
-/// </summary>
 public static class EncryptedPlayerPrefs
 {
 	public static bool HasKey(string key)
