@@ -442,12 +442,13 @@ namespace Game.Player
 		public static GameObject RootScene { get; private set; }
 
 		// Starts the game as the player does: a fresh engine, the data folder, the server stand-in on a free port of
-		// 127.0.0.1 with the game's setting pointed at it, then RootScene built from the table. With a scene name,
-		// that scene is opened inside RootScene instead of the title, each script on its own object in it.
+		// 127.0.0.1 (its state kept in the data folder) with the game's setting pointed at it, then RootScene built
+		// from the table. With a scene name, that scene is opened inside RootScene instead of the title, each script
+		// on its own object in it.
 		public static GameObject Game(string dataDir, string scene = null, params string[] scripts)
 		{
 			Stop();
-			Server = new GameServer.Server();
+			Server = new GameServer.Server(Path.Combine(dataDir, "server.json"));
 			Server.Start(FreePort());
 			APIManager.serverAddress = Server.BaseUrl;
 			opened = (dataDir, scene, scripts);

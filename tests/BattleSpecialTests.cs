@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Player;
 using UnityEngine;
 using Xunit;
@@ -73,7 +74,7 @@ public class BattleSpecialTests : GameTest
 	}
 
 	// A party with one life left: the enemy's next strike beats it and the continue is offered.
-	void LoseFirstBattle()
+	void LoseTheBattle()
 	{
 		Param.lifeBarController.SetLifeValue(1);
 		Status.hp = 1;
@@ -88,7 +89,7 @@ public class BattleSpecialTests : GameTest
 	{
 		StartQuest();
 		Assert.Equal(1, Root.data.userStatus.continueTicket);
-		LoseFirstBattle();
+		LoseTheBattle();
 		int enemyHp = Status.enemies[0].hp;
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
 		WaitFor(() => Shell.Show(Shell.Find("AlertManager")).Contains("体力が回復しました"));
@@ -106,13 +107,39 @@ public class BattleSpecialTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Only the leader in the deck, the subs' slots empty ("0", as the deck screen sends them): each turn's unit-art
+	// check passes them over, so the quest goes on to its second battle, and a continue there restores the party.
+	[Fact]
+	public void WithOnlyTheLeaderTheQuestReachesItsSecondBattleAndAContinueRestoresTheParty()
+	{
+		Register();
+		var deck = new Dictionary<string, string> { { "mobage_id", Device }, { "deck_id", "1" }, { "leader_weapon_pocket_id", "p1" } };
+		for (int i = 0; i < 3; i++) deck["sub_weapon_pocket_id" + i] = "0";
+		Start.Server.State.Handle("deck/set", deck);
+		StartQuest();
+		Assert.Equal("0", Root.data.deckList.GetCurrentDeckData().subWeaponPocketId0);
+		Frail(0);
+		Do("drag " + AttackChain());
+		WaitFor(() => Status.battleCount == 2 && Param.stateManager.isActiveBattle && !Board.isLock, 40f);
+		LoseTheBattle();
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		WaitFor(() => Shell.Show(Shell.Find("AlertManager")).Contains("体力が回復しました"));
+		Assert.Equal(Status.totalHp, Status.hp);
+		Assert.False(Param.samuraiController.isDie);
+		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		int left = Status.enemies.Sum(e => e.hp);
+		Do("drag " + AttackChain());
+		WaitFor(() => Status.enemies.Sum(e => e.hp) < left);
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Fact]
 	public void WithoutATicketThePurchaseIsRefusedUnpaidAndTheLosePathGoesOn()
 	{
 		Register();
 		Player.Set("continue_ticket", 0);
 		StartQuest();
-		LoseFirstBattle();
+		LoseTheBattle();
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
 		Assert.Equal(Root.alert.purchase, Root.alert.current);
 		Assert.Contains("復活の水が不足しています", Shell.Show(Shell.Find("AlertManager")));

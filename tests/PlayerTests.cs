@@ -47,7 +47,7 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
-	public void NewPlayerSignsUp()
+	public void NewPlayerSignsUpAndTheNextRunKnowsThem()
 	{
 		Begin();
 		Do("tap startButton onClickStartButton");
@@ -62,6 +62,14 @@ public class PlayerTests : GameTest
 		// Each skip moves the prologue one stage on: the title shown, the story shown, its fade ended, done.
 		WaitFor(() => { Do("tap prologue onClickSkip"); return Root.navigation.currentSceneName == "GameScene"; });
 		Assert.True(Root.tutorial.gameObject.activeSelf);
+
+		// The game quits; the next run on this data folder signs the player in and goes on with the first tutorial.
+		GameServer.Player player = Start.Server.State.FindPlayer(Root.data.mobageId);
+		Begin();
+		Do("tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.tutorial.gameObject.activeSelf);
+		Assert.Equal(player.userId, Start.Server.State.FindPlayer(Root.data.mobageId).userId);
+		Assert.Equal(player.pockets.Count, Root.data.weaponPocketList.list.Count);
 	}
 
 	// Waits for the scene to load and appear (the navigation gives touch back) when its view controller is in the build.

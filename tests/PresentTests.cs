@@ -25,10 +25,12 @@ public class PresentTests : GameTest
 		base.Dispose();
 	}
 
-	// Signs in from the title, closes the news, then opens the scene with its footer button.
+	// Signs in from the title (signed in earlier today: no login bonus joins the box), closes the news, then opens
+	// the scene with its footer button.
 	void Open(string button, string method, string scene)
 	{
 		if (Start.Server == null) Register();
+		Player.loginDay = (int)(Start.Server.State.Clock() / 86400);
 		Engine.Run(1.5f);
 		Do("tap startButton onClickStartButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.popup.webView.gameObject.activeSelf);

@@ -140,7 +140,7 @@ public class QuestTests : GameTest
 	[Fact]
 	public void PopupQueueRunsInOrderAndTheNewAreaIsChosen()
 	{
-		SignIn(false, p => { ClearedUpTo(2)(p); p.loginDay--; });
+		SignIn(false, ClearedUpTo(2));
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
 		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
@@ -211,23 +211,30 @@ public class QuestTests : GameTest
 		Assert.Equal(5, EncryptedPlayerPrefs.GetInt(PrefsKey.FINAL_QUEST_CLEARED_KEY));
 	}
 
+	// The day's first sign-in, the day of registration too, shows the news, then that day's login bonus (day 1's
+	// credits, tomorrow's gacha points), which joins the present box; signed in again that day, none.
 	[Fact]
-	public void PopupsComeInOrderNewsThenLoginBonus()
+	public void PopupsComeInOrderNewsThenTheDaysLoginBonusOnce()
 	{
 		SignIn(false);
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
 		Assert.True(Root.newsShowFinished);
 		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
-		bool bonus = Root.data.loginBonus > 0;
 		Do("tap webView/closeButton onClickCloseButton", "wait 1");
 		Assert.False(Root.popup.webView.gameObject.activeSelf);
-		Assert.Equal(bonus, Root.popup.loginBonusView.gameObject.activeSelf);
-		if (bonus)
-		{
-			Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
-			Assert.Equal(0, Root.data.loginBonus);
-		}
+		string bonus = Shell.Show(Root.popup.loginBonusView.gameObject);
+		Assert.Contains("todayIcon <icon_credit>", bonus);
+		Assert.Contains("tomorrowIcon <icon_gacha_point>", bonus);
+		Assert.Contains(Player.presents, x => (string)x["message"] == "1日目のログインボーナスです。");
+		Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		Assert.Equal(0, Root.data.loginBonus);
 		Assert.False(Root.alert.isOpened);
+
+		Do("restart", "tap startButton onClickStartButton");
+		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.popup.webView.gameObject.activeSelf);
+		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
+		Assert.Equal(1, Player.Get("login_count"));
 	}
 
 	// The last sign-in two hours ago: the quest screen refreshes the state and the event schedule first.

@@ -130,7 +130,7 @@ public class TutorialTests : GameTest
 	}
 
 	// The unit-art tutorial shows on the first start of quest 1, pausing the puzzle until it is closed, and never
-	// again once prefs remember it, across a restart.
+	// again once prefs remember it: not when the next run resumes that quest.
 	[Fact]
 	public void UnitArtTutorialShowsOnceAndPrefsRememberIt()
 	{
@@ -147,10 +147,9 @@ public class TutorialTests : GameTest
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(PrefsKey.UNIT_ART_TUTORIAL_CLEARED_KEY));
 
 		SignIn(4, 1, 1);
-		CloseNews();
-		Assert.Null(Root.popup.unitArtTutorial);
-		Do("tap areaGrid/area1", "tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);
+		Assert.True(Root.data.questStatusData.isResume);
+		Assert.Null(Root.popup.unitArtTutorial);
 		Assert.False(PuzzlePaused);
 		Assert.Empty(Engine.Errors);
 	}

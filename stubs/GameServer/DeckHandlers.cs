@@ -10,11 +10,11 @@ namespace GameServer
 	{
 		static readonly string[] DeckSlots = { "leader_weapon_pocket_id", "sub_weapon_pocket_id0", "sub_weapon_pocket_id1", "sub_weapon_pocket_id2" };
 
-		// The client marks an empty slot "0" (or "-1"); the decks keep "" for it.
+		// The client marks an empty slot "0" (or "-1"); the decks keep "0" for it, as the client does.
 		static string DeckSlotId(string id)
 		{
 			id = (id ?? string.Empty).Trim();
-			return id == "0" || id == "-1" ? string.Empty : id;
+			return id.Length == 0 || id == "-1" ? "0" : id;
 		}
 
 		static string[] DeckIdList(string ids)
@@ -74,11 +74,11 @@ namespace GameServer
 			Dictionary<string, object> deck = p.decks.FirstOrDefault(d => I(d, "id") == Int(form, "deck_id", 1));
 			if (deck == null) return Error("no_deck", "デッキが見つかりません。");
 			string[] ids = DeckSlots.Select(k => DeckSlotId(Str(form, k))).ToArray();
-			if (ids[0].Length == 0) return Error("no_leader", "リーダーが設定されていません。");
+			if (ids[0] == "0") return Error("no_leader", "リーダーが設定されていません。");
 			int cost = 0;
 			var seen = new HashSet<string>();
 			foreach (string id in ids) {
-				if (id.Length == 0) continue;
+				if (id == "0") continue;
 				Dictionary<string, object> pocket = DeckPocket(p, id);
 				if (pocket == null || !seen.Add(id)) return Error("bad_request", "デッキの内容が正しくありません。");
 				cost += I(Row("weapon", I(pocket, "weapon_id")), "cost");

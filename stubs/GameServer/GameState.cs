@@ -49,6 +49,36 @@ namespace GameServer
 			return mobageId != null && players.TryGetValue(mobageId, out p) ? p : null;
 		}
 
+		// The players as JSON, which the server keeps in a file from one run to the next.
+		public string Store()
+		{
+			return MiniJSON.Json.Serialize(players.Values.Select(p => new Dictionary<string, object> {
+				{ "mobage_id", p.mobageId }, { "user_id", p.userId }, { "invite_code", p.inviteCode }, { "char_id", p.charId },
+				{ "invite_count", p.inviteCount }, { "login_day", p.loginDay }, { "status", p.status }, { "pockets", p.pockets },
+				{ "decks", p.decks }, { "presents", p.presents }, { "cleared", new string(p.cleared) },
+				{ "event_cleared", new string(p.eventCleared) }, { "weapon_history", new string(p.weaponHistory) },
+				{ "serials_used", p.serialsUsed }, { "quest", p.quest }, { "reviewed", p.reviewed },
+				{ "next_pocket", p.nextPocket }, { "next_present", p.nextPresent },
+			}).ToList());
+		}
+
+		public void Restore(string json)
+		{
+			Func<object, List<Dictionary<string, object>>> rows = x => ((IList)x).Cast<Dictionary<string, object>>().ToList();
+			foreach (IDictionary d in (IList)MiniJSON.Json.Deserialize(json)) {
+				var p = new Player {
+					mobageId = (string)d["mobage_id"], userId = (string)d["user_id"], inviteCode = (string)d["invite_code"], charId = I(d, "char_id"),
+					inviteCount = I(d, "invite_count"), loginDay = I(d, "login_day"), status = (Dictionary<string, object>)d["status"],
+					pockets = rows(d["pockets"]), decks = rows(d["decks"]), presents = rows(d["presents"]),
+					cleared = ((string)d["cleared"]).ToCharArray(), eventCleared = ((string)d["event_cleared"]).ToCharArray(),
+					weaponHistory = ((string)d["weapon_history"]).ToCharArray(), serialsUsed = new HashSet<string>(((IList)d["serials_used"]).Cast<string>()),
+					quest = (Dictionary<string, object>)d["quest"], reviewed = (bool)d["reviewed"],
+					nextPocket = I(d, "next_pocket"), nextPresent = I(d, "next_present"),
+				};
+				players[p.mobageId] = p;
+			}
+		}
+
 		int Now { get { return (int)Clock(); } }
 
 		static Dictionary<string, object> Error(string code, string message)
@@ -201,16 +231,16 @@ namespace GameServer
 			p.Set("actpoint", I(level, "max_act_point"));
 			p.Set("actpoint_linetime", Now);
 			p.Set("last_login", Now);
-			p.Set("login_count", 1);
-			p.loginDay = (int)(Clock() / 86400);
+			// No sign-in yet: the first, on the day of registration too, gives the first day's bonus.
+			p.Set("login_count", 0);
 			p.cleared = new string('0', MaxId("quest") + 2).ToCharArray();
 			p.eventCleared = new string('0', MaxId("event_quest") + 2).ToCharArray();
 			p.weaponHistory = new string('0', MaxId("weapon") + 2).ToCharArray();
 			foreach (object w in (IList)np["weapons"]) AddPocket(p, Convert.ToInt32(w));
 			for (int d = 0; d < Math.Max(1, p.Get("max_deck")); d++) {
 				var deck = new Dictionary<string, object> { { "id", d + 1 }, { "is_current", d == 0 ? 1 : 0 } };
-				deck["leader_weapon_pocket_id"] = d == 0 && p.pockets.Count > 0 ? p.pockets[0]["id"] : string.Empty;
-				for (int i = 0; i < 3; i++) deck["sub_weapon_pocket_id" + i] = d == 0 && p.pockets.Count > i + 1 ? p.pockets[i + 1]["id"] : string.Empty;
+				deck["leader_weapon_pocket_id"] = d == 0 && p.pockets.Count > 0 ? p.pockets[0]["id"] : "0";
+				for (int i = 0; i < 3; i++) deck["sub_weapon_pocket_id" + i] = d == 0 && p.pockets.Count > i + 1 ? p.pockets[i + 1]["id"] : "0";
 				p.decks.Add(deck);
 			}
 			if (np.Contains("presents")) foreach (IDictionary pr in (IList)np["presents"]) AddPresent(p, (string)pr["sender"], (string)pr["message"], (IDictionary)pr["attach"], I(pr, "is_important"));

@@ -1,4 +1,4 @@
-// Stand-in for the game's server and its resource server: an HttpListener on 127.0.0.1 answering APIManager's posts from the run's state.
+// Stand-in for the game's server and its resource server: an HttpListener on 127.0.0.1 answering APIManager's posts from its state, kept in a file.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,19 +14,24 @@ namespace GameServer
 		HttpListener listener;
 		Thread thread;
 		readonly object gate = new object();
+		readonly string stateFile;
+		string stored;
 
 		public GameState State { get; private set; }
 		public int Port { get; private set; }
 		// The address the player hands to APIManager.serverAddress, e.g. "http://127.0.0.1:8080/".
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
+		// stateFile: where the players are kept from one run to the next, read here and written when a post changes them;
 		// dataFile: the sample data; defaults to GameServer/sampledata.json beside the assembly.
-		public Server(string dataFile = null)
+		public Server(string stateFile, string dataFile = null)
 		{
 			if (dataFile == null) dataFile = Path.Combine(AppContext.BaseDirectory, "GameServer", "sampledata.json");
 			IDictionary data = (IDictionary)MiniJSON.Json.Deserialize(File.ReadAllText(dataFile));
 			if (data == null) throw new InvalidDataException("sample data is not JSON: " + dataFile);
 			State = new GameState(data);
+			this.stateFile = stateFile;
+			if (File.Exists(stateFile)) State.Restore(stored = File.ReadAllText(stateFile));
 		}
 
 		public void Start(int port)
@@ -73,7 +78,11 @@ namespace GameServer
 				Dictionary<string, string> form = ReadForm(ctx.Request);
 				foreach (var kv in QueryPairs(ctx.Request.Url.Query)) if (!form.ContainsKey(kv.Key)) form[kv.Key] = kv.Value;
 				IDictionary answer;
-				lock (gate) answer = State.Handle(path.Substring(5), form);
+				lock (gate) {
+					answer = State.Handle(path.Substring(5), form);
+					string state = State.Store();
+					if (state != stored) File.WriteAllText(stateFile, stored = state);
+				}
 				Console.WriteLine("[GameServer] " + path + " -> " + (answer.Contains("error") ? "error" : "ok"));
 				Write(ctx.Response, 200, "application/json", Encoding.UTF8.GetBytes(MiniJSON.Json.Serialize(answer)));
 				return;
