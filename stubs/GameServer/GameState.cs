@@ -1,4 +1,4 @@
-// Stand-in for the game server's rules and store: the run's players and their answers, worked out from the request, the state and the sample data.
+// Stand-in for the game server's rules and store: its players (kept by the server from one run to the next) and their answers, worked out from the request, the state and the sample data.
 using System;
 using System.Collections;
 using System.Collections.Generic;
