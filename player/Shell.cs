@@ -14,7 +14,7 @@ namespace Game.Player
 		// Simulated seconds run after each command.
 		public const float Settle = 0.5f;
 
-		const string Usage = "usage: tap PATH [METHOD] | send PATH METHOD [ARG] | key escape | touch X Y | drag X1 Y1 X2 Y2 ... | wait SECONDS | show [PATH] | restart | quit";
+		const string Usage = "usage: tap PATH | send PATH METHOD [ARG] | key escape | touch X Y | drag X1 Y1 X2 Y2 ... | wait SECONDS | show [PATH] | restart | quit";
 
 		// Runs one command line, writing what it has to say to output, then runs frames; false once the game is to end.
 		public static bool Do(string line, TextWriter output)
@@ -36,8 +36,8 @@ namespace Game.Player
 			case "wait" when a.Length == 2:
 				run = Float(a[1]);
 				break;
-			case "tap" when a.Length == 2 || a.Length == 3:
-				Tap(a[1], a.Length > 2 ? a[2] : null, output);
+			case "tap" when a.Length == 2:
+				Tap(a[1], output);
 				break;
 			case "send" when a.Length >= 3:
 				Send(a[1], a[2], a.Length > 3 ? string.Join(" ", a, 3, a.Length - 3) : null, output);
@@ -66,25 +66,12 @@ namespace Game.Player
 			return float.Parse(s, CultureInfo.InvariantCulture);
 		}
 
-		// A tap through the UI camera. With METHOD, the button's message as the scene's UIButtonMessage sent it:
-		// to the nearest object at or above the button with a component that has that method, only if the tap landed.
-		static void Tap(string path, string method, TextWriter output)
+		// A tap through the UI camera; the button's UIButtonMessage, as the scene wired it, sends its message.
+		static void Tap(string path, TextWriter output)
 		{
 			GameObject go = Find(path);
 			if (go == null) { output.WriteLine("tap: no object " + path); return; }
-			if (!UICamera.Tap(go)) { output.WriteLine("tap: " + path + " did not land (inactive, disabled, covered or touch locked)"); return; }
-			if (method == null) return;
-			for (Transform t = go.transform; t != null; t = t.parent)
-				if (Receives(t.gameObject, method)) { t.gameObject.SendMessage(method, go, SendMessageOptions.DontRequireReceiver); return; }
-			output.WriteLine("tap: nothing at or above " + path + " has " + method);
-		}
-
-		static bool Receives(GameObject go, string method)
-		{
-			foreach (Component c in go.GetComponents<Component>())
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) return true;
-			return false;
+			if (!UICamera.Tap(go)) output.WriteLine("tap: " + path + " did not land (inactive, disabled, covered or touch locked)");
 		}
 
 		static void Send(string path, string method, string arg, TextWriter output)
@@ -92,15 +79,22 @@ namespace Game.Player
 			GameObject go = Find(path);
 			if (go == null) { output.WriteLine("send: no object " + path); return; }
 			if (arg == null) go.SendMessage(method, SendMessageOptions.RequireReceiver);
-			else go.SendMessage(method, Parse(arg), SendMessageOptions.RequireReceiver);
+			else go.SendMessage(method, Arg(go, method, arg), SendMessageOptions.RequireReceiver);
 		}
 
-		static object Parse(string s)
+		// ARG in the type of the parameter that a method of that name on go takes: a number or true/false for a number or
+		// bool, else the text (a label's set_text).
+		static object Arg(GameObject go, string method, string s)
 		{
-			int i; float f;
-			if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
-			if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
-			if (s == "true" || s == "false") return s == "true";
+			foreach (Component c in go.GetComponents<Component>())
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						ParameterInfo[] ps = m.GetParameters();
+						if (m.Name != method || ps.Length != 1) continue;
+						Type pt = ps[0].ParameterType;
+						return pt.IsPrimitive ? Convert.ChangeType(s, pt, CultureInfo.InvariantCulture) : s;
+					}
 			return s;
 		}
 

@@ -16,7 +16,7 @@ public class BattleSpecialTests : GameTest
 	{
 		if (Start.Server == null) Register();
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 	}
 
 	void StartQuest()
@@ -90,14 +90,14 @@ public class BattleSpecialTests : GameTest
 		Assert.Equal(1, Root.data.userStatus.continueTicket);
 		LoseFirstBattle();
 		int enemyHp = Status.enemies[0].hp;
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		WaitFor(() => Shell.Show(Shell.Find("AlertManager")).Contains("体力が回復しました"));
 		Assert.Equal(0, Player.Get("continue_ticket"));
 		Assert.Equal(0, Root.data.userStatus.continueTicket);
 		Assert.Equal(Status.totalHp, Status.hp);
 		Assert.Equal(Status.totalHp, Param.lifeBarController.GetLifeValue());
 		Assert.False(Param.samuraiController.isDie);
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.False(Board.isLock);
 		Assert.Equal(enemyHp, Status.enemies[0].hp);
@@ -113,22 +113,22 @@ public class BattleSpecialTests : GameTest
 		Player.Set("continue_ticket", 0);
 		StartQuest();
 		LoseFirstBattle();
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.Equal(Root.alert.purchase, Root.alert.current);
 		Assert.Contains("復活の水が不足しています", Shell.Show(Shell.Find("AlertManager")));
-		Do("tap AlertManager/purchase/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/purchase/confirmButton");
 		WaitFor(() => Root.alert.isOpened && Root.alert.current == Root.alert.normal);
 		Assert.Contains("購入がキャンセルされました", Shell.Show(Shell.Find("AlertManager")));
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		// Refused: the purchase is offered again, the party stays beaten, nothing was credited.
 		WaitFor(() => Root.alert.isOpened && Root.alert.current == Root.alert.purchase);
 		Assert.Equal(0, Player.Get("continue_ticket"));
 		Assert.Equal(0, Status.hp);
-		Do("tap AlertManager/purchase/cancelButton onClickCancelButton", "wait 1");
+		Do("tap AlertManager/purchase/cancelButton", "wait 1");
 		Assert.Contains("本当にあきらめますか", Shell.Show(Shell.Find("AlertManager")));
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.Equal(Root.alert.tips, Root.alert.current);
-		Do("tap AlertManager/tips/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/tips/confirmButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("QuestViewController"), 40f);
 		Assert.Null(Player.quest);
 	}
@@ -148,7 +148,7 @@ public class BattleSpecialTests : GameTest
 		Assert.Equal(1, Player.Get("act_state"));
 
 		// The game quits and starts again on the same device and data folder; the server keeps its players.
-		Do("restart", "tap startButton onClickStartButton");
+		Do("restart", "tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Board != null && Param.stateManager.isActiveBattle, 40f);
 		Assert.True(Status.isResume);
 		Assert.Equal(table, Status.puzzleTable);
@@ -292,9 +292,10 @@ public class BattleSpecialTests : GameTest
 		UnitArtData art = Root.data.weaponPocketList.GetWeaponPocketDataById(Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId).unitArtData;
 		Status.zanPoint = Status.totsuPoint = Status.saiPoint = Status.gekiPoint = 10;
 		Status.rechargeTurn1 = 0;
-		Do("tap PanelBattle/samurai OnPressPlayer", "wait 1");
-		Assert.Contains("<unitskill_skillbtn>", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
-		Do("tap UnitArtComponent/artrunbtn onClickRunArtBtn", "wait 0.5");
+		Do("tap PanelBattle/samurai", "wait 1");
+		// The run button takes a touch where the screen shows it.
+		Assert.Contains("artrunbtn <unitskill_skillbtn> @320,415", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
+		Do("touch 320 415", "wait 0.5");
 		Assert.Equal(10 - art.needZanPt, Status.zanPoint);
 		Assert.Equal(art.rechargeTurn, Status.rechargeTurn1);
 		WaitFor(() => Status.enhancements.Exists(e => e.pocketId == art.pocketId), 10f);
@@ -331,7 +332,7 @@ public class BattleSpecialTests : GameTest
 		Assert.True(ArtUtil.GetActive(leader));
 		Status.zanPoint = art.needZanPt - 1;
 		Assert.False(ArtUtil.GetActive(leader));
-		Do("tap PanelBattle/samurai OnPressPlayer", "wait 1");
+		Do("tap PanelBattle/samurai", "wait 1");
 		Assert.Contains("<unitskill_skillbtn_off>", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
 	}
 
@@ -426,7 +427,7 @@ public class BattleSpecialTests : GameTest
 		GameViewController view = GameObject.Find("GameViewController").GetComponent<GameViewController>();
 		GameFloatLeaderTapVIewController tap = view.float_leadertap;
 		Assert.False(tap.image.gameObject.activeSelf);
-		Do("tap PanelBattleUI/lifeBar OnClickLifeBar");
+		Do("tap PanelBattleUI/lifeBar");
 		Assert.True(tap.image.gameObject.activeInHierarchy && tap.cam.enabled);
 		Assert.Equal(1, view.floatingnum);
 		SkillData skill = Root.masterData.skill.GetSkillDataById(1);
@@ -440,12 +441,12 @@ public class BattleSpecialTests : GameTest
 		Assert.Equal("game_leadertap_m1_slash", tap.rensaDropView1.head.spriteName);
 		Assert.False(tap.label_a2.gameObject.activeSelf || tap.label_a3.gameObject.activeSelf);
 		Assert.True(tap.rensaDropView2.label_nasi.gameObject.activeSelf && tap.rensaDropView3.label_nasi.gameObject.activeSelf);
-		Do("tap float_leadertap/image OnClickLeaderTap");
+		Do("tap float_leadertap/image");
 		Assert.False(tap.image.gameObject.activeSelf || tap.cam.enabled);
 		Assert.Equal(0, view.floatingnum);
 		// Not while a chain is being drawn.
 		view.gameManager.isTouching = true;
-		Do("tap PanelBattleUI/lifeBar OnClickLifeBar");
+		Do("tap PanelBattleUI/lifeBar");
 		Assert.False(tap.image.gameObject.activeSelf);
 	}
 
@@ -455,7 +456,7 @@ public class BattleSpecialTests : GameTest
 	public void TheMenusChainDropFloatCyclesThroughTheLeadersSkills()
 	{
 		StartQuest();
-		Do("tap btn_menu OnClickMenuButton");
+		Do("tap btn_menu");
 		GameFloatRensaDropViewController view = Shell.Find("float_menu/rensa_drop_view").GetComponent<GameFloatRensaDropViewController>();
 		Assert.True(view.isShowing);
 		Assert.Equal("斬撃", view.label_m.text);
@@ -484,8 +485,8 @@ public class BattleSpecialTests : GameTest
 	{
 		Status.zanPoint = Status.totsuPoint = Status.saiPoint = Status.gekiPoint = 10;
 		Status.rechargeTurn1 = 0;
-		Do("tap PanelBattle/samurai OnPressPlayer", "wait 1");
-		Do("tap UnitArtComponent/artrunbtn onClickRunArtBtn", "wait 0.5");
+		Do("tap PanelBattle/samurai", "wait 1");
+		Do("tap UnitArtComponent/artrunbtn", "wait 0.5");
 	}
 
 	// An attack art (8026000, totsu, ratio 300): when its cut-in ends the samurai strikes the target for the

@@ -104,7 +104,7 @@ public class BattleTests : GameTest
 		PlayUntil(() => Root.alert.isOpened);
 		Assert.True(Status.isCleared);
 		Assert.Equal(Root.alert.tips, Root.alert.current);
-		Do("tap AlertManager/tips/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/tips/confirmButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameResultScene" && Root.data.questAwardsData != null, 40f);
 		Assert.Equal(1, Root.data.questAwardsData.result);
 		Assert.Equal('1', Player.cleared[1]);
@@ -122,11 +122,11 @@ public class BattleTests : GameTest
 		Assert.Equal(0, Status.hp);
 		Assert.True(Param.samuraiController.isDie);
 		Assert.Contains("コンティニュー", Shell.Show(Shell.Find("AlertManager")));
-		Do("tap AlertManager/normal/cancelButton onClickCancelButton", "wait 1");
+		Do("tap AlertManager/normal/cancelButton", "wait 1");
 		Assert.Contains("本当にあきらめますか", Shell.Show(Shell.Find("AlertManager")));
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.Equal(Root.alert.tips, Root.alert.current);
-		Do("tap AlertManager/tips/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/tips/confirmButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("QuestViewController"), 40f);
 		Assert.Null(Player.quest);							// the server took the quest's end
 		Assert.Equal('0', Player.cleared[1]);
@@ -140,27 +140,27 @@ public class BattleTests : GameTest
 		StartQuest();
 		WaitFor(() => Param.stateManager.isActiveBattle);
 		Assert.False(Shown("float_menu"));
-		Do("tap btn_menu OnClickMenuButton");
+		Do("tap btn_menu");
 		Assert.True(Shown("float_menu"));
 		string menu = Shell.Show(Shell.Find("float_menu"));
 		Assert.Contains("label_qname \"はじまりの村\"", menu);
 		Assert.Contains("bc_label_bc_bc \"1\"", menu);
 		Assert.Contains("bc_label_bc_base \"2\"", menu);
 		Assert.Contains("label_param_hp \"" + Root.data.deckList.GetCurrentDeckData().totalHp + "\"", menu);
-		Do("tap float_menu/btn_close OnClickRetireNo");
+		Do("tap float_menu/btn_close");
 		Assert.False(Shown("float_menu"));
 
 		// Retire: the confirmation, declined, keeps the battle; accepted, the tips and the quest ends as lost.
-		Do("tap btn_menu OnClickMenuButton", "tap float_menu/btn_retire OnClickRetireYes");
+		Do("tap btn_menu", "tap float_menu/btn_retire");
 		Assert.Contains("本当にあきらめますか", Shell.Show(Shell.Find("AlertManager")));
-		Do("tap AlertManager/normal/cancelButton onClickCancelButton", "wait 1");
+		Do("tap AlertManager/normal/cancelButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.True(Shown("float_menu"));
-		Do("tap float_menu/btn_retire OnClickRetireYes", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap float_menu/btn_retire", "tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Shown("float_menu"));
 		Assert.True(Board.isLock);
 		Assert.Equal(Root.alert.tips, Root.alert.current);
-		Do("tap AlertManager/tips/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/tips/confirmButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("QuestViewController"), 40f);
 		Assert.Null(Player.quest);
 		Assert.Equal('0', Player.cleared[1]);

@@ -134,12 +134,11 @@ public class DebugSceneTests : GameTest
 		Import("/weapons/body_0001.bin", "/weapons/body_0003.bin");
 		Engine.Run(0.5f);
 		UITexture texture = Get<UITexture>("CheckAssetbundleTest");
-		Do("send CheckAssetbundleTest NextAsset");
+		Do("tap CheckAssetbundleTest/nextButton");
 		Assert.Equal("body_0001", Get<UILabel>("CheckAssetbundleTest/debuglog").text);
 		Assert.Equal("body_0001", texture.mainTexture.name);
 		Assert.Equal(960, texture.height);
-		Get<UILabel>("CheckAssetbundleTest/inputNumber").text = "3";
-		Do("send CheckAssetbundleTest LoadAsset");
+		Do("send CheckAssetbundleTest/inputNumber set_text 3", "tap CheckAssetbundleTest/loadButton");
 		Assert.Equal("body_0003", texture.mainTexture.name);
 	}
 
@@ -149,17 +148,16 @@ public class DebugSceneTests : GameTest
 		Open("CheckEnemyBossAssetbundleScene", "CheckEnemyBossAssetbundleTest");
 		Import("/enemies/enemy_0004.bin");
 		Engine.Run(0.5f);
-		Get<UILabel>("CheckEnemyBossAssetbundleTest/inputNumber").text = "4";
-		Do("send CheckEnemyBossAssetbundleTest LoadAsset");
+		Do("send CheckEnemyBossAssetbundleTest/inputNumber set_text 4", "tap CheckEnemyBossAssetbundleTest/loadButton");
 		CheckEnemyBossAssetbundleTest check = Get<CheckEnemyBossAssetbundleTest>("CheckEnemyBossAssetbundleTest");
 		Assert.Equal(4, check.motions.Count);
 		SsSprite boss = Shell.Find("bosscontroller").transform.GetChild(0).GetComponent<SsSprite>();
 		Assert.Equal("boss_4_idle_idle_ssa", boss.Animation.name);
-		Do("send CheckEnemyBossAssetbundleTest attack");
+		Do("tap CheckEnemyBossAssetbundleTest/attackButton");
 		Assert.Equal("boss_4_attack_attack_ssa", boss.Animation.name);
 		Do("wait 5");
 		Assert.Equal("boss_4_idle_idle_ssa", boss.Animation.name);
-		Do("send CheckEnemyBossAssetbundleTest die");
+		Do("tap CheckEnemyBossAssetbundleTest/dieButton");
 		Assert.Equal("boss_4_die_die_ssa", boss.Animation.name);
 		Assert.True(Get<DebugBossController>("bosscontroller").isDie);
 	}
@@ -170,22 +168,19 @@ public class DebugSceneTests : GameTest
 		Open("CheckEnemyAssetbundleScene", "CheckEnemyAssetbundleTest");
 		Import("/enemies/enemy_0001.bin", "/enemies/enemy_0004.bin");
 		Engine.Run(0.5f);
-		Get<UILabel>("CheckEnemyAssetbundleTest/inputCategory").text = "enemies";
-		Get<UILabel>("CheckEnemyAssetbundleTest/inputName").text = "enemy";
-		Get<UILabel>("CheckEnemyAssetbundleTest/inputNumber").text = "1";
-		Do("send CheckEnemyAssetbundleTest LoadAsset");
+		Do("send CheckEnemyAssetbundleTest/inputCategory set_text enemies", "send CheckEnemyAssetbundleTest/inputName set_text enemy");
+		Do("send CheckEnemyAssetbundleTest/inputNumber set_text 1", "tap CheckEnemyAssetbundleTest/loadButton");
 		UISprite zako = Get<UISprite>("CheckEnemyAssetbundleTest/enemy_sprite");
 		Assert.True(zako.gameObject.activeSelf);
 		Assert.Equal("zako1", zako.spriteName);
 		Assert.Equal("enemyZakoAtlas(Clone)", zako.atlas.name);
 
-		Get<UILabel>("CheckEnemyAssetbundleTest/inputNumber").text = "4";
-		Do("send CheckEnemyAssetbundleTest LoadAsset");
+		Do("send CheckEnemyAssetbundleTest/inputNumber set_text 4", "tap CheckEnemyAssetbundleTest/loadButton");
 		Assert.False(zako.gameObject.activeSelf);
 		Assert.True(Shell.Find("CheckEnemyAssetbundleTest/animationButtons").activeSelf);
 		Transform boss = Shell.Find("CheckEnemyAssetbundleTest/bosscontroller").transform;
 		SsSprite sprite = boss.GetChild(boss.childCount - 1).GetComponent<SsSprite>();
-		Do("send CheckEnemyAssetbundleTest damage");
+		Do("tap animationButtons/damageButton");
 		Assert.Equal("boss_4_damage_damage_ssa", sprite.Animation.name);
 	}
 
@@ -294,10 +289,7 @@ public class DebugSceneTests : GameTest
 	{
 		Open("GameScene", "Debug_Skill");
 		Engine.Run(0.5f);
-		Debug_Skill panel = Get<Debug_Skill>("GameScene/Debug_Skill");
-		panel.skill_name = "砕撃";
-		panel.skill_needcommand = "斬 砕";
-		panel.skill_needcombonum = "5";
+		Do("send Debug_Skill set_skill_name 砕撃", "send Debug_Skill set_skill_needcommand 斬 砕", "send Debug_Skill set_skill_needcombonum 5");
 		Assert.Equal("砕撃", Get<UILabel>("Debug_Skill/skillName").text);
 		Assert.Equal("斬 砕", Get<UILabel>("Debug_Skill/skillNeedCommand").text);
 		Assert.Equal("5", Get<UILabel>("Debug_Skill/skillNeedcomboNum").text);

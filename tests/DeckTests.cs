@@ -31,7 +31,7 @@ public class DeckTests : GameTest
 	void OpenDeck(Action<GameServer.Player> setUp = null)
 	{
 		SignIn(true, setUp);
-		Do("tap weaponSceneButton onClickWeaponButton");
+		Do("tap weaponSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn2"));
 	}
 
@@ -46,7 +46,7 @@ public class DeckTests : GameTest
 
 	void OpenFormation()
 	{
-		Do("tap homeview/btn2 OnClickHomeBtn_2");
+		Do("tap homeview/btn2");
 		WaitFor(() => Shown("henseiview/layer_icon"));
 	}
 
@@ -64,7 +64,7 @@ public class DeckTests : GameTest
 		Assert.Equal(4, Icons().Count);
 
 		// Sorted by life, highest first: the labels show each weapon's life.
-		Do("tap henseiview/btn_sort OnClickSortBtn", "tap sortfloatview/btn4 OnClickSortBtn4", "wait 1");
+		Do("tap henseiview/btn_sort", "tap sortfloatview/btn4", "wait 1");
 		Assert.Contains("label_sort <label_sort_4>", Screen("henseiview"));
 		list = Screen("henseiview/layer_icon");
 		Assert.True(list.IndexOf("\"340\"") < list.IndexOf("\"320\"") && list.IndexOf("\"320\"") < list.IndexOf("\"300\"") && list.IndexOf("\"300\"") < list.IndexOf("\"280\""), list);
@@ -77,10 +77,10 @@ public class DeckTests : GameTest
 		Assert.Contains("label_m \"斬撃\"", Screen("floatview/skillInfoView_1"));
 		Assert.Contains("label_xrensa \"3連鎖\"", Screen("floatview/skillInfoView_1"));
 		WaitFor(() => Shell.Find("floatview/caradimage").GetComponent<UITexture>().mainTexture != null);
-		Do("tap shousaifloatview/btn_fav OnClickFav");
+		Do("tap shousaifloatview/btn_fav");
 		Assert.True(DeckMasterDataManagerProxy.IsFavoriteID("p1"));
 		Assert.True(Shown("shousaifloatview/btn_fav_off"));
-		Do("tap shousaifloatview/btn_close OnClickShousaiCloseBtn", "wait 1");
+		Do("tap shousaifloatview/btn_close", "wait 1");
 		Assert.False(Shown("floatview/caradimage"));
 
 		// Another run (the server starts afresh, the device keeps its prefs): the sort and the favourite star are still there.
@@ -115,7 +115,7 @@ public class DeckTests : GameTest
 		Assert.Contains("label_costMax \"15\"", Screen("currentDeckInfoView"));
 		Assert.Equal(new Color(1, 0, 0), Shell.Find("label_costCurrent").GetComponent<UILabel>().color);
 		Assert.Contains("btn_kyouka [off]", Screen("henseiview"));
-		Do("tap henseiview/btn_kyouka OnClickHensei");
+		Do("tap henseiview/btn_kyouka");
 		Assert.Contains("did not land", output.ToString());
 		Assert.False(Root.alert.isOpened);
 	}
@@ -124,7 +124,7 @@ public class DeckTests : GameTest
 	public void EncyclopediaListsEveryWeaponSeenOrNotAndOpensAWeaponsPageInTheWebView()
 	{
 		OpenDeck();
-		Do("tap homeview/btn6 OnClickHomeBtn_6", "wait 1");
+		Do("tap homeview/btn6", "wait 1");
 		string book = Screen("zukanview");
 		Assert.Contains("keiyaku_label_1 \"0004\"", book);
 		Assert.Contains("keiyaku_label_2 \"0036\"", book);
@@ -136,14 +136,15 @@ public class DeckTests : GameTest
 		Assert.True(seen[2].notget.gameObject.activeSelf);	// never owned
 		Assert.False(seen[2].image.gameObject.activeSelf);
 
-		Do("tap zukanIcon(Clone) OnPressFunc", "touch 320 600", "wait 1");
+		Assert.Contains("zukanIcon(Clone) @144,892\n", book);
+		Do("touch 144 892", "wait 1");
 		Assert.Contains("label_id \"1\"", Screen("shousaifloatview"));
 		TextWriter console = Console.Out;
 		StringWriter printed = new StringWriter();
 		Console.SetOut(printed);
 		try
 		{
-			Do("tap shousaifloatview/btn_history OnClickHistoryOpen", "wait 1");
+			Do("tap shousaifloatview/btn_history", "wait 1");
 		}
 		finally
 		{
@@ -162,10 +163,10 @@ public class DeckTests : GameTest
 		Console.SetOut(printed);
 		try
 		{
-			Do("tap homeview/btn1 OnClickHomeBtn_1");
+			Do("tap homeview/btn1");
 			Assert.Contains("titleOutput \"精霊の所持数上限アップ\"", Screen("AlertManager/purchase"));
 			Assert.Contains("現在の最大精霊の所持数:30", Screen("AlertManager/purchase"));
-			Do("tap AlertManager/purchase/confirmButton onClickConfirmButton", "wait 2");
+			Do("tap AlertManager/purchase/confirmButton", "wait 2");
 		}
 		finally
 		{
@@ -176,7 +177,7 @@ public class DeckTests : GameTest
 		// The message shows once the purchase alert has closed.
 		WaitFor(() => Shown("AlertManager/normal"));
 		Assert.Contains("購入がキャンセルされました。", Screen("AlertManager/normal"));
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.Equal(30, Player.Get("max_weapon_pocket"));
 		Assert.Equal(30, Root.data.userStatus.maxWeaponPocket);
@@ -216,7 +217,7 @@ public class DeckTests : GameTest
 	void Confirm()
 	{
 		WaitFor(() => Root.alert.isOpened && Shown("AlertManager/normal"));
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/normal/confirmButton");
 	}
 
 	[Fact]
@@ -226,13 +227,17 @@ public class DeckTests : GameTest
 		OpenFormation();
 		Assert.Equal("529 596", At(Icon("henseiview", "p9")));
 		Assert.Equal("268 788", At("currentDeckInfoView/droparea1"));
+		// A touch on a list icon opens its detail.
+		Do("touch 529 596", "wait 1");
+		Assert.Contains("label_id \"6\"", Screen("shousaifloatview"));
+		Do("tap shousaifloatview/btn_close", "wait 1");
 		Do("drag 529 596 529 596 268 788", "wait 0.5");
 		Assert.Equal("p9", Slot("currentDeckInfoView/droparea1").btn.pocketdata.m_pocket.id);
 		string info = Screen("currentDeckInfoView");
 		Assert.Matches(@"droparea1 @\S+\n    image <icon_0006>", info);
 		Assert.Contains("label_costCurrent \"17\"", info);
 
-		Do("tap henseiview/btn_kyouka OnClickHensei");
+		Do("tap henseiview/btn_kyouka");
 		Confirm();
 		WaitFor(() => Convert.ToString(Player.decks[0]["sub_weapon_pocket_id0"]) == "p9");
 		Assert.Equal("p1", Convert.ToString(Player.decks[0]["leader_weapon_pocket_id"]));
@@ -246,7 +251,7 @@ public class DeckTests : GameTest
 	public void EnhanceFromTheDraggedBaseAndMaterialsRaisesTheBaseAndShowsTheResult()
 	{
 		OpenDeck(p => { Give(p, "p9", 6); Give(p, "p10", 6); });
-		Do("tap homeview/btn3 OnClickHomeBtn_3");
+		Do("tap homeview/btn3");
 		WaitFor(() => Shown("kyoukaview/layer_icon"));
 		Drag("kyoukaview", "p1", "kyoukaview/droparea0");
 		Drag("kyoukaview", "p9", "kyoukaview/droparea1");
@@ -257,7 +262,7 @@ public class DeckTests : GameTest
 		Assert.Contains("label_expGet \"400\"", page);
 		Assert.Contains("label_goldRequire \"550\"", page);
 
-		Do("tap kyoukaview/btn_kyouka OnClickKyouka");
+		Do("tap kyoukaview/btn_kyouka");
 		Confirm();
 		WaitFor(() => Player.pockets.Count == 4);
 		Assert.Equal(2450, Player.Get("credit"));
@@ -273,14 +278,14 @@ public class DeckTests : GameTest
 	{
 		// Only a weapon at its max level evolves.
 		OpenDeck(p => { Give(p, "p9", 8); p.Set("credit", 6000); p.pockets[0]["level"] = 40; });
-		Do("tap homeview/btn4 OnClickHomeBtn_4");
+		Do("tap homeview/btn4");
 		WaitFor(() => Shown("sinkaview/layer_icon"));
 		Drag("sinkaview", "p1", "sinkaview/droparea0");
 		Assert.Equal("p1", Slot("sinkaview/droparea0").btn.pocketdata.m_pocket.id);
 		Assert.Equal("p9", Slot("sinkaview/droparea1").btn.pocketdata.m_pocket.id);
 		Assert.Contains("btn_kyouka [on]", Screen("sinkaview"));
 
-		Do("tap sinkaview/btn_kyouka OnClickSinka");
+		Do("tap sinkaview/btn_kyouka");
 		Confirm();
 		WaitFor(() => Player.pockets.Count == 4);
 		Assert.Equal(1000, Player.Get("credit"));
@@ -300,12 +305,12 @@ public class DeckTests : GameTest
 	public void SellTheDraggedWeaponForItsPrice()
 	{
 		OpenDeck(p => Give(p, "p9", 8));
-		Do("tap homeview/btn5 OnClickHomeBtn_5");
+		Do("tap homeview/btn5");
 		WaitFor(() => Shown("saleview/layer_icon"));
 		Drag("saleview", "p9", "saleview/droparea0");
 		Assert.Equal("p9", Slot("saleview/droparea0").btn.pocketdata.m_pocket.id);
 
-		Do("tap saleview/btn_kyouka OnClickSale");
+		Do("tap saleview/btn_kyouka");
 		WaitFor(() => Player.pockets.Count == 4);
 		Assert.Equal(3100, Player.Get("credit"));
 		WaitFor(() => Root.data.userStatus.credit == 3100);

@@ -18,12 +18,12 @@ public class GachaTests : GameTest
 		Register();
 		if (setUp != null) setUp(Player);
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene");
 		Do("wait 2");
-		if (Root.popup.webView.gameObject.activeSelf) Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
-		Do("tap gachaSceneButton onClickGachaButton");
+		if (Root.popup.webView.gameObject.activeSelf) Do("tap webView/closeButton", "wait 1");
+		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton", "wait 1");
+		Do("tap gachaSceneButton");
 		WaitFor(() => Shown("gachatop_cs/paidgachabtn"));
 	}
 
@@ -33,7 +33,7 @@ public class GachaTests : GameTest
 		Register(1);
 		Player.Set("credit", 0);
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GachaScene" && Shown("gachatop_cs/paidgachabtn"));
 	}
 
@@ -80,7 +80,10 @@ public class GachaTests : GameTest
 	public void PaidSingleAndElevenDrawsTakeCreditsAndShowEachCard()
 	{
 		OpenGacha(p => p.Set("credit", 5000));
-		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn");
+		Do("tap paidgachabtn", "wait 1");
+		// The panel offers single and 11 draws: the single-mode group is hidden with its buttons.
+		Assert.False(Shown("singlemode_SingleBtn") || Shown("singlemode_11_MultiBtn") || Shown("singlemode_22_MultiBtn"));
+		Do("tap multimode_SingleBtn");
 		WaitFor(() => Root.data.gachaAwardWeaponDataList != null);
 		Assert.Equal(4700, Player.Get("credit"));
 		PlaySingle();

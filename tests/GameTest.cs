@@ -83,7 +83,7 @@ public abstract class GameTest : IDisposable
 		Register();
 		if (setUp != null) setUp(Player);
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		if (closePopups) CloseNews();
 		else WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
 	}
@@ -93,8 +93,8 @@ public abstract class GameTest : IDisposable
 	{
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("WorldMapViewController"));
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		Do("tap webView/closeButton", "wait 1");
+		if (Root.popup.loginBonusView.gameObject.activeSelf) Do("tap loginBonusView/closeButton", "wait 1");
 	}
 
 	// From the quest screen: quest 1 of area 1 started, and the unit art tutorial it shows first closed.
@@ -104,7 +104,7 @@ public abstract class GameTest : IDisposable
 		WaitFor(() => Shown("placeGrid/place1"));
 		Do("tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
 		WaitFor(() => Shown("unitArtTutorial/closeButton"), 30f);
-		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
+		Do("tap unitArtTutorial/closeButton", "wait 1");
 	}
 
 	// The battle: its board, its parameters and the quest's status.

@@ -36,7 +36,7 @@ public class PlayerTests : GameTest
 	public void StartButtonSignsInAndRoutes()
 	{
 		BeginRegistered();
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		Assert.DoesNotContain("did not land", output.ToString());
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && GameObject.Find("TitleViewController") == null);
 		Assert.Equal(Device, Root.data.mobageId);
@@ -50,17 +50,17 @@ public class PlayerTests : GameTest
 	public void NewPlayerSignsUp()
 	{
 		Begin();
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
-		Do("tap playerSelect/confirmButton onClickConfirmButton");
+		Do("tap playerSelect/confirmButton");
 		Assert.Contains("あらしで妖刀を探す", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.True(Root.alert.serial.gameObject.activeSelf);
-		Do("tap AlertManager/serial/cancelButton onClickCancelButton");
+		Do("tap AlertManager/serial/laterButton");
 		WaitFor(() => Start.Server.State.FindPlayer(Root.data.mobageId) != null && GameObject.Find("prologue") != null);
 		Assert.Equal(1, Start.Server.State.FindPlayer(Root.data.mobageId).charId);
 		// Each skip moves the prologue one stage on: the title shown, the story shown, its fade ended, done.
-		WaitFor(() => { Do("tap prologue onClickSkip"); return Root.navigation.currentSceneName == "GameScene"; });
+		WaitFor(() => { Do("tap prologue"); return Root.navigation.currentSceneName == "GameScene"; });
 		Assert.True(Root.tutorial.gameObject.activeSelf);
 	}
 
@@ -78,23 +78,23 @@ public class PlayerTests : GameTest
 	public void FooterSwitchesScenes()
 	{
 		BeginRegistered();
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene");
 		Assert.True(Loads("QuestScene"), "QuestViewController is not in the build");
 		string[][] hops = {
-			new[] { "weaponSceneButton", "onClickWeaponButton", "DeckScene" },
-			new[] { "gachaSceneButton", "onClickGachaButton", "GachaScene" },
-			new[] { "presentSceneButton", "onClickPresentButton", "PresentScene" },
-			new[] { "otherSceneButton", "onClickOthersButton", "OthersScene" },
-			new[] { "questSceneButton", "onClickQuestButton", "QuestScene" },
+			new[] { "weaponSceneButton", "DeckScene" },
+			new[] { "gachaSceneButton", "GachaScene" },
+			new[] { "presentSceneButton", "PresentScene" },
+			new[] { "otherSceneButton", "OthersScene" },
+			new[] { "questSceneButton", "QuestScene" },
 		};
 		foreach (string[] hop in hops)
 		{
-			Do("tap " + hop[0] + " " + hop[1]);
+			Do("tap " + hop[0]);
 			Assert.DoesNotContain("did not land", output.ToString());
-			WaitFor(() => Root.navigation.currentSceneName == hop[2]);
+			WaitFor(() => Root.navigation.currentSceneName == hop[1]);
 			// A screen whose view controller is not in the build cannot load, and the navigation waits for it.
-			if (!Loads(hop[2])) return;
+			if (!Loads(hop[1])) return;
 			Assert.Equal(Root.data.userStatus.credit.ToString("#,0"), GameObject.Find("header/creditOutput").GetComponent<UILabel>().text);
 		}
 	}
@@ -107,7 +107,7 @@ public class PlayerTests : GameTest
 		string screen = Shell.Show();
 		Assert.Contains("アプリケーション終了確認", screen);
 		Assert.Contains("startButton [off]", screen);
-		Do("tap AlertManager/normal/cancelButton onClickCancelButton");
+		Do("tap AlertManager/normal/cancelButton");
 		Assert.False(Root.alert.isOpened);
 		Assert.Contains("startButton [on]", Shell.Show());
 		Assert.False(Engine.QuitRequested);

@@ -26,14 +26,14 @@ public class PresentTests : GameTest
 	}
 
 	// Signs in from the title, closes the news, then opens the scene with its footer button.
-	void Open(string button, string method, string scene)
+	void Open(string button, string scene)
 	{
 		if (Start.Server == null) Register();
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.popup.webView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
-		Do("tap " + button + " " + method);
+		Do("tap webView/closeButton", "wait 1");
+		Do("tap " + button);
 		WaitFor(() => Root.navigation.currentSceneName == scene && Root.navigation.backButtonEnabled);
 	}
 
@@ -54,7 +54,7 @@ public class PresentTests : GameTest
 		Register();
 		Give("debug/increment", "kind", "credit", "value", "1000");
 		Give("serial/send", "type", "preregist", "code", "PREREG0001");
-		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		Open("presentSceneButton", "PresentScene");
 		Assert.Equal(3, Box.strips.Count);
 		Assert.Equal(new[] { "事前登録の特典です。", "デバッグ用の追加です。", "ようこそ！はじめての方へのプレゼントです。" }, Box.strips.Select(x => x.data.message).ToArray());
 		string screen = Shell.Show();
@@ -63,7 +63,7 @@ public class PresentTests : GameTest
 		Assert.Contains("image_icon <iconimage_credit>", screen);
 		Assert.Contains("image_icon <iconimage_box>", screen);
 		Assert.Contains("btn_present_uketori [on]", screen);
-		Do("tap gridroot/prefab_strip(Clone) OnClickStrip");
+		Do("tap gridroot/prefab_strip(Clone)");
 		Assert.Equal("事前登録の特典です。", Text("PresentViewController/float_pst/label_message"));
 		Assert.Equal("運営より", Text("PresentViewController/float_pst/label_title"));
 	}
@@ -74,12 +74,12 @@ public class PresentTests : GameTest
 	{
 		Register();
 		Give("debug/increment", "kind", "credit", "value", "1000");
-		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		Open("presentSceneButton", "PresentScene");
 		Assert.Equal("3,000", Text("header/creditOutput"));
-		Do("tap gridroot/prefab_strip(Clone) OnClickStrip", "tap PresentViewController/float_pst/btn_receive OnClickReceive");
+		Do("tap gridroot/prefab_strip(Clone)", "tap PresentViewController/float_pst/btn_receive");
 		WaitFor(() => Root.alert.isOpened && Box.strips.Count == 1);
 		Assert.Contains("プレゼントをうけとりました。", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/normal/confirmButton");
 		Assert.False(Root.alert.isOpened);
 		Assert.Equal(4000, Player.Get("credit"));
 		Assert.Single(Player.presents);
@@ -93,13 +93,13 @@ public class PresentTests : GameTest
 	{
 		Register();
 		Give("debug/increment", "kind", "credit", "value", "1000");
-		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		Open("presentSceneButton", "PresentScene");
 		int pockets = Player.pockets.Count;
 		// The button takes taps a second (30 frames) after the last one.
-		Do("wait 1", "tap btn_present_uketori ReceiveAll");
+		Do("wait 1", "tap btn_present_uketori");
 		WaitFor(() => Root.alert.isOpened && Box.strips.Count == 0);
 		Assert.Contains("一括でプレゼントをうけとりました。", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/normal/confirmButton");
 		Assert.Empty(Player.presents);
 		Assert.Equal(4000, Root.data.userStatus.credit);
 		Assert.Equal(500, Root.data.userStatus.gachaPoint);
@@ -114,20 +114,20 @@ public class PresentTests : GameTest
 	{
 		Register();
 		Player.Set("max_weapon_pocket", Player.pockets.Count);
-		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		Open("presentSceneButton", "PresentScene");
 		int pockets = Root.data.weaponPocketList.list.Count;
-		Do("tap gridroot/prefab_strip(Clone) OnClickStrip", "tap PresentViewController/float_pst/btn_receive OnClickReceive");
+		Do("tap gridroot/prefab_strip(Clone)", "tap PresentViewController/float_pst/btn_receive");
 		WaitFor(() => Root.alert.isOpened);
 		Assert.Contains("精霊の所持数が上限に達しているため、受け取れません。", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/normal/confirmButton");
 		Assert.Single(Box.strips);
 		Assert.Single(Player.presents);
 		Assert.Equal(pockets, Root.data.weaponPocketList.list.Count);
 
 		Player.Set("max_weapon_pocket", 30);
-		Do("tap gridroot/prefab_strip(Clone) OnClickStrip", "tap PresentViewController/float_pst/btn_receive OnClickReceive");
+		Do("tap gridroot/prefab_strip(Clone)", "tap PresentViewController/float_pst/btn_receive");
 		WaitFor(() => Root.alert.isOpened && Box.strips.Count == 0);
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton");
+		Do("tap AlertManager/normal/confirmButton");
 		Assert.Equal(pockets + 1, Root.data.weaponPocketList.list.Count);
 		Assert.Equal(6, Root.data.weaponPocketList.list.Last().weaponId);
 		Assert.Equal(500, Root.data.userStatus.gachaPoint);
@@ -136,7 +136,7 @@ public class PresentTests : GameTest
 	[Fact]
 	public void BackReturnsToTheQuestScreen()
 	{
-		Open("presentSceneButton", "onClickPresentButton", "PresentScene");
+		Open("presentSceneButton", "PresentScene");
 		Do("key escape");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
 	}
@@ -150,14 +150,14 @@ public class PresentTests : GameTest
 	[Fact]
 	public void OptionsAreObeyedAndKeptAcrossRuns()
 	{
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
-		Do("tap Contents_obj OnClickOption");
+		Open("otherSceneButton", "OthersScene");
+		Do("tap Contents_obj/btn_option");
 		Assert.Equal(Vector3.zero, Others.page_option.transform.localPosition);
-		Do("tap btn_off_bgm_cs BGM_OFF_CLick", "tap btn_off_se_cs SE_OFF_Click", "tap btn_off_voice_cs VOICE_OFF_Click", "tap btn_off_atribure_cs ATRIBUTE_OFF_Click");
+		Do("tap btn_off_bgm_cs", "tap btn_off_se_cs", "tap btn_off_voice_cs", "tap btn_off_atribure_cs");
 		Assert.Equal("option_propertybtn_off_active", Sprite("btn_off_bgm_cs"));
 		AudioSource[] sources = GameObject.Find("RootManager").GetComponents<AudioSource>();
 		Assert.True(sources.All(x => x.mute));
-		Do("tap btn_on_se_cs SE_ON_Click");
+		Do("tap btn_on_se_cs");
 		Assert.Equal("option_propertybtn_on", Sprite("btn_on_se_cs"));
 		Assert.Equal(new[] { true, true, false, false, false, false, false, false, false, false, true }, GameObject.Find("RootManager").GetComponents<AudioSource>().Select(x => x.mute).ToArray());
 
@@ -169,7 +169,7 @@ public class PresentTests : GameTest
 
 		Start.Stop();
 		Register();
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
+		Open("otherSceneButton", "OthersScene");
 		Assert.True(Root.sound.volume.MuteBGM);
 		Assert.False(Root.sound.volume.MuteSE);
 		Assert.True(Root.sound.volume.MuteVOICE);
@@ -186,26 +186,26 @@ public class PresentTests : GameTest
 	[Fact]
 	public void CampaignCodeIsAcceptedOnceAndOthersAreRefused()
 	{
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
-		Do("tap Contents_obj OnClickCampaingCode");
+		Open("otherSceneButton", "OthersScene");
+		Do("tap btn_campaingcode_obj");
 		Assert.Equal(Vector3.zero, Others.page_serial1.transform.localPosition);
-		Do("send campaingcode_txt set_text CAMPAIGN2013", "tap page_serial1/sendbtn_obj CampaingCodeSend_Click");
+		Do("send campaingcode_txt set_text CAMPAIGN2013", "tap page_serial1/sendbtn_obj");
 		WaitFor(() => Root.alert.isOpened);
 		Assert.Contains("コードを受け付けました。", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.Equal(Vector3.zero, Others.page_serialcomplete.transform.localPosition);
 		Assert.Contains(Player.presents, x => (string)x["message"] == "キャンペーンコードの特典です。");
 		Assert.Equal(2, Root.data.presentList.list.Count);
 
-		Do("tap Contents_obj OnClickClose", "tap Contents_obj OnClickCampaingCode");
+		Do("tap page_serialcomplete/btn_close", "tap btn_campaingcode_obj");
 		string[][] refused = { new[] { "CAMPAIGN2013", "このコードはすでに使用されています。" }, new[] { "", "コードを入力してください。" }, new[] { "NOSUCHCODE", "コードが正しくありません。" } };
 		foreach (string[] r in refused)
 		{
-			Do("send campaingcode_txt set_text " + r[0], "tap page_serial1/sendbtn_obj CampaingCodeSend_Click");
+			Do("send campaingcode_txt set_text " + r[0], "tap page_serial1/sendbtn_obj");
 			Assert.False(Others.page_serial1.sendbtn_obj.GetComponent<BoxCollider>().enabled);
 			WaitFor(() => Root.alert.isOpened);
 			Assert.Contains("messageOutput \"" + r[1] + "\"", Shell.Show());
-			Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+			Do("tap AlertManager/normal/confirmButton", "wait 1");
 			Assert.True(Others.page_serial1.sendbtn_obj.GetComponent<BoxCollider>().enabled);
 		}
 		Assert.Equal(2, Player.presents.Count);
@@ -218,24 +218,24 @@ public class PresentTests : GameTest
 		Register();
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000016" }, { "char_id", "1" } });
 		GameServer.Player friend = Start.Server.State.FindPlayer("200000016");
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
-		Do("tap Contents_obj OnClickInvitation");
+		Open("otherSceneButton", "OthersScene");
+		Do("tap btn_invitation_obj");
 		Assert.Contains("invitation_id_cs \"" + Player.inviteCode + "\"", Shell.Show());
 
-		Do("tap Contents_obj OnClickClose", "tap Contents_obj OnClickInvitationCode");
-		Do("send invitationcode_txt set_text " + friend.inviteCode, "tap page_serial3/sendbtn_obj InvitationCodeSend_Click");
+		Do("tap page_invitation/btn_close", "tap btn_invitationcode_obj");
+		Do("send invitationcode_txt set_text " + friend.inviteCode, "tap page_serial3/sendbtn_obj");
 		WaitFor(() => Root.alert.isOpened);
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.Contains(Player.presents, x => (string)x["message"] == "招待コードの特典です。");
 		Assert.Equal(1, friend.inviteCount);
 
-		Do("tap Contents_obj OnClickClose", "tap Contents_obj OnClickRegistCode");
-		Do("send registcode_txt set_text PREREG0001", "tap page_serial2/sendbtn_obj RegistCodeSend_Click");
+		Do("tap page_serialcomplete/btn_close", "tap btn_registcode_obj");
+		Do("send registcode_txt set_text PREREG0001", "tap page_serial2/sendbtn_obj");
 		WaitFor(() => Root.alert.isOpened);
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.Contains(Player.presents, x => (string)x["message"] == "事前登録の特典です。");
 
-		Do("tap presentSceneButton onClickPresentButton");
+		Do("tap presentSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "PresentScene" && Root.navigation.backButtonEnabled);
 		Assert.Equal(3, Box.strips.Count);
 	}
@@ -245,29 +245,29 @@ public class PresentTests : GameTest
 	[Fact]
 	public void PagesOpenInTheWebViewAndInvitationsCarryTheCode()
 	{
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
-		string[][] pages = { new[] { "OnClickNews", "news", "お知らせ" }, new[] { "OnClickHelp", "help", "ヘルプ" }, new[] { "PrivilegeBtnClick", "friend", "友達招待" } };
+		Open("otherSceneButton", "OthersScene");
+		string[][] pages = { new[] { "Contents_obj/btn_news", "news", "お知らせ" }, new[] { "Contents_obj/btn_help", "help", "ヘルプ" }, new[] { "page_invitation/btn_privilege", "friend", "友達招待" } };
 		foreach (string[] page in pages)
 		{
 			string url = Start.Server.BaseUrl + "contents/" + page[1] + "/";
-			Do("tap Contents_obj " + page[0]);
+			Do("tap " + page[0]);
 			Assert.True(Root.popup.webView.gameObject.activeSelf);
 			Assert.Contains("WebViewObject: shown " + url + "?buster=", printed.ToString());
 			using (var http = new System.Net.Http.HttpClient())
 				Assert.Contains(page[2], http.GetStringAsync(url).Result);
-			Do("tap webView/closeButton onClickCloseButton", "wait 1");
+			Do("tap webView/closeButton", "wait 1");
 			Assert.False(Root.popup.webView.gameObject.activeSelf);
 			Assert.False(Root.popup.isOpened);
 		}
 
-		Do("tap Contents_obj OnClickOfficialSite", "tap Contents_obj OnClickOfficialTwitter", "tap Contents_obj OnClickMobage", "tap Contents_obj Inquiry");
+		Do("tap btn_officialSite_obj", "tap btn_officialTwitter_obj", "tap btn_mobage_obj", "tap btn_support_obj", "tap page_support/btn_inquiry");
 		Assert.Contains("OpenURL: http://official.example/", printed.ToString());
 		Assert.Contains("OpenURL: https://twitter.com/example_official", printed.ToString());
 		Assert.Contains("[Mobage] open community UI (dismissed)", printed.ToString());
 		Assert.Contains("[Mobage] open document kContact (dismissed)", printed.ToString());
 
 		PostMessageSNS.posts.Clear();
-		Do("tap Contents_obj OnClickInvitation", "tap page_invitation LINEShare", "tap page_invitation TwitterShare", "tap page_invitation MailShare");
+		Do("tap btn_invitation_obj", "tap page_invitation/btn_line", "tap page_invitation/btn_twitter", "tap page_invitation/btn_mail");
 		Assert.Equal(new[] { "LINE", "Twitter", "Mail" }, PostMessageSNS.posts.Select(x => x.service).ToArray());
 		Assert.All(PostMessageSNS.posts, x => Assert.EndsWith("招待ID : " + Player.inviteCode, x.message));
 	}
@@ -279,22 +279,22 @@ public class PresentTests : GameTest
 	{
 		Register();
 		Player.Set("credit", 0);
-		Open("gachaSceneButton", "onClickGachaButton", "GachaScene");
+		Open("gachaSceneButton", "GachaScene");
 		Do("tap paidgachabtn", "wait 1", "tap multimode_SingleBtn", "wait 1");
 		Assert.True(Root.alert.purchase.gameObject.activeSelf);
 		string screen = Shell.Show(Root.alert.purchase.gameObject);
 		Assert.Contains("titleOutput \"クレジット不足\"", screen);
 		Assert.Contains("100モバコインを使用して", screen);
 		Assert.Contains("legalButton [on]", screen);
-		Do("tap AlertManager/purchase/legalButton onClickLegalButton");
+		Do("tap AlertManager/purchase/legalButton");
 		Assert.Contains("[Mobage] open document kLegalTerms (dismissed)", printed.ToString());
 		Assert.True(((PurchaseAlertViewController)Root.alert.purchase).isEnabled);
 
-		Do("tap AlertManager/purchase/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/purchase/confirmButton", "wait 1");
 		WaitFor(() => Root.alert.normal.gameObject.activeSelf);
 		Assert.Contains("購入がキャンセルされました。", Shell.Show(Root.alert.normal.gameObject));
 		Assert.Contains("purchase credit_3000 (クレジット3000) for 100 coins: Cancel", printed.ToString());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.Equal(0, Player.Get("credit"));
 		Assert.Equal(0, Root.data.userStatus.credit);
@@ -304,8 +304,8 @@ public class PresentTests : GameTest
 	[Fact]
 	public void BattleHeaderObeysTheAttributeDisplay()
 	{
-		Open("otherSceneButton", "onClickOthersButton", "OthersScene");
-		Do("tap Contents_obj OnClickOption", "tap btn_off_atribure_cs ATRIBUTE_OFF_Click", "tap questSceneButton onClickQuestButton");
+		Open("otherSceneButton", "OthersScene");
+		Do("tap Contents_obj/btn_option", "tap btn_off_atribure_cs", "tap questSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
 		Do("tap areaGrid/area1", "wait 1", "tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Root.navigation.backButtonEnabled);

@@ -91,14 +91,14 @@ public class QuestTests : GameTest
 		Root.data.questStatusData.isCleared = true;
 		Root.navigation.PushViewController("GameResultScene");
 		WaitFor(() => Root.data.questAwardsData != null && Shown("GameResultViewController"), 40f);
-		Do("send GameResultViewController NextBtnClick");
+		Next();
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("AreaMapViewController"), 40f);
 
 		Assert.Equal(1, Quest.selectedAreaId);
 		Assert.True(Player.cleared[1] == '1');
 		// The clear bonus of quest 1's first clear comes first among the popups.
 		WaitFor(() => Root.alert.isOpened && Root.alert.current == Root.alert.clearBonus);
-		Do("tap AlertManager/clearBonus/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/clearBonus/confirmButton", "wait 1");
 		Do("tap placeGrid/place1");
 		Assert.Contains("quest2 \"竹林の小道  スタミナ 4  NEW\"", Shell.Show());
 		Assert.Contains("quest1 \"はじまりの村  スタミナ 3  CLEAR\"", Shell.Show());
@@ -124,8 +124,18 @@ public class QuestTests : GameTest
 		Root.data.questStatusData.isCleared = true;
 		Root.navigation.PushViewController("GameResultScene");
 		WaitFor(() => Root.data.questAwardsData != null && Shown("GameResultViewController"), 40f);
-		Do("send GameResultViewController NextBtnClick");
+		Next();
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened, 40f);
+	}
+
+	// The result run through: a new weapon's card opened and closed, then Next once it takes taps.
+	void Next()
+	{
+		Func<bool> ready = () => Shown("nextbtn_obj") && Shell.Find("nextbtn_obj").GetComponent<UIButtonMessage>().enabled;
+		WaitFor(() => ready() || Shown("CardDetailBtn_obj"), 40f);
+		if (Shown("CardDetailBtn_obj")) Do("tap CardDetailBtn_obj", "tap returnbtn_obj");
+		WaitFor(ready, 40f);
+		Do("tap nextbtn_obj");
 	}
 
 	// Waits for the next popup of the queue and confirms it (or cancels it).
@@ -133,7 +143,7 @@ public class QuestTests : GameTest
 	{
 		WaitFor(() => Root.alert.isOpened && Root.alert.current == alert);
 		if (title != null) Assert.Equal(title, alert.titleString);
-		Do("tap AlertManager/" + alert.name + (confirm ? "/confirmButton onClickConfirmButton" : "/cancelButton onClickCancelButton"), "wait 1");
+		Do("tap AlertManager/" + alert.name + (confirm ? "/confirmButton" : "/cancelButton"), "wait 1");
 	}
 
 	// News and login bonus on arrival; clearing the first area's last quest then queues clear bonus, new area and review.
@@ -143,9 +153,9 @@ public class QuestTests : GameTest
 		SignIn(false, p => { ClearedUpTo(2)(p); p.loginDay--; });
 		WaitFor(() => Root.popup.webView.gameObject.activeSelf);
 		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		Do("tap webView/closeButton", "wait 1");
 		Assert.True(Root.popup.loginBonusView.gameObject.activeSelf);
-		Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+		Do("tap loginBonusView/closeButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.DoesNotContain("西の国", Shell.Show());
 
@@ -219,12 +229,12 @@ public class QuestTests : GameTest
 		Assert.True(Root.newsShowFinished);
 		Assert.False(Root.popup.loginBonusView.gameObject.activeSelf);
 		bool bonus = Root.data.loginBonus > 0;
-		Do("tap webView/closeButton onClickCloseButton", "wait 1");
+		Do("tap webView/closeButton", "wait 1");
 		Assert.False(Root.popup.webView.gameObject.activeSelf);
 		Assert.Equal(bonus, Root.popup.loginBonusView.gameObject.activeSelf);
 		if (bonus)
 		{
-			Do("tap loginBonusView/closeButton onClickCloseButton", "wait 1");
+			Do("tap loginBonusView/closeButton", "wait 1");
 			Assert.Equal(0, Root.data.loginBonus);
 		}
 		Assert.False(Root.alert.isOpened);

@@ -60,7 +60,7 @@ public class ResultTests : GameTest
 		Assert.Equal(1, Result.geteffect_cs.rarity);
 		Assert.Contains("charatext_obj \"新たな精霊が加わった！\"", Shell.Show());
 		Assert.False(Shown("nextbtn_obj"));
-		Do("tap CardDetailBtn_obj CardDetailAppear");
+		Do("tap CardDetailBtn_obj");
 		Assert.True(Shown("shousaifloatview_obj/skillInfoView_1"));
 		// The detail shows weapon 8: its skill, its stats, its unit art and leader skill.
 		Assert.Equal("砕撃", Text("skillInfoView_1/label_m"));
@@ -70,7 +70,7 @@ public class ResultTests : GameTest
 		Assert.Equal("一閃", Text("shousaifloatview_obj/label_ua_name"));
 		Assert.Equal("鼓舞", Text("shousaifloatview_obj/label_ls_name"));
 		Assert.True(Shown("returnbtn_obj"));
-		Do("tap returnbtn_obj CardDetailClick");
+		Do("tap returnbtn_obj");
 		WaitFor(() => Shown("nextbtn_obj"));
 		Assert.False(Shown("shousaifloatview_obj/skillInfoView_1") || Shown("returnbtn_obj"));
 		Assert.True(Shown("ExpPanel_obj") && Shown("CoinPanel_obj"));
@@ -103,13 +103,13 @@ public class ResultTests : GameTest
 	{
 		WinQuest1(0, 1);
 		WaitFor(() => Shown("nextbtn_obj"));
-		Do("wait 1", "tap nextbtn_obj NextBtnClick");
+		Do("wait 1", "tap nextbtn_obj");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Shown("AreaMapViewController"), 40f);
 		Assert.Null(GameObject.Find("GameResultViewController"));
 		Assert.Equal(1, GameObject.Find("QuestViewController").GetComponent<QuestViewController>().selectedAreaId);
 		Assert.Contains("areaName \"東の国\"", Shell.Show());
 		WaitFor(() => Root.alert.isOpened && Root.alert.current == Root.alert.clearBonus);
-		Do("tap AlertManager/clearBonus/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/clearBonus/confirmButton", "wait 1");
 		Do("tap placeGrid/place1");
 		Assert.Contains("quest2 \"竹林の小道  スタミナ 4  NEW\"", Shell.Show());
 	}

@@ -16,7 +16,7 @@ public class TutorialTests : GameTest
 	{
 		Register(flow, compose, evolution);
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 	}
 
 	TutorialManager Tutorial { get { return Root.tutorial; } }
@@ -29,7 +29,7 @@ public class TutorialTests : GameTest
 		foreach (string b in new[] { "questSceneButton", "weaponSceneButton", "gachaSceneButton", "presentSceneButton", "otherSceneButton" })
 		{
 			StringWriter said = new StringWriter();
-			Shell.Do("tap " + b + " onClickGachaButton", said);
+			Shell.Do("tap " + b, said);
 			Assert.Contains("did not land", said.ToString());
 		}
 	}
@@ -98,7 +98,7 @@ public class TutorialTests : GameTest
 	{
 		Register(4, 1, 1);
 		Engine.Run(1.5f);
-		Do("send TitleViewController onClickTutorialButton");
+		Do("tap tutorialButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Shown("TutorialManager/dialog"));
 		Assert.False(Root.questTutorialFinished);
 		Assert.Equal(0, Tutorial.stepId);
@@ -141,7 +141,7 @@ public class TutorialTests : GameTest
 		WaitFor(() => Root.popup.unitArtTutorial != null && Root.popup.unitArtTutorial.gameObject.activeInHierarchy);
 		Assert.True(PuzzlePaused);
 		Do("wait 1");
-		Do("tap unitArtTutorial/closeButton onClickCloseButton", "wait 1");
+		Do("tap unitArtTutorial/closeButton", "wait 1");
 		Assert.Null(Root.popup.unitArtTutorial);
 		Assert.False(PuzzlePaused);
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt(PrefsKey.UNIT_ART_TUTORIAL_CLEARED_KEY));
@@ -170,7 +170,7 @@ public class TutorialTests : GameTest
 		Assert.True(Shown("TutorialManager"));
 		Assert.Equal(!compose, Root.composeTutorialFinished);
 		Assert.Equal(compose, Root.evolutionTutorialFinished);
-		Do("tap presentSceneButton onClickPresentButton");
+		Do("tap presentSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "PresentScene" && Root.navigation.backButtonEnabled);
 		int presents = Player.presents.Count;
 
@@ -195,14 +195,14 @@ public class TutorialTests : GameTest
 		Do("tap dialog");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
 		Assert.Contains(bonus, Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.False(Root.needToShowComposeTutorialBonus || Root.needToShowEvolutionTutorialBonus);
 		Assert.Equal(weaponId, Convert.ToInt32(((System.Collections.IDictionary)((System.Collections.IList)((System.Collections.IDictionary)Player.presents[presents]["attach"])["WEAPON"])[0])["weapon_id"]));
 
-		Do("tap presentSceneButton onClickPresentButton");
+		Do("tap presentSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "PresentScene" && Root.navigation.backButtonEnabled);
-		Do("tap questSceneButton onClickQuestButton");
+		Do("tap questSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.navigation.backButtonEnabled);
 		Do("wait 1");
 		Assert.False(Root.alert.isOpened);
@@ -216,11 +216,11 @@ public class TutorialTests : GameTest
 	{
 		Start.Game(dir);
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
-		Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
+		Do("tap playerSelect/confirmButton", "tap AlertManager/normal/confirmButton", "wait 1", "tap AlertManager/serial/laterButton");
 		WaitFor(() => GameObject.Find("prologue") != null);
-		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
+		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Shown("TutorialManager/dialog"));
 		Assert.False(Root.questTutorialFinished);
 		Assert.Equal(0, Start.Server.State.FindPlayer(Root.data.mobageId).Get("flow_tutorial_state"));
@@ -328,11 +328,11 @@ public class TutorialTests : GameTest
 	{
 		Start.Game(dir);
 		Engine.Run(1.5f);
-		Do("tap startButton onClickStartButton");
+		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
-		Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
+		Do("tap playerSelect/confirmButton", "tap AlertManager/normal/confirmButton", "wait 1", "tap AlertManager/serial/laterButton");
 		WaitFor(() => GameObject.Find("prologue") != null);
-		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
+		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue");
 		GameServer.Player player = Start.Server.State.FindPlayer(Root.data.mobageId);
 		Dictionary<string, int> flowAt = new Dictionary<string, int>();
 		bool gachaLocked = false, deckLocked = false;
@@ -349,14 +349,14 @@ public class TutorialTests : GameTest
 			}
 			else if (Shown("TutorialManager/leaderIcon")) Do("tap TutorialManager/leaderIcon");
 			else if (Shown("TutorialManager/commandWindow")) Do("tap TutorialManager/commandWindow");
-			else if (Root.alert.isOpened) Do("tap AlertManager/tips/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton");
-			else if (scene == "GameResultScene" && Shown("nextbtn_obj")) Do("tap nextbtn_obj NextBtnClick");
+			else if (Root.alert.isOpened) Do("tap AlertManager/tips/confirmButton", "tap AlertManager/normal/confirmButton");
+			else if (scene == "GameResultScene" && Shown("nextbtn_obj")) Do("tap nextbtn_obj");
 			else if (scene == "GachaScene" && Shown("gachatop_cs/paidgachabtn") && Shell.Find("paidgachabtn").GetComponent<UIButtonMessage>().enabled) Do("tap paidgachabtn");
 			else if (scene == "GachaScene" && Shown("multimode_SingleBtn")) Do("tap multimode_SingleBtn");
 			else if (scene == "GachaScene" && Shown("gachaareabtn_obj") && Shell.Find("gachaareabtn_obj").GetComponent<BoxCollider>().enabled) Do("tap gachaareabtn_obj");
 			else if (scene == "GachaScene" && Shown("tutorialdomybtn_obj")) Do("tap tutorialdomybtn_obj");
 			else if (scene == "GachaScene" && Shown("card_cs")) Do("tap card_cs");
-			else if (scene == "DeckScene" && step == 40 && Shown("homeview/btn2")) Do("tap homeview/btn2 OnClickHomeBtn_2");
+			else if (scene == "DeckScene" && step == 40 && Shown("homeview/btn2")) Do("tap homeview/btn2");
 			else if (scene == "DeckScene" && step == 41)
 			{
 				// Only the drawn weapon takes a touch, and only the leader's slot a drop.
@@ -371,7 +371,7 @@ public class TutorialTests : GameTest
 				Assert.True(Shown("TutorialManager/arrow11"));
 				Assert.Equal(open[0].pocketdata.m_pocket.id, DeckMasterDataManagerProxy.leader_pocket_id);
 			}
-			else if (scene == "DeckScene" && step == 43) Do("tap henseiview/btn_kyouka OnClickHensei");
+			else if (scene == "DeckScene" && step == 43) Do("tap henseiview/btn_kyouka");
 			else if (Board != null && Board.tsuigekiManager != null && Board.tsuigekiManager.ui_root.activeSelf) Do("wait 0.5", Swipe(Board.tsuigekiManager));
 			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall && step == 17)
 			{
@@ -416,9 +416,9 @@ public class TutorialTests : GameTest
 	{
 		SignIn(4, compose ? 0 : 1, compose ? 1 : 0);
 		CloseNews();
-		Do("tap weaponSceneButton onClickWeaponButton");
+		Do("tap weaponSceneButton");
 		WaitFor(() => Root.navigation.currentSceneName == "DeckScene" && Shown("homeview/btn3"));
-		Do("wait 1", compose ? "tap homeview/btn3 OnClickHomeBtn_3" : "tap homeview/btn4 OnClickHomeBtn_4");
+		Do("wait 1", compose ? "tap homeview/btn3" : "tap homeview/btn4");
 		WaitFor(() => Tutorial.stepId == (compose ? 101 : 201) && Shown("TutorialManager/dialog"));
 	}
 
@@ -477,7 +477,7 @@ public class TutorialTests : GameTest
 		Assert.Equal(108, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow21"));
 		Assert.True(Shell.Find("kyoukaview/btn_kyouka").GetComponent<UIImageButton>().isEnabled);
-		Do("tap kyoukaview/btn_kyouka OnClickKyouka");
+		Do("tap kyoukaview/btn_kyouka");
 		WaitFor(() => Shown("TutorialManager/dialog"));
 		Assert.Equal(1, Player.Get("compose_tutorial_state"));
 		Assert.Equal("DeckScene", Root.navigation.currentSceneName);
@@ -487,7 +487,7 @@ public class TutorialTests : GameTest
 		Do("tap dialog");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
 		Assert.Contains("精霊カード「越中住兼明」をプレゼント", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.True(Root.composeTutorialFinished);
 		Assert.False(Root.needToShowComposeTutorialBonus);
@@ -506,7 +506,7 @@ public class TutorialTests : GameTest
 		Do("tap dialog", "wait 1");
 		Assert.Equal(206, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow24"));
-		Do("tap sinkaview/btn_kyouka OnClickSinka");
+		Do("tap sinkaview/btn_kyouka");
 		WaitFor(() => Shown("s5") && Shell.Find("s5").GetComponent<SsSprite>().AnimFrame > 120, 30f);
 		Assert.Equal(207, Tutorial.stepId);
 		Do("touch 160 240");
@@ -518,7 +518,7 @@ public class TutorialTests : GameTest
 		Do("tap dialog");
 		WaitFor(() => Root.navigation.currentSceneName == "QuestScene" && Root.alert.isOpened);
 		Assert.Contains("精霊カード「越中住兼明（真打）」をプレゼント", Shell.Show());
-		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		Assert.False(Root.alert.isOpened);
 		Assert.True(Root.evolutionTutorialFinished);
 		Assert.False(Root.needToShowEvolutionTutorialBonus);

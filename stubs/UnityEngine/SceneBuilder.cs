@@ -8,8 +8,9 @@ namespace UnityEngine
 {
 	public static class SceneBuilder
 	{
-		// How many levels of objects the builder makes below the object it starts from.
-		const int MaxDepth = 5;
+		// How many levels of objects the builder makes below the object it starts from (the deck's pages lie three down,
+		// the parts of their icons' prefab three more).
+		const int MaxDepth = 6;
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		// What the scenes held beyond the builder's rule, a line each: the scene name (path under the scene's root
@@ -79,7 +80,7 @@ namespace UnityEngine
 		}
 
 		// An entry is a class name, then any settings the scene gave that component ("field=value", a vector as
-		// "x,y,z"); within a line the k-th entry of a class is the object's k-th component of it (Transform: its own).
+		// "x,y,z", an object as a path from this one, "..", "../.."); within a line the k-th entry of a class is the object's k-th component of it (Transform: its own).
 		static void AddComponents(GameObject go, string[] components)
 		{
 			Dictionary<Type, int> seen = new Dictionary<Type, int>();
@@ -107,7 +108,8 @@ namespace UnityEngine
 			if (p == null && f == null) { Engine.LogError("SceneBuilder: " + c.GetType().Name + " has no " + name); return; }
 			Type type = p != null ? p.PropertyType : f.FieldType;
 			object value;
-			if (type.IsEnum) value = Enum.Parse(type, text);
+			if (type == typeof(GameObject) && text.StartsWith("..")) value = Relative(c.gameObjectRef, text);
+			else if (type.IsEnum) value = Enum.Parse(type, text);
 			else if (type == typeof(Vector3))
 			{
 				float[] v = Array.ConvertAll(text.Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
@@ -143,6 +145,14 @@ namespace UnityEngine
 			Array a = Array.CreateInstance(et, items.Count);
 			for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
 			return a;
+		}
+
+		// The object at a path from go: "." go, ".." its parent, a name that child.
+		static GameObject Relative(GameObject go, string path)
+		{
+			foreach (string part in path.Split('/'))
+				go = part == "." ? go : part == ".." ? go.transform.parentRef.gameObject : Child(go, part);
+			return go;
 		}
 
 		// The direct child with this name, made if there is none (an asset's children are assets too).
@@ -209,15 +219,15 @@ namespace UnityEngine
 			}
 			bool isComponent = ft != typeof(GameObject);
 			if (isComponent && (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))) return;
-			// A "Class.field" line with a null path: the scene left the field empty. A path from "..": the field points at the
-			// object at that path from the owner's object ("..": its parent), or at its component of the field's type.
-			var to = Extra.Find(l => l.owner == f.DeclaringType.Name + "." + f.Name && (l.path == null || l.path.StartsWith("..")));
+			// A "Class.field" line with a null path: the scene left the field empty. A path from "." or "..": the field points
+			// at the object at that path from the owner's object ("." that object, "..": its parent), with the line's
+			// components, or at its component of the field's type.
+			var to = Extra.Find(l => l.owner == f.DeclaringType.Name + "." + f.Name && (l.path == null || l.path.StartsWith(".")));
 			if (to.owner != null)
 			{
 				if (to.path == null) return;
-				GameObject at = owner.gameObjectRef;
-				foreach (string part in to.path.Split('/'))
-					at = part == ".." ? at.transform.parentRef.gameObject : Child(at, part);
+				GameObject at = Relative(owner.gameObjectRef, to.path);
+				AddComponents(at, to.components);
 				f.SetValue(owner, isComponent ? (object)at.GetComponent(ft) : at);
 				return;
 			}
