@@ -71,6 +71,8 @@ namespace Game.Player
 		static void Tap(string path, string method, TextWriter output)
 		{
 			GameObject go = Find(path);
+			// Else PATH may be the text of a button that the last OnGUI laid out.
+			if (go == null && GUILayout.Press(path)) return;
 			if (go == null) { output.WriteLine("tap: no object " + path); return; }
 			if (!UICamera.Tap(go)) { output.WriteLine("tap: " + path + " did not land (inactive, disabled, covered or touch locked)"); return; }
 			if (method == null) return;
@@ -150,8 +152,8 @@ namespace Game.Player
 		}
 
 		// The active objects as an indented tree, each with what it shows: "label text", <sprite>, [on]/[off] for
-		// an image button, =value for a slider, rot=DEGREES when turned, and @X,Y the screen point of what takes a touch
-		// (for touch and drag).
+		// an image button, =value for a slider or a popup list, rot=DEGREES when turned, and @X,Y the screen point of what takes a touch
+		// (for touch and drag); below an object, the "labels" and button "texts" its last OnGUI laid out.
 		public static string Show(GameObject from = null)
 		{
 			StringBuilder sb = new StringBuilder();
@@ -183,6 +185,8 @@ namespace Game.Player
 			if (button != null) sb.Append(button.isEnabled ? " [on]" : " [off]");
 			UISlider slider = t.GetComponent<UISlider>();
 			if (slider != null) sb.Append(" =").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+			UIPopupList popup = t.GetComponent<UIPopupList>();
+			if (popup != null && popup.value != null) sb.Append(" =").Append(popup.value);
 			int turn = (int)Math.Round(t.localEulerAngles.z) % 360;
 			if (turn != 0) sb.Append(" rot=").Append(turn);
 			BoxCollider box = t.GetComponent<BoxCollider>();
@@ -193,6 +197,8 @@ namespace Game.Player
 				sb.Append(" @").Append((int)Math.Round(p.x)).Append(',').Append((int)Math.Round(p.y));
 			}
 			sb.Append('\n');
+			foreach (var laid in GUILayout.Laid)
+				if (laid.by.transform == t) sb.Append(' ', depth * 2 + 2).Append(laid.button ? "button \"" : "\"").Append(laid.text.Replace("\n", "\\n")).Append("\"\n");
 			foreach (Transform c in t)
 				if (c.gameObject.activeSelf) Show(c, depth + 1, sb);
 		}

@@ -418,6 +418,29 @@ namespace Game.Player
 			("Chara1.ikaricomponent", "..", new string[0]),
 			("Chara2.ikaricomponent", "..", new string[0]),
 			// ---- Issue 17 (debug-battle-2): end
+			// ---- Issue 24, the debug and test scenes from the player: begin
+			// Debug_Tsuigeki shows the battle's own chase attack.
+			("Debug_Tsuigeki.tsuigekimanager", "../GameViewController/tsuigekiManager", new string[0]),
+			// The tutorial's test scene held its own tutorial dialog, and a footer, whose buttons its compose and evolution steps lock.
+			("TutorialManagerTestScene", "TutorialManager/dialog", new[] { "DialogViewController", "BoxCollider center=0,568,0 size=640,1136,1", "UIButtonMessage functionName=onClickDialog" }),
+			("TutorialManagerTestScene", "FooterController", new[] { "FooterController" }),
+			("TutorialManagerTestScene", "FooterController/questSceneButton", new[] { "FooterButton", "UIImageButton" }),
+			("TutorialManagerTestScene", "FooterController/weaponSceneButton", new[] { "FooterButton", "UIImageButton" }),
+			("TutorialManagerTestScene", "FooterController/gachaSceneButton", new[] { "FooterButton", "UIImageButton" }),
+			("TutorialManagerTestScene", "FooterController/presentSceneButton", new[] { "FooterButton", "UIImageButton" }),
+			("TutorialManagerTestScene", "FooterController/otherSceneButton", new[] { "FooterButton", "UIImageButton" }),
+			// The language list's Localization, with the two language files it held.
+			("LanguageSelectionScene", "Localization", new[] { "Localization languages=English,Japanese" }),
+			// GrayScaleTest's source sprite draws with an atlas; the gray material has the grayscale shader.
+			("GrayScaleTest.sourcesprite", "", new[] { "UISprite atlas=atlas" }),
+			("GrayScaleTest.sourcesprite", "atlas", new[] { "UIAtlas spriteMaterial=Unlit/Transparent Colored" }),
+			("GrayScaleTestScene", "GrayScaleTest", new[] { "GrayScaleTest grayMaterial=Custom/Unlit-Transparent-GrayScale (SoftClip)" }),
+			// The icon test scene is laid out in half-size units, like the deck; the icon it presses is set when pressed, and
+			// an icon's encyclopedia page by the page that makes it.
+			("Test_IconManagerScene", "", new[] { "UnityEngine.Transform localScale=0.003521127,0.003521127,0.003521127" }),
+			("IconManagerTestSceneController.pressingIcon", null, null),
+			("DeckZukanIconController.zukan", null, null),
+			// ---- Issue 24: end
 		};
 
 		// Lines held only by the scene made for one script, added when that script is opened: the script, a line as in Scene.
@@ -425,9 +448,15 @@ namespace Game.Player
 			// Issue 17 (debug-battle-2): BattleTest's scene signs in a player past the tutorials, its RootManager marked so
 			// (the title would set it), so the battle starts without the tutorial's steps.
 			("BattleTest", ("RootScene", "RootManager", new[] { "RootManager questTutorialFinished=true" })),
+			// ---- Issue 24: begin. Debug_Result's scene too: the result it shows is a quest's, not the first tutorial's.
+			("Debug_Result", ("RootScene", "RootManager", new[] { "RootManager questTutorialFinished=true" })),
+			// The key binding's button: the back key hides its target.
+			("UIButtonKeyBinding", ("UIButtonScene", "UIButtonKeyBinding", new[] { "UIButtonKeyBinding keyCode=Escape", "UIButtonActivate state=False" })),
+			// ---- Issue 24: end
 		};
 
-		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene.
+		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene; or of the
+		// scene opened, under it, after its name.
 		public static readonly string[] Hidden = {
 			"AlertManager/normal", "AlertManager/serial", "AlertManager/tips", "AlertManager/purchase",
 			"AlertManager/clearBonus", "AlertManager/review", "AlertManager/maintenance", "AlertManager/touchBlockCollider",
@@ -436,6 +465,8 @@ namespace Game.Player
 			"TutorialManager/arrow0", "TutorialManager/arrow1", "TutorialManager/arrow2", "TutorialManager/arrow3", "TutorialManager/arrow4", "TutorialManager/arrow5", "TutorialManager/arrow6", "TutorialManager/arrow7", "TutorialManager/arrow8", "TutorialManager/arrow9", "TutorialManager/arrow10", "TutorialManager/arrow11", "TutorialManager/arrow12",
 			"TutorialManager/arrow13", "TutorialManager/arrow14", "TutorialManager/arrow15", "TutorialManager/arrow16", "TutorialManager/arrow17", "TutorialManager/arrow18", "TutorialManager/arrow19", "TutorialManager/arrow20", "TutorialManager/arrow21", "TutorialManager/arrow22", "TutorialManager/arrow23", "TutorialManager/arrow24", "TutorialManager/arrow25",
 			"TutorialManager/puzzleArrow0", "TutorialManager/puzzleArrow1", "TutorialManager/puzzleArrow2", "TutorialManager/puzzleArrow3", "TutorialManager/puzzleArrow4",
+			// Issue 24: the tutorial's test scene's dialog.
+			"TutorialManagerTestScene/TutorialManager/dialog",
 		};
 
 		public static GameServer.Server Server { get; private set; }
@@ -474,14 +505,20 @@ namespace Game.Player
 
 			Application.loadedLevelName = scene ?? "RootScene";
 			RootScene = SceneBuilder.BuildScene("RootScene");
+			Hide(RootScene, "");
+			RootScene.transform.Find("RootManager").gameObject.tag = "RootManager";
+			if (scene != null) Hide(SceneBuilder.BuildScene(scene), scene + "/");
+			return RootScene;
+		}
+
+		// Hides the objects of Hidden whose path starts with prefix, found under root by the rest of it.
+		static void Hide(GameObject root, string prefix)
+		{
 			foreach (string path in Hidden)
 			{
-				Transform t = RootScene.transform.Find(path);
+				Transform t = path.StartsWith(prefix) ? root.transform.Find(path.Substring(prefix.Length)) : null;
 				if (t != null) t.gameObject.SetActive(false);
 			}
-			RootScene.transform.Find("RootManager").gameObject.tag = "RootManager";
-			if (scene != null) SceneBuilder.BuildScene(scene);
-			return RootScene;
 		}
 
 		public static void Stop()

@@ -7,7 +7,10 @@ public class TutorialManagerTest : MonoBehaviour {
 	private TutorialManager tutorial;
 
 	private void Start() {
-		Invoke("initialize", 1f);
+		// The steps read the player's data: signed in first.
+		RootManager root = GameObject.Find("RootManager").GetComponent<RootManager>();
+		root.onInitComplete += () => Invoke("initialize", 1f);
+		root.Initialize();
 	}
 
 	private void Update() {

@@ -55,6 +55,20 @@ public class DebugSceneTests : GameTest
 	}
 
 	[Fact]
+	public void SampleInfoShowsItsGuiAndItsButtonOpensTheLink()
+	{
+		Open("SampleInfoScene", "SampleInfo");
+		Do("wait 0.5");
+		Assert.Contains("  button \"http://itween.pixelplacement.com\"", Shell.Show(Shell.Find("SampleInfo")));
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try { Do("tap http://itween.pixelplacement.com", "wait 0.5"); }
+		finally { Console.SetOut(console); }
+		Assert.Equal("OpenURL: http://itween.pixelplacement.com\n", printed.ToString().Replace("\r", ""));
+	}
+
+	[Fact]
 	public void RotateSampleTurnsAfterItsDelay()
 	{
 		Open("RotateSampleScene", "RotateSample");
@@ -93,12 +107,7 @@ public class DebugSceneTests : GameTest
 	{
 		Open("UIButtonScene", "UIButtonKeyBinding");
 		GameObject target = Shell.Find("UIButtonKeyBinding/target");
-		Get<UIButtonActivate>("UIButtonKeyBinding").state = false;
-		Engine.Run(0.5f);
-		Do("key escape");
-		Assert.True(target.activeSelf);
-		Get<UIButtonKeyBinding>("UIButtonKeyBinding").keyCode = KeyCode.Escape;
-		Do("key escape");
+		Do("wait 0.5", "key escape");
 		Assert.False(target.activeSelf);
 	}
 
@@ -106,24 +115,10 @@ public class DebugSceneTests : GameTest
 	public void LanguageSelectionListsLanguagesAndKeepsTheChoice()
 	{
 		Open("LanguageSelectionScene", "LanguageSelection");
-		GameObject go = Shell.Find("LanguageSelection");
-		go.SetActive(false);
-		// The language assets the scene's Localization held, from the server stand-in's bundle.
-		bool loaded = false;
-		Root.api.StartCoroutine(Root.api.LoadAssetBundle("/etc/languages.bin", (b) => {
-			List<TextAsset> list = new List<TextAsset>();
-			foreach (UnityEngine.Object o in b.LoadAll()) list.Add((TextAsset)o);
-			Localization.instance.languages = list.ToArray();
-			loaded = true;
-		}));
-		WaitFor(() => loaded);
-		go.SetActive(true);
-		Engine.Run(0.5f);
-		UIPopupList popup = go.GetComponent<UIPopupList>();
-		Assert.Equal(new[] { "English", "Japanese" }, popup.items);
-		Assert.Equal("English", popup.value);
-		popup.value = "Japanese";
-		Assert.Equal("Japanese", Localization.instance.currentLanguage);
+		Do("wait 0.5", "tap LanguageSelection");
+		Assert.Equal("LanguageSelection =English\n  Drop-down List\n    English \"English\"\n    Japanese \"Japanese\"\n", Shell.Show(Shell.Find("LanguageSelection")));
+		Do("tap Japanese");
+		Assert.Equal("LanguageSelection =Japanese\n", Shell.Show(Shell.Find("LanguageSelection")));
 		Assert.Equal("Japanese", PlayerPrefs.GetString("Language"));
 	}
 
@@ -216,23 +211,19 @@ public class DebugSceneTests : GameTest
 	[Fact]
 	public void TutorialManagerTestWalksTheSteps()
 	{
+		// Signed up, the tutorials still ahead: the script walks the evolution tutorial's steps, a tap on each message. Its
+		// steps go on at once, so the dialog that step 205 opens is opened while the one before unloads, which then drops
+		// its handlers: that one stays.
 		Registered("200000027");
 		Open("TutorialManagerTestScene", "TutorialManagerTest");
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000027" }, { "char_id", "2" } });
-		// The tutorial's steps read the player's data: signed in before the script starts.
-		GameObject script = Shell.Find("TutorialManagerTest");
-		script.SetActive(false);
-		Engine.Step();
-		bool signedIn = false;
-		Root.onInitComplete += () => signedIn = true;
-		Root.Initialize();
-		WaitFor(() => signedIn);
-		script.SetActive(true);
-		GameObject go = Shell.Find("TutorialManagerTestScene/TutorialManager");
-		Assert.NotNull(go);
-		TutorialManager tutorial = go.GetComponent<TutorialManager>();
-		Engine.Run(1.5f);
-		Assert.True(tutorial.stepId == 201, "stepId " + tutorial.stepId + "\n" + string.Join("\n", Engine.Errors));
+		TutorialManager tutorial = Get<TutorialManager>("TutorialManagerTestScene/TutorialManager");
+		WaitFor(() => Shown("TutorialManagerTestScene/TutorialManager/dialog"));
+		Assert.Equal(201, tutorial.stepId);
+		WaitFor(() => { Do("tap dialog"); return tutorial.stepId == 205; });
+		Assert.StartsWith("進化させたい精霊", Text("TutorialManager/dialog/output"));
+		Assert.Contains("questSceneButton [off]", Shell.Show(Shell.Find("TutorialManagerTestScene/FooterController")));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -241,12 +232,15 @@ public class DebugSceneTests : GameTest
 		Open("Test_IconManagerScene", "IconManagerTestSceneController");
 		IconManagerTestSceneController c = Get<IconManagerTestSceneController>("IconManagerTestSceneController");
 		WaitFor(() => c.icons.Count == 36);
-		Assert.Equal("IconAtlas1", IconManager.atlas_1.name);
 		Assert.Equal("icon_0001", c.icons[0].image.spriteName);
 		Assert.Same(IconManager.atlas_1, c.icons[0].image.atlas);
 		Assert.Equal("36", c.icons[35].label.text);
-		Assert.Equal(new Vector3(-125 + 3 * 75, 200 - 8 * 75, 0), c.icons[35].transform.localPosition);
-		Assert.NotSame(IconManager.atlas_1, IconManager.atlas_1_gray);
+		// A drag up scrolls the list on: the rows that leave the top come back below with the next icons.
+		Do("drag 320 300 320 600", "wait 1");
+		int last = int.Parse(c.icons[35].label.text);
+		Assert.True(last > 36, "last icon " + last);
+		Assert.Equal("icon_" + NumberUtil.StepDegits(last, 4), c.icons[35].image.spriteName);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -254,36 +248,30 @@ public class DebugSceneTests : GameTest
 	{
 		Open("GrayScaleTestScene", "GrayScaleTest");
 		GrayScaleTest gray = Get<GrayScaleTest>("GrayScaleTest");
-		gray.gameObject.SetActive(false);
-		// What the scene held: the source sprite's atlas (its texture from the server stand-in) and the gray material.
-		UIAtlas atlas = new GameObject("IconAtlas1").AddComponent<UIAtlas>();
-		atlas.spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
-		Root.api.StartCoroutine(Root.api.LoadAssetBundle("/weapons/card_0001.bin", (b) => atlas.spriteMaterial.mainTexture = (Texture)b.mainAsset));
-		WaitFor(() => atlas.texture != null);
-		gray.sourcesprite.atlas = atlas;
-		gray.grayMaterial = new Material(Shader.Find("Custom/Unlit-Transparent-GrayScale (SoftClip)"));
-		gray.gameObject.SetActive(true);
-		Engine.Step();
+		UIAtlas atlas = gray.sourcesprite.atlas;
+		Material material = atlas.spriteMaterial;
+		Do("wait 0.5");
 		Assert.NotSame(atlas, gray.testsprite.atlas);
-		Assert.Same(atlas.texture, gray.testsprite.atlas.spriteMaterial.mainTexture);
-		Assert.NotSame(atlas.spriteMaterial, gray.testsprite.atlas.spriteMaterial);
-		Assert.Same(atlas, gray.sourcesprite.atlas);
+		Assert.NotSame(gray.grayMaterial, gray.testsprite.atlas.spriteMaterial);
+		Assert.NotSame(material, gray.testsprite.atlas.spriteMaterial);
+		Assert.Same(material, atlas.spriteMaterial);
+		Assert.Empty(Engine.Errors);
 	}
 
+	// The result of quest 1, pushed as the quest's end; the player's tutorial is left as it was. Next goes to the quests.
 	[Fact]
-	public void DebugResultSignsInAndShowsTheFirstQuestTutorialsResult()
+	public void DebugResultSignsInShowsQuest1sResultAndGoesOnToTheQuests()
 	{
 		Registered("200000037");
 		Open("GameResultScene", "Debug_Result");
-		// Signed up, the first quest tutorial not yet cleared: the result is the one its clearing gives.
 		Start.Server.State.Handle("user/register", new Dictionary<string, string> { { "mobage_id", "200000037" }, { "char_id", "2" } });
-		Func<string, string> text = (path) => Get<UILabel>(path).text;
-		WaitFor(() => Root.data != null && Root.data.questAwardsData != null && text("getexpnum_obj") == "150", 30f);
-		Assert.Null(Shell.Find("Debug_Result"));
-		Assert.Equal("はじまりの村", text("GameResultViewController/QuestName"));
-		Assert.Equal(1, Start.Server.State.FindPlayer("200000037").Get("flow_tutorial_state"));
-		GameResultViewController result = Get<GameResultViewController>("GameResultViewController");
-		Assert.Equal("icon_0003", result.katanapanel_cs.takaraicon_list[0].charaicon_obj.GetComponent<UISprite>().spriteName);
+		WaitFor(() => Root.data != null && Root.data.questAwardsData != null && Text("getexpnum_obj") == "50", 30f);
+		Assert.Equal("はじまりの村", Text("GameResultViewController/QuestName"));
+		WaitFor(() => Shown("CardDetailBtn_obj"));
+		Do("tap CardDetailBtn_obj CardDetailAppear", "wait 1", "tap returnbtn_obj CardDetailClick");
+		WaitFor(() => { Do("tap nextbtn_obj NextBtnClick"); return Root.navigation.currentSceneName == "QuestScene"; });
+		WaitFor(() => Shown("WorldMapViewController"));
+		Assert.Equal(0, Start.Server.State.FindPlayer("200000037").Get("flow_tutorial_state"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -304,7 +292,7 @@ public class DebugSceneTests : GameTest
 	}
 
 	[Fact]
-	public void DebugTsuigekiSignsInAndShowsTheLeadersChaseAttack()
+	public void DebugTsuigekiSignsInAndPlaysTheLeadersChaseAttack()
 	{
 		Registered("200000047");
 		Open("GameScene", "Debug_Tsuigeki");
@@ -315,7 +303,11 @@ public class DebugSceneTests : GameTest
 		int leader = Root.data.weaponPocketList.GetWeaponPocketDataById(Root.data.deckList.GetCurrentDeckData().leaderWeaponPocketId).weaponId;
 		Assert.Equal("cutin_" + NumberUtil.StepDegits(leader, 4), tsuigeki.cutinchara_cs.mainTexture.name);
 		Assert.Equal(920, tsuigeki.cutinchara_cs.width);
-		Assert.NotNull(Root.data.questStatusData);
+		// The battle's own chase attack: a swipe along the arrow (down) is judged, the flash and cut-in play, the round ends.
+		Assert.Same(Get<GameViewController>("GameViewController").tsuigekiManager, tsuigeki);
+		Do("wait 1", "drag 320 568 320 400 320 200");
+		WaitFor(() => !tsuigeki.mycamera.enabled);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

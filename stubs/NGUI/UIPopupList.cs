@@ -1,4 +1,5 @@
-// Stand-in for the NGUI library's UIPopupList (see DESIGN.md): a choice among items, telling onChange when it changes.
+// Stand-in for the NGUI library's UIPopupList (see DESIGN.md): a choice among items, telling onChange when it changes; a tap
+// opens the list of items below it, a tap on one of them chooses it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class UIPopupList : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	string mSelected;
+	GameObject mChoices;
 
 	public string value
 	{
@@ -24,5 +26,34 @@ public class UIPopupList : MonoBehaviour
 			EventDelegate.Execute(onChange);
 			current = old;
 		}
+	}
+
+	/// <summary>Opens the list (an object for each item, named and labelled by it), or closes it.</summary>
+	void OnClick ()
+	{
+		if (mChoices != null) { Close(); return; }
+		mChoices = new GameObject("Drop-down List");
+		mChoices.transform.parent = transform;
+		foreach (string item in items)
+		{
+			GameObject go = new GameObject(item);
+			go.transform.parent = mChoices.transform;
+			go.AddComponent<UILabel>().text = item;
+			UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+			message.target = gameObject;
+			message.functionName = "OnChoose";
+		}
+	}
+
+	void OnChoose (GameObject item)
+	{
+		value = item.name;
+		Close();
+	}
+
+	void Close ()
+	{
+		Destroy(mChoices);
+		mChoices = null;
 	}
 }

@@ -29,7 +29,7 @@ namespace UnityEngine
 		// Set by Application.Quit; the player ends its run when it sees it.
 		public static bool QuitRequested { get; private set; }
 
-		// Runs one frame of 1/30 s: level loads, Start, Update, invokes, coroutines, LateUpdate, destroys.
+		// Runs one frame of 1/30 s: level loads, Start, Update, invokes, coroutines, LateUpdate, OnGUI, destroys.
 		public static void Step()
 		{
 			// What was destroyed between frames (by the player's commands) is gone before the next frame.
@@ -64,6 +64,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && Live(b)) Messages.Call(b, "LateUpdate");
 
+			// The immediate-mode GUI, once a frame: what it lays out replaces the last frame's.
+			GUILayout.Laid.Clear();
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.started && Live(b)) { GUILayout.current = b; Messages.Call(b, "OnGUI"); }
+			GUILayout.current = null;
+
 			RunDestroys();
 		}
 
@@ -88,6 +94,7 @@ namespace UnityEngine
 			pendingLevels.Clear();
 			pendingLevelOps.Clear();
 			Errors.Clear();
+			GUILayout.Reset();
 			suspendAwake = 0;
 			time = 0;
 			frame = 0;

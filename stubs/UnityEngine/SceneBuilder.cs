@@ -85,7 +85,10 @@ namespace UnityEngine
 			Dictionary<Type, int> seen = new Dictionary<Type, int>();
 			foreach (string entry in components ?? new string[0])
 			{
-				string[] parts = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				// A word with no '=' goes on the value before it (a shader's name has spaces).
+				List<string> parts = new List<string>();
+				foreach (string word in entry.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+					if (parts.Count < 2 || word.Contains('=')) parts.Add(word); else parts[parts.Count - 1] += " " + word;
 				Type t = Engine.FindType(parts[0]);
 				if (t == null) { Engine.LogError("SceneBuilder: no component class named '" + parts[0] + "'"); continue; }
 				int k;
@@ -93,7 +96,7 @@ namespace UnityEngine
 				seen[t] = k + 1;
 				List<Component> have = new List<Component>(go.GetComponents<Component>()).FindAll(c => t.IsInstanceOfType(c));
 				Component comp = k < have.Count ? have[k] : go.AddComponent(t);
-				for (int i = 1; i < parts.Length; i++) Set(comp, parts[i]);
+				for (int i = 1; i < parts.Count; i++) Set(comp, parts[i]);
 			}
 		}
 
@@ -112,6 +115,15 @@ namespace UnityEngine
 			{
 				float[] v = Array.ConvertAll(text.Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
 				value = new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
+			}
+			// A material is given by its shader's name, text assets by their names (blank placeholders), a component by
+			// the path of its object from this one.
+			else if (type == typeof(Material)) value = new Material(Shader.Find(text));
+			else if (type == typeof(TextAsset[])) value = Array.ConvertAll(text.Split(','), n => new TextAsset(n, ""));
+			else if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject at = At(c.gameObjectRef, text);
+				value = at.GetComponent(type) ?? at.AddComponent(type);
 			}
 			else value = Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
 			if (p != null) p.SetValue(c, value); else f.SetValue(c, value);
@@ -143,6 +155,14 @@ namespace UnityEngine
 			Array a = Array.CreateInstance(et, items.Count);
 			for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
 			return a;
+		}
+
+		// The object at path from go: ".." its parent, a name its child of that name (made if there is none).
+		static GameObject At(GameObject go, string path)
+		{
+			foreach (string part in path.Split('/'))
+				go = part == ".." ? go.transform.parentRef.gameObject : Child(go, part);
+			return go;
 		}
 
 		// The direct child with this name, made if there is none (an asset's children are assets too).
@@ -215,9 +235,7 @@ namespace UnityEngine
 			if (to.owner != null)
 			{
 				if (to.path == null) return;
-				GameObject at = owner.gameObjectRef;
-				foreach (string part in to.path.Split('/'))
-					at = part == ".." ? at.transform.parentRef.gameObject : Child(at, part);
+				GameObject at = At(owner.gameObjectRef, to.path);
 				f.SetValue(owner, isComponent ? (object)at.GetComponent(ft) : at);
 				return;
 			}
