@@ -400,8 +400,8 @@ public class PlayerSelectViewController : ViewController {
 	// サーバからプレイヤー登録処理後の処理
 	private void registerNew(int playerIndex, string invite, string campaign) {
 		root.popup.LoadingViewWillAppear();
-		// Handlers are added on every attempt and only removed on success, so after a failed
-		// request and a retry they are attached more than once.
+		// Handlers are added on every attempt and removed by either answer, so each attempt has
+		// them once.
 		root.api.onCancelRegisterNew += onCancelRegisterNew;
 		root.api.onCompleteRegisterNew += onCompleteRegisterNew;
 		root.api.RegisterNew(playerIndex, invite, campaign);
@@ -410,6 +410,8 @@ public class PlayerSelectViewController : ViewController {
 	// サーバからプレイヤー登録処理リクエスト失敗時の処理
 	public void onCancelRegisterNew() {
 		root.popup.LoadingViewWillDisappear();
+		root.api.onCancelRegisterNew -= onCancelRegisterNew;
+		root.api.onCompleteRegisterNew -= onCompleteRegisterNew;
 		// A failed request goes back to the code dialog so the player can try again.
 		showSerialCodeInput();
 	}

@@ -56,6 +56,16 @@ public class PlayerTests : GameTest
 		Assert.Contains("あらしで妖刀を探す", Shell.Show());
 		Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
 		Assert.True(Root.alert.serial.gameObject.activeSelf);
+		// Two wrong codes: each refusal takes its attempt's handlers with it and gives the code dialog back for the next.
+		for (int k = 0; k < 2; k++)
+		{
+			Do("send serial/campaignInput set_text WRONG", "tap AlertManager/serial/confirmButton onClickConfirmButton", "wait 1");
+			Assert.Contains("キャンペーンコードが正しくありません", Shell.Show());
+			Do("tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1");
+			Assert.True(Root.alert.serial.gameObject.activeSelf);
+			foreach (string e in new[] { "onCompleteRegisterNew", "onCancelRegisterNew" })
+				Assert.Null(typeof(APIManager).GetField(e, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Root.api));
+		}
 		Do("tap AlertManager/serial/cancelButton onClickCancelButton");
 		WaitFor(() => Start.Server.State.FindPlayer(Root.data.mobageId) != null && GameObject.Find("prologue") != null);
 		Assert.Equal(1, Start.Server.State.FindPlayer(Root.data.mobageId).charId);
