@@ -793,7 +793,7 @@ public class GameManager : MonoBehaviour
 		if (count <= 0) return;
 		ComboAction combo = new ComboAction();
 		combo.current = "combo";
-		combo.comboActionType = ActionType.ZAN;
+		combo.comboActionType = (ActionType)root.data.weaponPocketList.GetWeaponPocketDataById(battleManager.paramManager.deckdata.leaderWeaponPocketId).atkTypeId;
 		combo.dropCount = count;
 		combo.comboCount = ++rensa;
 		battleManager.AddAction(combo);

@@ -537,4 +537,21 @@ public class BattleSpecialTests : GameTest
 		WaitFor(() => !Board.isLock && Param.id == "idle", 15f);
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 	}
+
+	// The rage's slashes (OugiManager's count, handed to the board) are one chain of the leader weapon's attack kind:
+	// with a totsu weapon leading, a totsu chain of that many coins.
+	[Fact]
+	public void TheRagesSlashesStrikeWithTheLeaderWeaponsKind()
+	{
+		Register();
+		Dictionary<string, object> deck = Player.decks[0];
+		(deck["leader_weapon_pocket_id"], deck["sub_weapon_pocket_id0"]) = (deck["sub_weapon_pocket_id0"], deck["leader_weapon_pocket_id"]);
+		StartQuest();
+		Assert.Equal(ActionType.TOTSU, (ActionType)Root.data.weaponPocketList.GetWeaponPocketDataById(Param.deckdata.leaderWeaponPocketId).atkTypeId);
+		Board.SetIkariResultWithInvoke(4);
+		Do("wait 0.5");
+		Assert.Equal(new[] { ActionType.TOTSU }, Param.comboActionTypes);
+		Assert.Equal(4, Param.comboActions[0].dropCount);
+		Assert.Empty(Engine.Errors);
+	}
 }
