@@ -87,7 +87,15 @@ public class APIManager : MonoBehaviour
 
 	private void login()
 	{
-		StartCoroutine(Post("user/login", null, (res) => {
+		// The title's tutorial button: a player who finished the tutorials goes through them again, the server's
+		// tutorial states with them (its free draw and rewards follow them).
+		Dictionary<string, object> fields = null;
+		if (root.isTutorialDebug)
+		{
+			fields = new Dictionary<string, object>();
+			fields["tutorial"] = "restart";
+		}
+		StartCoroutine(Post("user/login", fields, (res) => {
 			if (System.Convert.ToInt32(res["registered"]) == 0)
 			{
 				root.navigation.PushViewController("RegisterScene");
@@ -100,13 +108,6 @@ public class APIManager : MonoBehaviour
 				root.data.ParseNextBonusData(res["next_bonus"] as IDictionary);
 			}
 			ParseUser((IDictionary)res["user"]);
-			// The title's tutorial button: a player who finished the tutorials goes through them again.
-			if (root.isTutorialDebug)
-			{
-				root.data.userStatus.flowTutorialState = 0;
-				root.data.userStatus.composeTutorialState = 0;
-				root.data.userStatus.evolutionTutorialState = 0;
-			}
 			resumeQuest();
 			if (onInitComplete != null) onInitComplete();
 		}, null));

@@ -229,6 +229,8 @@ public class AreaMapViewController : ViewController
 	/// </summary>
 	private void onClickBack()
 	{
+		// The first quest tutorial leads through this screen to the start: no way back while it does.
+		if (!root.questTutorialFinished) return;
 		root.sound.PlaySE("se_button_tap_2");
 		if (selectedQuest != null) {
 			showDetail(null);

@@ -450,10 +450,10 @@ public class EnemyManager : MonoBehaviour {
 
                 if (_battleType == 1) // チュートリアルバトル
 				{
-                    if (!paramManager.root.questTutorialFinished)
+                    if (!paramManager.root.questTutorialFinished && paramManager.root.tutorial.stepId < 29)
                     {
 				        // Tutorial steps 10, 21 and 25 each continue in their own way, and other
-				        // steps do nothing at this point.
+				        // steps before 29 do nothing at this point; from 29 it goes on as a quest's.
 				        if (paramManager.root.tutorial.stepId == 10)
 				        {
 							stateManager.ShowTutorialPanel11();

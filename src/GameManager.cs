@@ -74,6 +74,7 @@ public class GameManager : MonoBehaviour
 	private bool isGameEnd;
 	private bool isBoardReady;
 	private bool isTimerRunning;
+	private bool isWaitingTsuigeki;
 	private float turnTime;
 	private float skillNameHideTime;
 	private int rensa;
@@ -433,11 +434,12 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// A board where no chain of MIN_CHAIN can be made would end the game's turns (a turn's timer only
-	/// starts with a chain): its coins are dealt again until one can.
+	/// starts with a chain): its coins are dealt again until one can. The first tutorial's sushi step (19)
+	/// asks for a heal: its board is dealt until it has a chain of mei.
 	/// </summary>
 	private void Redeal()
 	{
-		while (!HasChain()) {
+		while (!HasChain() || isTutorial() && root.tutorial.stepId == 19 && !HasChain(ActionType.MEI)) {
 			for (int i = 0; i < WIDTH; i++) {
 				for (int j = 0; j < HEIGHT; j++) {
 					CoinController c = blocks[i, j] != null ? blocks[i, j].block : null;
@@ -451,11 +453,12 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	private bool HasChain()
+	private bool HasChain(ActionType kind = ActionType.NONE)
 	{
 		for (int i = 0; i < WIDTH; i++) {
 			for (int j = 0; j < HEIGHT; j++) {
 				if (blocks[i, j] == null || blocks[i, j].block == null) return true;
+				if (kind != ActionType.NONE && blocks[i, j].block.get_dropnum() != kind) continue;
 				List<BlockData> path = new List<BlockData>();
 				path.Add(blocks[i, j]);
 				if (GrowChain(path)) return true;
@@ -686,6 +689,10 @@ public class GameManager : MonoBehaviour
 		}
 		battleManager.AddAction(combo);
 		if (uac != null) uac.setPuzzleAction(combo);
+		// The tutorial's arrow over the board points at the chain it asks for: taken, it goes. Until its free play
+		// (step 29) that chain is the turn, as its messages and panels follow turn by turn.
+		if (isTutorial()) root.tutorial.HidePuzzleArrow();
+		if (isTutorial() && root.tutorial.stepId < 29) EndTurn();
 	}
 
 	private void ShowChainNumber(int n, Vector3 at)
@@ -753,6 +760,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void StartTsuigeki()
 	{
+		isWaitingTsuigeki = true;
 		if (tsuigekiManager != null) {
 			tsuigekiManager.Show();
 		} else {
@@ -760,8 +768,14 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A chase's result, one a chase: in the first tutorial a missed swipe leaves the chase open and a second
+	/// swipe brings a second result, which would strike after the battle has gone on (past the quest's last enemy).
+	/// </summary>
 	public void SetTsuigekiResultWithInvoke(TsuigekiAction action)
 	{
+		if (!isWaitingTsuigeki) return;
+		isWaitingTsuigeki = false;
 		tsuigekiResult = action;
 		Invoke("SetTsuigekiResult", 0.1f);
 	}

@@ -64,6 +64,9 @@ public class TutorialTests : GameTest
 		Do("tap questGrid/quest1");
 		Assert.Equal(51, Tutorial.stepId);
 		Assert.True(Shown("TutorialManager/arrow16"));
+		// No way back from the quest's detail while the tutorial leads to its start.
+		Do("tap AreaMapViewController/backButton");
+		Assert.True(Shown("AreaMapViewController/startButton"));
 		Do("tap AreaMapViewController/startButton", "wait 1");
 		Assert.Equal(52, Tutorial.stepId);
 		Assert.Contains("チュートリアルは終了です", DialogText);
@@ -91,18 +94,23 @@ public class TutorialTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
-	// The title's tutorial button replays the first tutorial for a player who finished them all; the server's
-	// saved states stay as they were.
+	// The title's tutorial button replays the tutorials for a player who finished them all, the server's states with
+	// them (its free draw follows them): the first tutorial played again to its end, where the first quest starts.
 	[Fact]
-	public void TutorialButtonReplaysTheFirstTutorialForAPlayerWhoFinishedIt()
+	public void TutorialButtonReplaysTheFirstTutorialToItsEnd()
 	{
 		Register(4, 1, 1);
 		Engine.Run(1.5f);
 		Do("send TitleViewController onClickTutorialButton");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene" && Shown("TutorialManager/dialog"));
-		Assert.False(Root.questTutorialFinished);
 		Assert.Equal(0, Tutorial.stepId);
 		Assert.StartsWith("「妖刀 あらしとふぶき」の世界へようこそ", DialogText);
+		Assert.Equal(0, Player.Get("flow_tutorial_state") + Player.Get("compose_tutorial_state") + Player.Get("evolution_tutorial_state"));
+		PlayToTheQuestStep(Player);
+		Do("tap dialog", "tap areaGrid/area1", "tap placeGrid/place1", "tap questGrid/quest1", "tap AreaMapViewController/startButton", "wait 1", "tap dialog");
+		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
+		Assert.True(Root.questTutorialFinished);
+		Assert.Equal(1, Root.data.questStartData.id);
 		Assert.Equal(4, Player.Get("flow_tutorial_state"));
 		Assert.Empty(Engine.Errors);
 	}
@@ -246,15 +254,17 @@ public class TutorialTests : GameTest
 	// the gacha, the deck), and the compose and evolution tutorials on the deck screen
 
 
-	// The screen points of three adjacent coins of one kind (of the given kind, if any), as "X Y X Y X Y".
+	// The screen points of three adjacent coins of one kind (of the given kind, else an attack's before a heal's), as
+	// "X Y X Y X Y".
 	static string Chain(ActionType kind = ActionType.NONE)
 	{
+		if (kind == ActionType.NONE) return Chain(ActionType.ZAN) ?? Chain(ActionType.TOTSU) ?? Chain(ActionType.SAI) ?? Chain(ActionType.GEKI) ?? Chain(ActionType.MEI);
 		GameManager gm = Board;
 		for (int j = 0; j < GameManager.HEIGHT; j++)
 			for (int i = 0; i < GameManager.WIDTH; i++)
 			{
 				if (gm.blocks[i, j] == null || gm.blocks[i, j].block == null) continue;
-				if (kind != ActionType.NONE && gm.blocks[i, j].block.get_dropnum() != kind) continue;
+				if (gm.blocks[i, j].block.get_dropnum() != kind) continue;
 				List<BlockData> path = new List<BlockData> { gm.blocks[i, j] };
 				if (!Grow(gm, path)) continue;
 				List<string> points = new List<string>();
@@ -320,9 +330,7 @@ public class TutorialTests : GameTest
 		if (Shown("TutorialManager/dialog") && !met.ContainsKey(Tutorial.stepId)) met[Tutorial.stepId] = DialogText.Split('\n')[0];
 	}
 
-	// A new player after sign-up plays the first run as the tutorial leads it, each step's target only: the messages,
-	// the board, the leader icon and the command window, the chase attack, the result, the free draw and its card, the
-	// leader dragged into the formation and confirmed, until the world map's step. The server keeps each state.
+	// A new player after sign-up plays the first run as the tutorial leads it, until the world map's step.
 	[Fact]
 	public void NewPlayerIsLedThroughTheFirstBattleTheGachaAndTheDeckToTheQuestStep()
 	{
@@ -333,9 +341,19 @@ public class TutorialTests : GameTest
 		Do("tap playerSelect/confirmButton onClickConfirmButton", "tap AlertManager/normal/confirmButton onClickConfirmButton", "wait 1", "tap AlertManager/serial/cancelButton onClickCancelButton");
 		WaitFor(() => GameObject.Find("prologue") != null);
 		for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap prologue onClickSkip");
-		GameServer.Player player = Start.Server.State.FindPlayer(Root.data.mobageId);
+		PlayToTheQuestStep(Start.Server.State.FindPlayer(Root.data.mobageId));
+	}
+
+	// The first tutorial from its first message as its steps lead, each step's target only, to the world map's step, the
+	// server keeping each state: the board's chain each arrow asks for, a turn each (a heal at the sushi), the leader
+	// icon and the command window, chains from step 29 until the quest is won, the chase attack (missed once in the boss
+	// battle, then swiped along its arrow), the result, the free draw and its card, the leader dragged into the
+	// formation and confirmed.
+	void PlayToTheQuestStep(GameServer.Player player)
+	{
 		Dictionary<string, int> flowAt = new Dictionary<string, int>();
-		bool gachaLocked = false, deckLocked = false;
+		bool gachaLocked = false, deckLocked = false, missed = false;
+		Dictionary<int, int> chains = new Dictionary<int, int>();
 		for (int n = 0; n < 300 && !(Root.navigation.currentSceneName == "QuestScene" && Tutorial.stepId == 47); n++)
 		{
 			Note();
@@ -372,14 +390,21 @@ public class TutorialTests : GameTest
 				Assert.Equal(open[0].pocketdata.m_pocket.id, DeckMasterDataManagerProxy.leader_pocket_id);
 			}
 			else if (scene == "DeckScene" && step == 43) Do("tap henseiview/btn_kyouka OnClickHensei");
-			else if (Board != null && Board.tsuigekiManager != null && Board.tsuigekiManager.ui_root.activeSelf) Do("wait 0.5", Swipe(Board.tsuigekiManager));
-			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall && step == 17)
+			else if (Board != null && Board.tsuigekiManager != null && Board.tsuigekiManager.ui_root.activeSelf)
 			{
-				// "Let us watch the kappa a while": a healing chain (made so on the board), and the kappa strikes.
-				for (int i = 0; i < 3; i++) Board.blocks[i, 0].block.set_dropnum(ActionType.MEI);
-				Do("drag " + Chain(ActionType.MEI));
+				// In the boss battle the first chase is missed (swiped against the arrow), which leaves it open for the
+				// swipe along the arrow: the battle takes one of the two.
+				if (step >= 29 && !missed) Do("wait 0.5", "drag 320 560 320 900", Swipe(Board.tsuigekiManager));
+				else Do("wait 0.5", Swipe(Board.tsuigekiManager));
+				missed |= step >= 29;
 			}
-			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall && Chain() != null) Do("drag " + Chain());
+			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall)
+			{
+				// The chain each arrow asks for, a heal at the sushi, is a turn; from step 29 chains until the quest is won.
+				Do("drag " + (step == 19 ? Chain(ActionType.MEI) : Chain()));
+				chains[step] = chains.TryGetValue(step, out int c) ? c + 1 : 1;
+				if (step == 10) Assert.False(Shown("TutorialManager/puzzleArrow0"));
+			}
 			Do("wait 0.5");
 			Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 		}
@@ -402,6 +427,10 @@ public class TutorialTests : GameTest
 		Assert.StartsWith("精霊の追加だけでなく", met[44]);
 		Assert.StartsWith("これで編成は完ぺきです", met[45]);
 		Assert.StartsWith("「妖刀 あらしとふぶき」には", met[47]);
+		// One chain at each of the first two arrows was the turn; the arrows over the board went with their chains.
+		Assert.Equal(1, chains[10]);
+		Assert.Equal(1, chains[17]);
+		for (int i = 0; i < 5; i++) Assert.False(Shown("TutorialManager/puzzleArrow" + i));
 		Assert.True(gachaLocked && deckLocked);
 		// The server moved on: the battle won (state 1) before the result's page, the draw (2), the formation (3).
 		Assert.Equal(1, flowAt["GachaScene"]);

@@ -90,7 +90,7 @@ namespace GameServer
 			switch (path) {
 			case "master/load": return MasterLoad();
 			case "resource/versions": return new Dictionary<string, object> { { "resources", Resources.Versions() } };
-			case "user/login": return Login(Str(form, "mobage_id"));
+			case "user/login": return Login(Str(form, "mobage_id"), Str(form, "tutorial") == "restart");
 			case "user/register": return Register(form);
 			}
 			Player p = FindPlayer(Str(form, "mobage_id"));
@@ -153,12 +153,14 @@ namespace GameServer
 			return a;
 		}
 
-		IDictionary Login(string mobageId)
+		// restartTutorials: the title's tutorial button, the player's tutorials start again.
+		IDictionary Login(string mobageId, bool restartTutorials)
 		{
 			if (mobageId.Length == 0) return Error("no_id", "ログインできませんでした。");
 			Player p = FindPlayer(mobageId);
 			if (p == null) return new Dictionary<string, object> { { "registered", 0 } };
 			Recover(p);
+			if (restartTutorials) foreach (string key in new[] { "flow_tutorial_state", "compose_tutorial_state", "evolution_tutorial_state" }) p.Set(key, 0);
 			var a = new Dictionary<string, object> { { "registered", 1 } };
 			int day = (int)(Clock() / 86400);
 			int loginBonus = 0;
