@@ -780,10 +780,9 @@ public class GameManager : MonoBehaviour
 		Invoke("SetTsuigekiResult", 0.1f);
 	}
 
-	// With no battle on the board (the chase attack's debug scene), the result goes nowhere.
 	private void SetTsuigekiResult()
 	{
-		if (isGameEnd || !isBoardReady || battleManager == null || tsuigekiResult == null) return;
+		if (isGameEnd || battleManager == null || tsuigekiResult == null) return;
 		TsuigekiAction action = tsuigekiResult;
 		tsuigekiResult = null;
 		battleManager.AddAction(action);
