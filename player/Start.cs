@@ -44,12 +44,12 @@ namespace Game.Player
 			("RootScene", "TutorialManager", new[] { "TutorialManager" }),
 			("RootScene", "TutorialManager/UIRoot", new[] { "UIRoot", "UIRootScale" }),
 			// The tutorial draws over the screens with its own camera; its dialog (which sits at the screen's bottom edge)
-			// holds a collider over the whole screen, and a tap anywhere on it goes on (issue 16).
+			// holds a collider over the whole screen, and a tap anywhere on it goes on.
 			("TutorialManager.camera", "", new[] { "UnityEngine.Camera depth=1", "UICamera" }),
 			("TutorialManager.dialog", "", new[] { "DialogViewController", "BoxCollider center=0,568,0 size=640,1136,1", "UIButtonMessage functionName=onClickDialog" }),
 			("TutorialManager.leaderIcon", "", new[] { "ClickButton", "UIButtonMessage" }),
 			("TutorialManager.commandWindow", "", new[] { "ClickButton", "UIButtonMessage" }),
-			// The tutorial's arrows (issue 16), each shown by its step; hidden below.
+			// The tutorial's arrows, each shown by its step; hidden below.
 			("TutorialManager.pointArrows", "arrow0", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow1", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow2", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow3", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow4", new[] { "UISprite" }),
 			("TutorialManager.pointArrows", "arrow5", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow6", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow7", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow8", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow9", new[] { "UISprite" }),
 			("TutorialManager.pointArrows", "arrow10", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow11", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow12", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow13", new[] { "UISprite" }), ("TutorialManager.pointArrows", "arrow14", new[] { "UISprite" }),
@@ -85,7 +85,7 @@ namespace Game.Player
 			("PlayerSelectViewController.players", "playerContainer/player2", new[] { "UISprite", "UIButtonMessage" }),
 			("PlayerSelectViewController.players", "playerContainer/player3", new[] { "UISprite", "UIButtonMessage" }),
 			// ---- Begin of the battle block (GameScene): objects its classes find by name or path, and the components their code
-			// takes from objects the builder makes for fields (helper battle-run).
+			// takes from objects the builder makes for fields.
 			("RootScene", "RootManager/SpriteStudioDatabase", new[] { "SsAssetDatabase" }),
 			("GameScene", "GameViewController/GameManagerObject", new[] { "GameManager" }),
 			("GameScene", "GameViewController/UnitArtComponent", new[] { "UnitArtComponent", "UnityEngine.Transform localScale=0.001760563,0.001760563,0.001760563" }),
@@ -182,7 +182,7 @@ namespace Game.Player
 			("GameViewController.float_menu", "btn_retire", new[] { "UISprite", "UIButtonMessage functionName=OnClickRetireYes target=../.." }),
 			("GameViewController.float_menu", "btn_close", new[] { "UISprite", "UIButtonMessage functionName=OnClickRetireNo target=../.." }),
 			// ---- end of the battle block
-			// ---- Issue 12, the result screen (GameResultScene, helper "result"): begin
+			// The result screen (GameResultScene).
 			("GameResultScene", "GameResultViewController/QuestName", new[] { "QuestName", "UILabel" }),
 			("GameResultScene", "GameResultViewController/CoinPanel_obj", new[] { "CoinPanel" }),
 			("GameResultScene", "GameResultViewController/ExpPanel_obj", new[] { "ExpPanel" }),
@@ -219,8 +219,7 @@ namespace Game.Player
 			("DeckCommonShousaiFloatViewController.dots", "dots/dot0", new[] { "UISprite", "TweenScale" }),
 			("DeckCommonShousaiFloatViewController.dots", "dots/dot1", new[] { "UISprite", "TweenScale" }),
 			("DeckCommonShousaiFloatViewController.dots", "dots/dot2", new[] { "UISprite", "TweenScale" }),
-			// ---- Issue 12: end
-			// Issue 15, the present box and the options screen (helper "present"): begin
+			// The present box and the options screen.
 			("PresentScene", "PresentViewController", new[] { "PresentViewController" }),
 			("PresentViewController.scrollBar", "", new[] { "UIScrollBar" }),
 			("OthersScene", "OthersViewController", new[] { "OthersViewController", "OthersResizeManager" }),
@@ -232,8 +231,7 @@ namespace Game.Player
 			("OthersViewController.scrollView_obj", "", new[] { "UIDraggablePanel", "UIPanel" }),
 			("OthersSerialCodePanelController.serialInput_obj", "", new[] { "UnityEngine.BoxCollider" }),
 			("OthersSerialCodePanelController.closebtn_obj", "", new[] { "UnityEngine.BoxCollider", "UIButtonMessage functionName=OnClickClose target=../.." }),
-			// Issue 15: end
-			// Issue 17, the debug and test scenes (helper "debug-scenes"): begin
+			// The debug and test scenes.
 			("CheckAssetbundleScene", "CheckAssetbundleTest", new[] { "UITexture" }),
 			("CheckEnemyAssetbundleScene", "CheckEnemyAssetbundleTest", new[] { "UITexture" }),
 			("CheckEnemyBossAssetbundleScene", "CheckEnemyBossAssetbundleTest", new[] { "UITexture" }),
@@ -241,15 +239,13 @@ namespace Game.Player
 			("LanguageSelectionScene", "LanguageSelection", new[] { "UIPopupList" }),
 			("UIButtonScene", "UIButtonActivate", new[] { "UnityEngine.BoxCollider" }),
 			("UIButtonScene", "UIButtonKeyBinding", new[] { "UIButtonActivate" }),
-			// Issue 17: end
-			// Issue 11, the leader tap float's own three chain-drop rows, the drops' panel (helper "battle-special-3"): begin
+			// The leader tap float's own three chain-drop rows, the drops' panel.
 			("GameViewController.float_leadertap", "rensaDropView1", new[] { "GameFloatRensaDropViewController" }),
 			("GameViewController.float_leadertap", "rensaDropView2", new[] { "GameFloatRensaDropViewController" }),
 			("GameViewController.float_leadertap", "rensaDropView3", new[] { "GameFloatRensaDropViewController" }),
 			// What a beaten enemy drops pops up on the battle panel, where the enemies stand.
 			("EnemyManager.panelBattle", "../../PanelBattle", new string[0]),
-			// Issue 11: end
-			// ---- Issue 13, the deck screen (DeckScene, helper "deck-run"): begin. List fields are keyed by the holder's own class.
+			// The deck screen (DeckScene). List fields are keyed by the holder's own class.
 			("RootScene", "EnterFrameController", new[] { "EnterFrameController" }),
 			// The pages with weapon lists sit one level below the view controller, as deep as their icons count up to it
 			// (icon, list layer, page, pages, view controller); the enhance page first, as the others are its kinds.
@@ -336,18 +332,15 @@ namespace Game.Player
 			("DeckScene", "DeckViewController", new[] { "UnityEngine.Transform localScale=0.003521127,0.003521127,0.003521127" }),
 			("DeckKyoukaPageViewController.Prefab_IconBtn", "", new[] { "UnityEngine.BoxCollider size=52,52,1", "UIButtonMessage trigger=OnPress functionName=OnPressIconBtn_Kyouka",
 				"UIButtonMessage trigger=OnRelease functionName=OnReleaseIconBtn_Kyouka", "UIButtonMessage functionName=OnClickIconBtn_Kyouka" }),
-			// ---- Issue 13: end
-			// ---- Issue 16, the tutorials (helper "tutorial-3"): begin. The enhance result's rising "level up" sprite.
+			// The tutorials: the enhance result's rising "level up" sprite.
 			("DeckViewController.Prefab_Sprite_LevelUp", "", new[] { "UISprite" }),
-			// ---- Issue 16 (tutorial-3): end
-			// ---- Issues 13/16, animation lengths (helper "evolve-end"): begin. The play ranges the scene gave the sprites whose
+			// Animation lengths: the play ranges the scene gave the sprites whose
 			// frames the deck's code follows past the stand-in's 30: the evolved card's (cues to 106, a tap after 120) and the
 			// compose animations' card sprite (the material icons fade in after 61, out after 90).
 			("DeckEnshutuSinka2PageViewController.s5", "", new[] { "SsSprite _endAnimeFrame=130" }),
 			("DeckEnshutuKyoukaPageViewController.s1", "", new[] { "SsSprite _endAnimeFrame=120" }),
 			("DeckEnshutuSinkaPageViewController.s1", "", new[] { "SsSprite _endAnimeFrame=120" }),
-			// ---- Issues 13/16, animation lengths: end
-			// Issue 14, the gacha screen (GachaScene): begin
+			// The gacha screen (GachaScene).
 			("GachaScene", "GachaViewController/GachaMultiStaging", new[] { "GachaMultiStaging" }),
 			("GachaViewController.gachatop_cs", "", new[] { "GachaCommonShowHide" }),
 			("GachaTopComponent.freegachabtn", "", new[] { "UIButtonMessage" }),
@@ -386,8 +379,7 @@ namespace Game.Player
 			("CardDetailComponent.carddetailbackbtn_obj", "", new[] { "UIButtonMessage" }),
 			("CardDetailComponent.tutorialdomybtn_obj", "", new[] { "UIButtonMessage" }),
 			("CardDetailComponent.listbackbtn_obj", "", new[] { "UIButtonMessage" }),
-			// Issue 14: end
-			// ---- Issue 11, special and chase attacks, rage, unit arts (helper "battle-special-2"): begin
+			// Special and chase attacks, rage, unit arts.
 			// The chase attack's trail and flash objects carry their animations; the trail follows the camera named so.
 			("TsuigekiManager.trailObject", "", new[] { "TrailAnimation" }),
 			("TsuigekiManager.white", "", new[] { "TsuigekiFlash", "UISprite" }),
@@ -396,16 +388,14 @@ namespace Game.Player
 			// The unit art panel's six backings, faded with it.
 			("UnitArtComponent.bg_list", "bg0", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg1", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg2", new[] { "UISprite" }),
 			("UnitArtComponent.bg_list", "bg3", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg4", new[] { "UISprite" }), ("UnitArtComponent.bg_list", "bg5", new[] { "UISprite" }),
-			// ---- Issue 11 (battle-special-2): end
-			// ---- Issue 17, the debug scenes of the battle and the result (helper "debug-battle"): begin
+			// The debug scenes of the battle and the result.
 			// The result scene's own view controller, which Debug_Result's field held.
 			("GameResultScene", "GameResultViewController", new[] { "GameResultViewController" }),
 			// Debug_Skill writes the skill it is given into these labels.
 			("Debug_Skill.skillName", "", new[] { "UILabel" }),
 			("Debug_Skill.skillNeedCommand", "", new[] { "UILabel" }),
 			("Debug_Skill.skillNeedcomboNum", "", new[] { "UILabel" }),
-			// ---- Issue 17 (debug-battle): end
-			// ---- Issue 17, the rage cut-in's debug scene (Debug_IKariScene, helper "debug-battle-2"): begin. OugiManager is
+			// The rage cut-in's debug scene (Debug_IKariScene). OugiManager is
 			// only in this scene, which left its gameManager empty; its parts call back the object it is on ("..").
 			("Debug_IKariScene", "IkariCamera", new[] { "UnityEngine.Camera" }),
 			("OugiManager.gameManager", null, null),
@@ -428,8 +418,7 @@ namespace Game.Player
 			("IkariText.ikaricomponent", "..", new string[0]),
 			("Chara1.ikaricomponent", "..", new string[0]),
 			("Chara2.ikaricomponent", "..", new string[0]),
-			// ---- Issue 17 (debug-battle-2): end
-			// ---- Issue 22, the buttons the scenes wired: each one's UIButtonMessage, its function name and, where the message
+			// The buttons the scenes wired: each one's UIButtonMessage, its function name and, where the message
 			// goes to another object, its target as a path from the button. Lines of other blocks carry the rest.
 			("AssetLoadingViewController.leftButton", "", new[] { "UIButtonMessage functionName=onClickLeftButton target=.." }),
 			("AssetLoadingViewController.rightButton", "", new[] { "UIButtonMessage functionName=onClickRightButton target=.." }),
@@ -521,8 +510,7 @@ namespace Game.Player
 			("CheckEnemyBossAssetbundleTest.idleButton", "", new[] { "UIButtonMessage functionName=idle target=.." }),
 			("CheckEnemyBossAssetbundleTest.attackButton", "", new[] { "UIButtonMessage functionName=attack target=.." }),
 			("CheckEnemyBossAssetbundleTest.damageButton", "", new[] { "UIButtonMessage functionName=damage target=.." }),
-			// ---- Issue 22: end
-			// ---- Issue 24, the debug and test scenes from the player: begin
+			// The debug and test scenes from the player.
 			// Debug_Tsuigeki shows the battle's own chase attack.
 			("Debug_Tsuigeki.tsuigekimanager", "../GameViewController/tsuigekiManager", new string[0]),
 			// The tutorial's test scene held its own tutorial dialog, and a footer, whose buttons its compose and evolution steps lock.
@@ -544,19 +532,17 @@ namespace Game.Player
 			("Test_IconManagerScene", "", new[] { "UnityEngine.Transform localScale=0.003521127,0.003521127,0.003521127" }),
 			("IconManagerTestSceneController.pressingIcon", null, null),
 			("DeckZukanIconController.zukan", null, null),
-			// ---- Issue 24: end
 		};
 
 		// Lines held only by the scene made for one script, added when that script is opened: the script, a line as in Scene.
 		public static readonly (string script, (string owner, string path, string[] components) line)[] ForScript = {
-			// Issue 17 (debug-battle-2): BattleTest's scene signs in a player past the tutorials, its RootManager marked so
+			// BattleTest's scene signs in a player past the tutorials, its RootManager marked so
 			// (the title would set it), so the battle starts without the tutorial's steps.
 			("BattleTest", ("RootScene", "RootManager", new[] { "RootManager questTutorialFinished=true" })),
-			// ---- Issue 24: begin. Debug_Result's scene too: the result it shows is a quest's, not the first tutorial's.
+			// Debug_Result's scene too: the result it shows is a quest's, not the first tutorial's.
 			("Debug_Result", ("RootScene", "RootManager", new[] { "RootManager questTutorialFinished=true" })),
 			// The key binding's button: the back key hides its target.
 			("UIButtonKeyBinding", ("UIButtonScene", "UIButtonKeyBinding", new[] { "UIButtonKeyBinding keyCode=Escape", "UIButtonActivate state=False" })),
-			// ---- Issue 24: end
 		};
 
 		// Objects of RootScene the scene held inactive (their code shows them when needed), under RootScene; or of the
@@ -569,7 +555,7 @@ namespace Game.Player
 			"TutorialManager/arrow0", "TutorialManager/arrow1", "TutorialManager/arrow2", "TutorialManager/arrow3", "TutorialManager/arrow4", "TutorialManager/arrow5", "TutorialManager/arrow6", "TutorialManager/arrow7", "TutorialManager/arrow8", "TutorialManager/arrow9", "TutorialManager/arrow10", "TutorialManager/arrow11", "TutorialManager/arrow12",
 			"TutorialManager/arrow13", "TutorialManager/arrow14", "TutorialManager/arrow15", "TutorialManager/arrow16", "TutorialManager/arrow17", "TutorialManager/arrow18", "TutorialManager/arrow19", "TutorialManager/arrow20", "TutorialManager/arrow21", "TutorialManager/arrow22", "TutorialManager/arrow23", "TutorialManager/arrow24", "TutorialManager/arrow25",
 			"TutorialManager/puzzleArrow0", "TutorialManager/puzzleArrow1", "TutorialManager/puzzleArrow2", "TutorialManager/puzzleArrow3", "TutorialManager/puzzleArrow4",
-			// Issue 24: the tutorial's test scene's dialog.
+			// The tutorial's test scene's dialog.
 			"TutorialManagerTestScene/TutorialManager/dialog",
 		};
 

@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The game's client against the server stand-in, through RootManager.Initialize on the RootScene
-/// the player builds (issue 7).
+/// the player builds.
 /// </summary>
 [Collection("Engine")]
 public class ApiTests : GameTest

@@ -6,7 +6,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: special attacks, chase attacks, rage, unit arts, continue and resume, played through the player.
+// Special attacks, chase attacks, rage, unit arts, continue and resume, played through the player.
 [Collection("Engine")]
 public class BattleSpecialTests : GameTest
 {
@@ -363,7 +363,7 @@ public class BattleSpecialTests : GameTest
 		Assert.Contains("<unitskill_skillbtn_off>", Shell.Show(Shell.Find("UnitArtComponent/artrunbtn")));
 	}
 
-	// ---- helper battle-special-3: drops, the leader tap and chain-drop floats, attack and heal unit arts.
+	// Drops, the leader tap and chain-drop floats, attack and heal unit arts.
 
 	// An enemy of the running battle (its index in the battle) that the next strike beats.
 	static void Frail(int i)

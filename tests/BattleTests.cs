@@ -4,7 +4,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the puzzle battle (GameScene), started from the quest screen and played with the player's drags.
+// The puzzle battle (GameScene), started from the quest screen and played with the player's drags.
 [Collection("Engine")]
 public class BattleTests : GameTest
 {

@@ -5,7 +5,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 17: the debug and test scenes, each opened as the player opens SCENE SCRIPT, with RootScene around it.
+// The debug and test scenes, each opened as the player opens SCENE SCRIPT, with RootScene around it.
 [Collection("Engine")]
 public class DebugSceneTests : GameTest
 {

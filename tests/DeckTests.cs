@@ -5,7 +5,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: the deck screen (weapons, formation, encyclopedia, pockets) driven by the player's commands, and the
+// The deck screen (weapons, formation, encyclopedia, pockets) driven by the player's commands, and the
 // server rules its operations rest on, sent through the game's own DeckMasterDataManagerProxy.
 [Collection("Engine")]
 public class DeckTests : GameTest

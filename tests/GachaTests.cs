@@ -6,7 +6,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: the gacha screen (normal, paid, free draws, single and multiple), driven by the player's commands.
+// The gacha screen (normal, paid, free draws, single and multiple), driven by the player's commands.
 [Collection("Engine")]
 public class GachaTests : GameTest
 {

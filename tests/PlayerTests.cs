@@ -3,7 +3,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the game started as the player starts it, driven by the player's own commands.
+// The game started as the player starts it, driven by the player's own commands.
 [Collection("Engine")]
 public class PlayerTests : GameTest
 {

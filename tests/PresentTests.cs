@@ -6,7 +6,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 15: the present box and the options screen, driven by the player's commands.
+// The present box and the options screen, driven by the player's commands.
 [Collection("Engine")]
 public class PresentTests : GameTest
 {

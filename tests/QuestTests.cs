@@ -3,7 +3,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the quest screen (world map, area map, quest start, its popups), driven by the player's commands.
+// The quest screen (world map, area map, quest start, its popups), driven by the player's commands.
 [Collection("Engine")]
 public class QuestTests : GameTest
 {

@@ -3,7 +3,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 12: the result screen after a cleared quest, opened as BattleStateManager.ResultEnd opens it after a win.
+// The result screen after a cleared quest, opened as BattleStateManager.ResultEnd opens it after a win.
 [Collection("Engine")]
 public class ResultTests : GameTest
 {

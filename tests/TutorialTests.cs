@@ -5,7 +5,7 @@ using Game.Player;
 using UnityEngine;
 using Xunit;
 
-// Issue 16: the tutorials (title routing by the saved states, compose, evolution, unit art), driven by the player's commands.
+// The tutorials (title routing by the saved states, compose, evolution, unit art), driven by the player's commands.
 [Collection("Engine")]
 public class TutorialTests : GameTest
 {
