@@ -187,8 +187,11 @@ namespace Game.Player
 			Camera cam = box != null && box.enabled ? Drawing(t) : null;
 			if (cam != null)
 			{
-				Vector3 p = cam.WorldToScreenPoint(t.TransformPoint(box.center));
-				sb.Append(" @").Append((int)Math.Round(p.x)).Append(',').Append((int)Math.Round(p.y));
+				// The middle of the part of the box on the screen (a collider over the whole screen reaches past it).
+				Vector3 a = cam.WorldToScreenPoint(t.TransformPoint(box.center - box.size * 0.5f)), b = cam.WorldToScreenPoint(t.TransformPoint(box.center + box.size * 0.5f));
+				float x = (Math.Clamp(Math.Min(a.x, b.x), 0, Screen.width) + Math.Clamp(Math.Max(a.x, b.x), 0, Screen.width)) / 2;
+				float y = (Math.Clamp(Math.Min(a.y, b.y), 0, Screen.height) + Math.Clamp(Math.Max(a.y, b.y), 0, Screen.height)) / 2;
+				sb.Append(" @").Append((int)Math.Round(x)).Append(',').Append((int)Math.Round(y));
 			}
 			sb.Append('\n');
 			foreach (var laid in GUILayout.Laid)

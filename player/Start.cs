@@ -589,6 +589,7 @@ namespace Game.Player
 
 			SceneBuilder.Extra.Clear();
 			SceneBuilder.Extra.AddRange(Scene);
+			int common = SceneBuilder.Extra.Count;
 			if (scene != null)
 				foreach (string s in scripts ?? new string[0]) SceneBuilder.Extra.Add((scene, s, new[] { s }));
 			foreach (var f in ForScript)
@@ -599,6 +600,8 @@ namespace Game.Player
 			Hide(RootScene, "");
 			RootScene.transform.Find("RootManager").gameObject.tag = "RootManager";
 			if (scene != null) Hide(SceneBuilder.BuildScene(scene), scene + "/");
+			// The scripts are on the scene as opened here; a later load of it is the game's own.
+			SceneBuilder.Extra.RemoveRange(common, SceneBuilder.Extra.Count - common);
 			return RootScene;
 		}
 

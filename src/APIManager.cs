@@ -109,7 +109,11 @@ public class APIManager : MonoBehaviour
 			}
 			ParseUser((IDictionary)res["user"]);
 			resumeQuest();
-			if (onInitComplete != null) onInitComplete();
+			// The world map's event quests come from the schedule, which the sign-in reads before it reports.
+			StartCoroutine(Post("event/schedule", null, (schedule) => {
+				parseSchedule(schedule);
+				if (onInitComplete != null) onInitComplete();
+			}, null));
 		}, null));
 	}
 
@@ -155,10 +159,15 @@ public class APIManager : MonoBehaviour
 	public void GetEventSchedule()
 	{
 		StartCoroutine(Post("event/schedule", null, (res) => {
-			root.data.eventScheduleList.ParseData((IList)res["event_schedules"]);
-			root.data.gachaScheduleList.ParseData((IList)res["gacha_schedules"]);
+			parseSchedule(res);
 			if (onCompleteGetEventSchedule != null) onCompleteGetEventSchedule();
 		}, null));
+	}
+
+	private void parseSchedule(IDictionary res)
+	{
+		root.data.eventScheduleList.ParseData((IList)res["event_schedules"]);
+		root.data.gachaScheduleList.ParseData((IList)res["gacha_schedules"]);
 	}
 
 	public void RequestReview()

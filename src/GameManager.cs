@@ -644,7 +644,9 @@ public class GameManager : MonoBehaviour
 
 	private void EndTouch()
 	{
-		if (chain.Count >= MIN_CHAIN) {
+		// The first tutorial's sushi step (19) takes only the heal chain it asks for.
+		bool asked = !(isTutorial() && root.tutorial.stepId == 19) || chain.Count > 0 && chain[0].block.get_dropnum() == ActionType.MEI;
+		if (chain.Count >= MIN_CHAIN && asked) {
 			List<BlockData> used = new List<BlockData>(chain);
 			chain.Clear();
 			isTouching = false;

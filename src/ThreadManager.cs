@@ -68,7 +68,7 @@ public class ThreadManager : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        thread.Abort();
+        thread.Join();
     }
 
     void threadWork()

@@ -187,11 +187,38 @@ public class DebugSceneTests : GameTest
 	[Fact]
 	public void RegisterSceneTestRunsTheRegisterViewAfterSignIn()
 	{
+		SignedUpEarlier();
 		Open("RegisterScene", "RegisterSceneTest");
 		RegisterViewController register = Get<RegisterViewController>("RegisterViewController");
 		bool appeared = false;
 		register.onCompleteDidAppear += () => appeared = true;
 		WaitFor(() => appeared && Shell.Find("RegisterSceneTest") == null);
+		Assert.True(Shown("RegisterScene/RegisterViewController/playerSelect/confirmButton"));
+	}
+
+	// A new device: the sign-in pushes RegisterScene once, without the script, and the sign-up through it loads the
+	// first tutorial's battle once.
+	[Fact]
+	public void RegisterSceneTestOnANewDeviceSignsUpOnceIntoTheFirstTutorial()
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			Open("RegisterScene", "RegisterSceneTest");
+			WaitFor(() => Shown("Panel/RegisterViewController/playerSelect") && Root.navigation.backButtonEnabled);
+			Do("tap Panel/RegisterViewController/playerSelect/confirmButton", "tap AlertManager/normal/confirmButton", "wait 1", "tap AlertManager/serial/laterButton");
+			for (int k = 0; k < 20 && Root.navigation.currentSceneName != "GameScene"; k++) Do("wait 1", "tap Panel/RegisterViewController/prologue");
+			WaitFor(() => Shown("TutorialManager/dialog"));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(printed.ToString(), "PushViewController RegisterScene"));
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(printed.ToString(), "loadScene GameScene START"));
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(GameViewController)));
 	}
 
 	[Fact]
@@ -204,6 +231,7 @@ public class DebugSceneTests : GameTest
 		Open("TutorialManagerTestScene", "TutorialManagerTest");
 		TutorialManager tutorial = Get<TutorialManager>("TutorialManagerTestScene/TutorialManager");
 		WaitFor(() => Shown("TutorialManagerTestScene/TutorialManager/dialog"));
+		Assert.Contains("dialog @320,568", Shell.Show(Shell.Find("TutorialManagerTestScene/TutorialManager")));
 		Assert.Equal(201, tutorial.stepId);
 		WaitFor(() => { Do("tap dialog"); return tutorial.stepId == 205; });
 		Assert.StartsWith("進化させたい精霊", Text("TutorialManager/dialog/output"));

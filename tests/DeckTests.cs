@@ -171,7 +171,7 @@ public class DeckTests : GameTest
 		{
 			Console.SetOut(console);
 		}
-		Assert.Contains("purchase weapon_pocket_5 (精霊枠+5) for 100 coins: Cancel", printed.ToString());
+		Assert.Contains("purchase weapon_pocket_3 (精霊枠+3) for 100 coins: Cancel", printed.ToString());
 		Assert.Contains("APIManager : 購入がキャンセルされました。", printed.ToString());
 		// The message shows once the purchase alert has closed.
 		WaitFor(() => Shown("AlertManager/normal"));
@@ -181,6 +181,23 @@ public class DeckTests : GameTest
 		Assert.Equal(30, Player.Get("max_weapon_pocket"));
 		Assert.Equal(30, Root.data.userStatus.maxWeaponPocket);
 		Assert.Contains("label_katana_max \"30\"", Screen("homeview"));
+	}
+
+	[Fact]
+	public void APaidWeaponPocketPurchaseRaisesTheLimitByTheThreeItsMessageOffers()
+	{
+		OpenDeck();
+		Mobage.Unity.Api.Bank.PaysInTests = true;
+		try
+		{
+			Do("tap homeview/btn1", "tap AlertManager/purchase/confirmButton", "wait 2");
+		}
+		finally
+		{
+			Mobage.Unity.Api.Bank.PaysInTests = false;
+		}
+		Assert.Equal(33, Player.Get("max_weapon_pocket"));
+		Assert.Contains("label_katana_max \"33\"", Screen("homeview"));
 	}
 
 	// ---------------------------------------------------------------- dragging weapons into the slots

@@ -129,4 +129,13 @@ public class PlayerTests : GameTest
 		Assert.Contains("startButton [on]", Shell.Show());
 		Assert.False(Engine.QuitRequested);
 	}
+
+	[Fact]
+	public void BackKeyOnTitleConfirmedQuitsCleanly()
+	{
+		Begin();
+		Do("key escape", "tap AlertManager/normal/confirmButton");
+		Assert.True(Engine.QuitRequested);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -247,16 +247,12 @@ public class QuestTests : GameTest
 		Assert.Equal(1, Player.Get("login_count"));
 	}
 
-	// The last sign-in two hours ago: the quest screen refreshes the state and the event schedule first.
-	static void SignedInTwoHoursAgo(GameServer.Player p)
-	{
-		Start.Server.State.Clock = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 7200;
-	}
-
+	// The sign-in reads the event schedule: the world map offers its quests with no other screen visited first.
 	[Fact]
 	public void EventQuestsOfTheScheduleAreListedWithTheirStamina()
 	{
-		SignIn(true, SignedInTwoHoursAgo);
+		SignIn();
+		int stamina = Player.Get("actpoint");
 		Assert.Contains(1, Root.data.eventScheduleList.list);
 		Assert.True(Shown("WorldMapViewController/eventButton"));
 		Do("tap WorldMapViewController/eventButton");
@@ -265,5 +261,6 @@ public class QuestTests : GameTest
 		Do("tap eventSelect/eventQuest1");
 		WaitFor(() => Root.navigation.currentSceneName == "GameScene");
 		Assert.Equal(2, Root.data.questStartData.questType);
+		Assert.Equal(stamina - 5, Player.Get("actpoint"));
 	}
 }

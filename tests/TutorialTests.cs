@@ -119,7 +119,7 @@ public class TutorialTests : GameTest
 	public void RestartAtTheGachaStepOpensTheGachaWithTheFooterLocked()
 	{
 		SignIn(1, 1, 1);
-		WaitFor(() => Root.navigation.currentSceneName == "GachaScene" && Shown("GachaViewController"));
+		WaitFor(() => Root.navigation.currentSceneName == "GachaScene" && Shown("GachaViewController") && Shown("TutorialManager/dialog"));
 		Assert.False(Root.questTutorialFinished);
 		Assert.Equal(33, Tutorial.stepId);
 		Assert.Null(Root.data.questStartData);
@@ -400,6 +400,15 @@ public class TutorialTests : GameTest
 			else if (scene == "GameScene" && Board != null && !Board.isLock && !Board.isWaitingNextTurnCall)
 			{
 				// The chain each arrow asks for, a heal at the sushi, is a turn; from step 29 chains until the quest is won.
+				// At the sushi a chain of an attack kind is not taken first: life, enemies and the arrow stay.
+				if (step == 19 && !chains.ContainsKey(19))
+				{
+					Func<string> lives = () => Status.hp + " " + string.Join(",", Status.enemies.ConvertAll(e => e.hp));
+					string before = lives();
+					Do("drag " + (Chain(ActionType.ZAN) ?? Chain(ActionType.TOTSU) ?? Chain(ActionType.SAI) ?? Chain(ActionType.GEKI)), "wait 2");
+					Assert.Equal(before, lives());
+					Assert.True(Shown("TutorialManager/puzzleArrow2") && !Board.isLock);
+				}
 				Do("drag " + (step == 19 ? Chain(ActionType.MEI) : Chain()));
 				chains[step] = chains.TryGetValue(step, out int c) ? c + 1 : 1;
 				if (step == 10) Assert.False(Shown("TutorialManager/puzzleArrow0"));
