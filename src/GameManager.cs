@@ -184,6 +184,9 @@ public class GameManager : MonoBehaviour
 		return root != null && !root.questTutorialFinished;
 	}
 
+	// The first tutorial's sushi step (19) asks for a heal chain.
+	private bool asksForHeal { get { return isTutorial() && root.tutorial.stepId == 19; } }
+
 	#region board
 	private ActionType RandomDrop()
 	{
@@ -439,7 +442,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	private void Redeal()
 	{
-		while (!HasChain() || isTutorial() && root.tutorial.stepId == 19 && !HasChain(ActionType.MEI)) {
+		while (!HasChain() || asksForHeal && !HasChain(ActionType.MEI)) {
 			for (int i = 0; i < WIDTH; i++) {
 				for (int j = 0; j < HEIGHT; j++) {
 					CoinController c = blocks[i, j] != null ? blocks[i, j].block : null;
@@ -644,8 +647,8 @@ public class GameManager : MonoBehaviour
 
 	private void EndTouch()
 	{
-		// The first tutorial's sushi step (19) takes only the heal chain it asks for.
-		bool asked = !(isTutorial() && root.tutorial.stepId == 19) || chain.Count > 0 && chain[0].block.get_dropnum() == ActionType.MEI;
+		// The sushi step takes only the heal chain it asks for.
+		bool asked = !asksForHeal || chain.Count > 0 && chain[0].block.get_dropnum() == ActionType.MEI;
 		if (chain.Count >= MIN_CHAIN && asked) {
 			List<BlockData> used = new List<BlockData>(chain);
 			chain.Clear();
