@@ -499,8 +499,8 @@ public class BattleParamManager : MonoBehaviour {
 				if(!enemyManager.zakoControllers[ii].isDie){
 					enemyManager.zakoControllers[ii].ResetAttckCount();
 					enemyManager.enemyLifeBarControllers[ii].SetCounterValue (enemyManager.zakoControllers[ii].attackCount);
-					// Indexed by slot with no enemyRemaining offset, unlike the attack methods.
-					root.data.questStatusData.enemies[ii].turn = enemyManager.zakoControllers[ii].attackCount;
+					// Indexed by slot plus the enemyRemaining offset, like the attack methods.
+					root.data.questStatusData.enemies[ii + root.data.questStatusData.enemyRemaining].turn = enemyManager.zakoControllers[ii].attackCount;
 				}
 			}
 		}

@@ -122,10 +122,16 @@ public class BattleSpecialTests : GameTest
 		Do("drag " + AttackChain());
 		WaitFor(() => Status.battleCount == 2 && Param.stateManager.isActiveBattle && !Board.isLock, 40f);
 		LoseTheBattle();
+		int firstTurn = Status.enemies[0].turn;
 		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		WaitFor(() => Shell.Show(Shell.Find("AlertManager")).Contains("体力が回復しました"));
 		Assert.Equal(Status.totalHp, Status.hp);
 		Assert.False(Param.samuraiController.isDie);
+		// The continue starts this battle's enemies' turns again; the first battle's enemy keeps its own.
+		Assert.Equal(1, Status.enemyRemaining);
+		Assert.Equal(firstTurn, Status.enemies[0].turn);
+		for (int n = 0; n < 2; n++)
+			Assert.Equal(Param.enemyManager.zakoControllers[n].attackCount, Status.enemies[1 + n].turn);
 		Do("tap AlertManager/normal/confirmButton", "wait 1");
 		int left = Status.enemies.Sum(e => e.hp);
 		Do("drag " + AttackChain());
