@@ -207,6 +207,13 @@ public class CheckEnemyAssetbundleTest : MonoBehaviour {
 		debuglog.text = assetname;
 		
 		count = now_number;
+
+		if(isBoss && isfirst)
+		{
+			isfirst=false;
+			GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;
+			Destroy(oldobj);
+		}
 		
 		this.load();
 	}
@@ -289,10 +296,14 @@ public class CheckEnemyAssetbundleTest : MonoBehaviour {
 		WWW www = new WWW(filepath);
 		yield return www;
 
-		// A failed read throws here, so the completion event never fires and the bundle is not
-		// released.
+		// A failed read still raises the completion event and releases the download before it
+		// throws.
 		if (www.error != null)
 		{
+			if (onCompleteEvent != null) {
+				onCompleteEvent();
+			}
+			www.Dispose();
 			throw new System.Exception("WWWダウンロードにエラーがありました:" + www.error);
 		}
 		
