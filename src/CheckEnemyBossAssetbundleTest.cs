@@ -170,6 +170,12 @@ public class CheckEnemyBossAssetbundleTest : MonoBehaviour {
 		debuglog.text = assetname;
 			
 		count = now_number;
+		
+		isfirst=false;
+		
+		if(bosscontroller.transform.childCount > 0){
+			Destroy(bosscontroller.transform.GetChild (0).gameObject);
+		}
 			
 		this.load();
 	}
@@ -213,6 +219,15 @@ public class CheckEnemyBossAssetbundleTest : MonoBehaviour {
 		
 		Debug.Log( " loadComplete! = "+assetname);
 			
+		if(!string.IsNullOrEmpty(www.error) || www.assetBundle == null){
+			Debug.Log( " load error = "+www.error);
+			if (this.onCompleteEvent != null) {
+			    this.onCompleteEvent();
+			}
+			www.Dispose();
+			yield break;
+		}
+		
 		AssetBundle bundle = www.assetBundle;
 		
 			if(inputCategory.text == "enemies"){
