@@ -85,14 +85,14 @@ public class ContinuBase : MonoBehaviour {
 		iTween.ValueTo( this.gameObject,ht_param);
 		
 
-		// oncomplete has no target here, so iTween sends it to targetobject. That object needs a
-		// FadeInOnComplete handler.
+		// oncomplete is sent back to this object, so FadeInOnComplete runs here.
 		iTween.MoveTo(targetobject,iTween.Hash(
 			"x",target_vec.x,
 			"time",time,
 			"delay",delay,
 			"easetype",iTween.EaseType.easeInOutQuad,
 			"oncomplete","FadeInOnComplete",
+			"oncompletetarget",this.gameObject,
 			"islocal",true));
 	
 	}
@@ -167,6 +167,7 @@ public class ContinuBase : MonoBehaviour {
 			"delay",delay,
 			"easetype",iTween.EaseType.easeInOutQuad,
 			"oncomplete","FadeOutOnComplete",
+			"oncompletetarget",this.gameObject,
 			"islocal",true));
 		
 	}
