@@ -63,10 +63,20 @@ public class DeckEnshutuSinkaPageViewController : DeckPageViewController
             GameObject.Destroy (s1.gameObject);
             s1 = null;
         }
-        if (s0 != null) {
-            GameObject.Destroy (s1);
-            GameObject.Destroy (s1.gameObject);
-            s1 = null;
+        if (s2 != null) {
+            GameObject.Destroy (s2);
+            GameObject.Destroy (s2.gameObject);
+            s2 = null;
+        }
+        if (s3 != null) {
+            GameObject.Destroy (s3);
+            GameObject.Destroy (s3.gameObject);
+            s3 = null;
+        }
+        if (s4 != null) {
+            GameObject.Destroy (s4);
+            GameObject.Destroy (s4.gameObject);
+            s4 = null;
         }
     }
 
