@@ -228,7 +228,10 @@ public class DeckResultKyoukaPageViewController : DeckPageViewController
         cardimage.mainTexture = this.maintex;
 
         // Unloading with false frees only the bundle and keeps the objects loaded from it.
-        www.assetBundle.Unload(false);
+        if (www.assetBundle != null)
+        {
+            www.assetBundle.Unload(false);
+        }
         www.Dispose();
         Resources.UnloadUnusedAssets();
 
