@@ -302,8 +302,8 @@ public class DeckSinkaPageViewController : DeckKyoukaPageViewController
 		UpdateLeaderInfoView();
 		UpdateTexts();
 
-		// Reads pocketdatas 1 and 2, so this needs at least three pockets.
-		kyoukasozai_wids = new int[]{ pocketdatas[1].m_weapon.id, pocketdatas[2].m_weapon.id };
+		// Records the weapon ids of the materials placed by RefreshSinkaViewSetOf.
+		kyoukasozai_wids = sinkasozaikakuteiareas.ConvertAll(a => a.btn.pocketdata.m_weapon.id).ToArray();
 	}
 
 	public override void OnDropOverWriteComplete(DeckIconBtnControllerData btn, DeckDropAreaController area)
