@@ -872,8 +872,12 @@ public class DeckViewController : ViewController
         yield return www;
 
 		string texnum = DeckMasterDataManagerProxy.Get_TexNameFromWeaponID(pocketAfter.weaponId);
-        Texture2D tex = www.assetBundle.Load("body_"+texnum) as Texture2D;
-        www.assetBundle.Unload(false);
+        AssetBundle bundle = www.assetBundle;
+        Texture2D tex = null;
+        if(bundle != null){
+            tex = bundle.Load("body_"+texnum) as Texture2D;
+            bundle.Unload(false);
+        }
         www.Dispose();
         Resources.UnloadUnusedAssets();
         
@@ -949,9 +953,9 @@ public class DeckViewController : ViewController
 					
 					string nm = rndr.materials[i].name;
 					// The evolved card's body texture is put back on every frame onto any material
-					// whose name contains "main_card", so the animation never shows its default
-					// image.
-					if(nm.IndexOf("main_card") >= 0){
+					// whose name contains "main_card", so once loaded the animation never shows
+					// its default image.
+					if(nm.IndexOf("main_card") >= 0 && tex != null){
 						
 						rndr.materials[i].mainTexture = tex;
 					}
@@ -1020,12 +1024,16 @@ public class DeckViewController : ViewController
 		
 		string texnum = DeckMasterDataManagerProxy.Get_TexNameFromWeaponID(mainid);
 		
-        Texture2D tex = www.assetBundle.Load("card_"+texnum) as Texture2D;
+        AssetBundle bundle = www.assetBundle;
+        Texture2D tex = null;
+        if(bundle != null){
+            tex = bundle.Load("card_"+texnum) as Texture2D;
+            bundle.Unload(false);
+        }
         Texture2D maintex = tex;
         
         result_kyouka_view.maintex = tex;
         
-        www.assetBundle.Unload(false);
         www.Dispose();
         Resources.UnloadUnusedAssets();
 
@@ -1205,7 +1213,7 @@ public class DeckViewController : ViewController
 				if(f.IndexOf("gousei_maincard") < 0)continue;
 				// The main card texture is set again on every tick, because the sprite animation
 				// can swap the material's texture back.
-				if(s2.renderer.materials[i].mainTexture != maintex)s2.renderer.materials[i].mainTexture = maintex;
+				if(maintex != null && s2.renderer.materials[i].mainTexture != maintex)s2.renderer.materials[i].mainTexture = maintex;
 			}
 			
 
