@@ -29,10 +29,12 @@ public class DeckZukanWebViewController : MonoBehaviour
 		// and floored.
 		double monthMinutes = System.Math.Floor((DateUtil.GetTimeStampSeconds() / 60.0 / 60.0));
 		
-		this.webView = gameObject.AddComponent<WebViewObject>();
-		
-		this.webView.Init((System.Action<string>)null);
-		this.webView.LoadURL(url + "?buster="+monthMinutes);
+		if (this.webView == null) {
+			this.webView = gameObject.AddComponent<WebViewObject>();
+			
+			this.webView.Init((System.Action<string>)null);
+		}
+		this.webView.LoadURL(url + (url.Contains("?") ? "&" : "?") + "buster="+monthMinutes);
 		// The web view is 640 UI units wide, scaled to screen pixels and centred horizontally,
 		// with a 100 unit bottom margin kept for the close button.
 		int w = (int)((float)640 * pm.UIRootScale.ratio);

@@ -150,7 +150,11 @@ public class DeckTests : GameTest
 		{
 			Console.SetOut(console);
 		}
-		Assert.Contains("WebViewObject: shown " + Root.api.domain + "contents/book/detail.php?wid=1?buster=", printed.ToString());
+		string shown = printed.ToString();
+		Assert.Contains("WebViewObject: shown " + Root.api.domain + "contents/book/detail.php?wid=1&buster=", shown);
+		string url = shown.Substring(shown.IndexOf("shown ") + 6).Split(' ')[0];
+		using (var http = new System.Net.Http.HttpClient())
+			Assert.Contains("国広", http.GetStringAsync(url).Result);
 	}
 
 	[Fact]
