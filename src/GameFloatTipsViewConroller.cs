@@ -56,9 +56,10 @@ public class GameFloatTipsViewConroller : MonoBehaviour {
 		label_m1.gameObject.SetActive( true );
 		label_m2.gameObject.SetActive( true );
 		label_m3.gameObject.SetActive( true );
-		// Only label_m2 gets new text, and that text is title. label_m1 and label_m3 are shown
-		// with whatever text they already hold.
-		label_m2.text	= title;
+		// label_m1 shows title, label_m2 shows msg, and label_m3 is cleared.
+		label_m1.text	= title;
+		label_m2.text	= msg;
+		label_m3.text	= string.Empty;
 		cam.enabled	= true;
 	}
 ////////////////////////////////////
