@@ -225,9 +225,9 @@ public class GetAnimeEffect : MonoBehaviour {
 		
 		for (int i = 0; i < targetSsSprite.renderer.materials.Length; i++){
 			
-			// Only materials whose name contains main_card and that already hold a texture are
-			// replaced; the inequality check avoids reassigning every frame.
-			if((targetSsSprite.renderer.materials[i].mainTexture != null) && targetSsSprite.renderer.materials[i].name.IndexOf("main_card") >= 0 && targetSsSprite.renderer.materials[i].mainTexture != maintex ){
+			// Only materials whose name contains main_card are replaced; the inequality check
+			// avoids reassigning every frame.
+			if(targetSsSprite.renderer.materials[i].name.IndexOf("main_card") >= 0 && targetSsSprite.renderer.materials[i].mainTexture != maintex ){
 				targetSsSprite.renderer.materials[i].mainTexture = maintex;
 			}
 
