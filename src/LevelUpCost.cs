@@ -6,6 +6,8 @@ public class LevelUpCost : ResultPartsBase {
 
 	private int _upcostnum;
 
+	private bool _targetRecorded;
+
 	// Use this for initialization
 	void Awake () {
 	
@@ -33,7 +35,10 @@ public class LevelUpCost : ResultPartsBase {
 	
 	public void Initialize(){
 		
-		InitSetting(gameObject);
+		if(!_targetRecorded){
+			InitSetting(gameObject);
+			_targetRecorded = true;
+		}
 		gameObject.transform.localPosition = new Vector3(-500, 114, 0);
 		UpCost.GetComponent<UILabel>().text = "0";
 	}
