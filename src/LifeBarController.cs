@@ -151,9 +151,13 @@ public class LifeBarController : MonoBehaviour
 		numA0.gameObject.SetActive(useFlag);
 		numA1.gameObject.SetActive(useFlag);
 		numA2.gameObject.SetActive(useFlag);
+		numA3.gameObject.SetActive(useFlag);
+		numA4.gameObject.SetActive(useFlag);
 		numB0.gameObject.SetActive(useFlag);
 		numB1.gameObject.SetActive(useFlag);
 		numB2.gameObject.SetActive(useFlag);
+		numB3.gameObject.SetActive(useFlag);
+		numB4.gameObject.SetActive(useFlag);
 		kao.gameObject.SetActive(useFlag);
 
 	}
@@ -167,9 +171,13 @@ public class LifeBarController : MonoBehaviour
 		numA0.gameObject.SetActive(useFlag);
 		numA1.gameObject.SetActive(useFlag);
 		numA2.gameObject.SetActive(useFlag);
+		numA3.gameObject.SetActive(useFlag);
+		numA4.gameObject.SetActive(useFlag);
 		numB0.gameObject.SetActive(useFlag);
 		numB1.gameObject.SetActive(useFlag);
 		numB2.gameObject.SetActive(useFlag);
+		numB3.gameObject.SetActive(useFlag);
+		numB4.gameObject.SetActive(useFlag);
 		kao.gameObject.SetActive(useFlag);
 	}
 	
