@@ -74,14 +74,17 @@ public class NonCachingLoadManager : MonoBehaviour
         while (!Caching.ready)
             yield return null;
         // The using block disposes www even when the error throw below leaves the coroutine early;
-        // in that case nextLoadAssetBundle is skipped.
+        // in that case nextLoadAssetBundle is called just before the throw.
         using (WWW www = WWW.LoadFromCacheOrDownload(BundleURL, version))
         {
             yield return www;
             
             // Checks if there is an error
             if (www.error != null)
+            {
+                assetManager.nextLoadAssetBundle();
                 throw new System.Exception("WWWダウンロードにエラーがありました:" + www.error);
+            }
             
             // アセットバンドル取得
             AssetBundle bundle = www.assetBundle;
