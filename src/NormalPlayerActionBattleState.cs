@@ -37,10 +37,10 @@ public class NormalPlayerActionBattleState : AbstractBattleState {
 
 		string zanname = string.Empty;
 
-		// A NONE action returns before the attack is played, so onAttackComplete stays subscribed
-		// and base.Start is never reached.
+		// A NONE action plays no attack, so it finishes at once and the base state moves on.
 		switch (currentComboAction.comboActionType) {
 		case ActionType.NONE:
+			AttackAnimationFinished();
 			return;
 		// 通常攻撃 (斬刺撃)
 		case ActionType.ZAN:
