@@ -96,9 +96,10 @@ public class OthersViewController : ViewController
 		if(android_input == true && Input.GetKeyUp(KeyCode.Escape) && !root.popup.isOpened){
 			Debug.Log("Android BackKye TAP!! = " + pagenum + " serialprogress = " + serialprogress);
 			android_input = false;
-			// Input is blocked here. Returning to page 0 (ShowPage(0)) unblocks it, and so does
-			// viewDidAppear when this screen is shown again.
-			btnblock_obj.SetActive(true);
+			// Input is blocked here unless a serial code request is in flight. Returning to page 0
+			// (ShowPage(0)) unblocks it, and so does viewDidAppear when this screen is shown again.
+			if(pagenum == 0 || serialprogress == false)
+				btnblock_obj.SetActive(true);
 			// While a serial code request is in flight, a back press on a sub-page does nothing.
 			// This stops the panel from closing under the reply. android_input stays false until
 			// the cancel callback, or until ShowPage runs after the complete callback.
