@@ -696,7 +696,7 @@ public class PremiumEventGachaPanel : MonoBehaviour
             if (nextobj.GetComponent<UISprite>() != null)
             {
 
-                if (nextobj.name != "Img" || nextobj.name != "Text")
+                if (nextobj.name != "Img" && nextobj.name != "Text")
                 {
                     nextobj.GetComponent<UISprite>().alpha = 0;
                 }
