@@ -22,6 +22,9 @@ public class QuestHistoryData
         else
         {
             this.started = EncryptedPlayerPrefs.GetString(PrefsKey.QUEST_STARTED_HISTORY_KEY);
+            // Quests added since the history was saved have not been started yet.
+            if (this.started.Length < this.cleared.Length)
+                this.started = this.started.PadRight(this.cleared.Length, '0');
         }
     }
 

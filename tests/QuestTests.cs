@@ -48,6 +48,16 @@ public class QuestTests : GameTest
 		Assert.False(Shown("AreaMapViewController"));
 	}
 
+	// A started history saved when the game had fewer quests: the quests past its end are new ones.
+	[Fact]
+	public void QuestsPastAShorterStartedHistoryShowAsNew()
+	{
+		SignIn(true, p => EncryptedPlayerPrefs.SetString(PrefsKey.QUEST_STARTED_HISTORY_KEY, "0"));
+		OpenQuest(1);
+		Assert.Contains("quest1 \"はじまりの村  スタミナ 3  NEW\"", Shell.Show());
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Fact]
 	public void StartWithEnoughStaminaLoadsTheQuestAndPushesGameScene()
 	{
