@@ -236,6 +236,7 @@ public class QuestViewController : ViewController
 
 
 				// GameResultSceneでクリアしたエリアか判定
+				bool areaFound = false;
 				for(int j=0; j<areaList.Count; j++) {
 					AreaData ad = areaList[j];
 					List<PlaceData> placeList = ad.GetCurrentPlaceListByClearedId();
@@ -247,13 +248,14 @@ public class QuestViewController : ViewController
 						
 						if(pd.HasClearedQuestId(root.data.questAwardsData.questId)) {	// クエストＩＤがマッチしたらそのエリアに決定						
 							selectedAreaId = ad.id;
+							areaFound = true;
 							break;
 						}
 					}
 					
-					// selectedAreaId keeps its earlier value between visits, so a value from a
-					// previous result that is above zero also ends this search.
-					if(selectedAreaId > 0) {
+					// selectedAreaId keeps its earlier value between visits, so only a match
+					// found in this search ends it.
+					if(areaFound) {
 						break;
 					}
 				}
@@ -451,10 +453,11 @@ public class QuestViewController : ViewController
 					}, null);
 				});
 			}
-			// This step sets questAwardsData to null and calls no nextAction, so steps added after
-			// it only run if another path starts them.
+			// This step sets questAwardsData to null and then moves on to the steps added after
+			// it.
 			actions.Add(() => {
 				root.data.questAwardsData = null;
+				nextAction();
 			});
 		}
 
