@@ -109,7 +109,7 @@ public class RootManager : MonoBehaviour
         else if (minScreenRatio <= screenRatio && screenRatio < maxScreenRatio)
         {
             worldWidth = 640;
-            worldHeight = screenHeight;
+            worldHeight = (int)(worldWidth * screenRatio);
         }
         else
         {
