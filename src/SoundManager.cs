@@ -305,8 +305,8 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        // A repeated request for the clip already loaded in VoiceSource is ignored.
-        if (VoiceSource.clip == this.Voices[key])
+        // A repeated request for the clip currently playing in VoiceSource is ignored.
+        if (VoiceSource.clip == this.Voices[key] && VoiceSource.isPlaying)
         {
             return;
         }
