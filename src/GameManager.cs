@@ -774,8 +774,8 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A chase's result, one a chase: in the first tutorial a missed swipe leaves the chase open and a second
-	/// swipe brings a second result, which would strike after the battle has gone on (past the quest's last enemy).
+	/// A chase's result, one a chase: a result with no chase waiting (the chase attack's debug scene sends one) goes
+	/// nowhere.
 	/// </summary>
 	public void SetTsuigekiResultWithInvoke(TsuigekiAction action)
 	{

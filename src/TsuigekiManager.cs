@@ -434,8 +434,8 @@ public class TsuigekiManager : MonoBehaviour {
 							case 4://左
 							Debug.Log (" Judege : 左 ");
 							// Left straddles the Atan2 wraparound, so it is checked as two bands:
-							// -180 to -150 and 160 to 179.
-							if (((radian >= -180 && radian <= -150) || (radian <= 179 && radian >= 160)) &&
+							// -180 to -150 and 160 to 180.
+							if (((radian >= -180 && radian <= -150) || (radian <= 180 && radian >= 160)) &&
 								(Mathf.Abs(flickDistanceY) <= 150 && flickDistanceX >= 150)) {
 								
 								//移動量でGreatチェック
@@ -546,6 +546,8 @@ public class TsuigekiManager : MonoBehaviour {
 						// The miss animation plays only from tutorial step 29 onward or after the
 						// tutorial. Earlier misses are silent retries.
 						if(root.tutorial.stepId >= 29 || root.questTutorialFinished){
+							timer_state = false;
+							outputflg = false;
 				            Debug.Log("Lose Lose Lose");
 							bgUISprite.alpha = 0f;
 							arrowanimation_cs.invisible_chk = true;
@@ -709,7 +711,7 @@ public class TsuigekiManager : MonoBehaviour {
 							break;
 							case 4://左
 							Debug.Log (" Judege : 左 ");
-							if (((radian >= -180 && radian <= -150) || (radian <= 179 && radian >= 160)) &&
+							if (((radian >= -180 && radian <= -150) || (radian <= 180 && radian >= 160)) &&
 							    (Mathf.Abs(flickDistanceY) <= 150 && flickDistanceX >= 150)) {
 								
 								//移動量でGreatチェック
@@ -811,6 +813,8 @@ public class TsuigekiManager : MonoBehaviour {
 					}
 					if(skillBonusType == 0){
 						if(root.tutorial.stepId >= 29 || root.questTutorialFinished){
+							timer_state = false;
+							outputflg = false;
 				            Debug.Log("Lose Lose Lose");
 							bgUISprite.alpha = 0f;
 							arrowanimation_cs.invisible_chk = true;

@@ -391,9 +391,14 @@ public class TutorialTests : GameTest
 			else if (scene == "DeckScene" && step == 43) Do("tap henseiview/btn_kyouka");
 			else if (Board != null && Board.tsuigekiManager != null && Board.tsuigekiManager.ui_root.activeSelf)
 			{
-				// In the boss battle the first chase is missed (swiped against the arrow), which leaves it open for the
-				// swipe along the arrow: the battle takes one of the two.
-				if (step >= 29 && !missed) Do("wait 0.5", "drag 320 560 320 900", Swipe(Board.tsuigekiManager));
+				// In the boss battle the first chase is missed (swiped against the arrow): the miss ends it, and a swipe
+				// along the arrow after it counts for nothing.
+				if (step >= 29 && !missed)
+				{
+					int greats = Status.skillGreatCount;
+					Do("wait 0.5", "drag 320 560 320 900", Swipe(Board.tsuigekiManager));
+					Assert.Equal(greats, Status.skillGreatCount);
+				}
 				else Do("wait 0.5", Swipe(Board.tsuigekiManager));
 				missed |= step >= 29;
 			}
