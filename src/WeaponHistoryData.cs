@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class WeaponHistoryData
 {
-	public string histories;
+	public string histories = "";
 
 	public void ParseData(string data)
 	{
