@@ -166,20 +166,20 @@ public class BattleParamManager : MonoBehaviour {
 		// these values next, so they must be set before that call.
 		root.data.questStatusData.bgPositions = new List<BGPosition>() {
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			},
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			},
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			},
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			}
 		};
 		this.bgController.SetResume ();

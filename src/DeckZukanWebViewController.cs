@@ -27,17 +27,17 @@ public class DeckZukanWebViewController : MonoBehaviour
 		PopupManager pm = GameObject.Find ("PopupManager").GetComponent<PopupManager> ();
 		// The cache-busting query changes once per hour, since the timestamp is divided by 3600
 		// and floored.
-		double monthMinutes = System.Math.Floor((DateUtil.GetTimeStampSeconds() / 60.0 / 60.0));
+		double hours = System.Math.Floor((DateUtil.GetTimeStampSeconds() / 60.0 / 60.0));
 		
 		if (this.webView == null) {
 			this.webView = gameObject.AddComponent<WebViewObject>();
 			
-			this.webView.Init((System.Action<string>)null);
+			this.webView.Init(null);
 		}
-		this.webView.LoadURL(url + (url.Contains("?") ? "&" : "?") + "buster="+monthMinutes);
+		this.webView.LoadURL(url + (url.Contains("?") ? "&" : "?") + "buster="+hours);
 		// The web view is 640 UI units wide, scaled to screen pixels and centred horizontally,
 		// with a 100 unit bottom margin kept for the close button.
-		int w = (int)((float)640 * pm.UIRootScale.ratio);
+		int w = (int)(640 * pm.UIRootScale.ratio);
 		int x = (Screen.width - w) / 2;
 		
 		int y = (40);
