@@ -166,20 +166,20 @@ public class BattleParamManager : MonoBehaviour {
 		// these values next, so they must be set before that call.
 		root.data.questStatusData.bgPositions = new List<BGPosition>() {
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			},
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			},
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			},
 			new BGPosition() {
-				subX1 = (float)-240,
-				subX2 = (float)-959
+				subX1 = -240f,
+				subX2 = -959f
 			}
 		};
 		this.bgController.SetResume ();
@@ -499,8 +499,8 @@ public class BattleParamManager : MonoBehaviour {
 				if(!enemyManager.zakoControllers[ii].isDie){
 					enemyManager.zakoControllers[ii].ResetAttckCount();
 					enemyManager.enemyLifeBarControllers[ii].SetCounterValue (enemyManager.zakoControllers[ii].attackCount);
-					// Indexed by slot with no enemyRemaining offset, unlike the attack methods.
-					root.data.questStatusData.enemies[ii].turn = enemyManager.zakoControllers[ii].attackCount;
+					// Indexed by slot plus the enemyRemaining offset, like the attack methods.
+					root.data.questStatusData.enemies[ii + root.data.questStatusData.enemyRemaining].turn = enemyManager.zakoControllers[ii].attackCount;
 				}
 			}
 		}
