@@ -531,8 +531,8 @@ public class TsuigekiManager : MonoBehaviour {
 					flickDistanceX = 0;
 					flickDistanceY = 0;
 					inputflg = false;
-					// Before the quest tutorial is finished, a miss does not end the round. The
-					// timer and arrow stay live so the player can swipe again.
+					// Before the quest tutorial is finished, a miss does not end the round here.
+					// Before step 29 the timer and arrow stay live so the player can swipe again.
 					if (root.questTutorialFinished || skillBonusType != 0) {
 						outputflg = false;
 						timer_state = false;
