@@ -125,10 +125,9 @@ public class CheckEnemyAssetbundleTest : MonoBehaviour {
 
 		// isBoss still holds the last load's result; the previous boss child is destroyed before
 		// loading the next.
-		if(isBoss)
+		if(isBoss && isfirst)
 		{
 			isfirst=false;
-			// Requires bosscontroller to have at least one child, or GetChild throws.
 			GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;
 			Destroy(oldobj);
 		}
@@ -172,7 +171,7 @@ public class CheckEnemyAssetbundleTest : MonoBehaviour {
 		debuglog.text = assetname;
 		inputNumber.text = count.ToString();
 
-		if(isBoss)
+		if(isBoss && isfirst)
 		{
 			isfirst=false;
 			GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;

@@ -115,10 +115,10 @@ public class CheckEnemyBossAssetbundleTest : MonoBehaviour {
 		
 		isfirst=false;
 		
-		// Destroys the current boss child; requires one to exist, so the first press after start
-		// needs a loaded boss.
-		GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;
-		Destroy(oldobj);
+		if(bosscontroller.transform.childCount > 0){
+			GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;
+			Destroy(oldobj);
+		}
 		
 		this.load();
 	}
@@ -150,8 +150,10 @@ public class CheckEnemyBossAssetbundleTest : MonoBehaviour {
 		
 		isfirst=false;
 		
-		GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;
-		Destroy(oldobj);
+		if(bosscontroller.transform.childCount > 0){
+			GameObject oldobj = bosscontroller.transform.GetChild (0).gameObject;
+			Destroy(oldobj);
+		}
 
 		this.load();
 	}

@@ -135,6 +135,10 @@ public class DebugSceneTests : GameTest
 		Open("CheckEnemyBossAssetbundleScene", "CheckEnemyBossAssetbundleTest");
 		Import("/enemies/enemy_0004.bin");
 		Engine.Run(0.5f);
+		// Next and back before any boss is shown: the numbers not imported show nothing, and nothing throws.
+		Do("tap CheckEnemyBossAssetbundleTest/nextButton", "tap CheckEnemyBossAssetbundleTest/backButton");
+		Assert.Equal("enemy_0175", Get<UILabel>("CheckEnemyBossAssetbundleTest/debuglog").text);
+		Assert.Empty(Engine.Errors);
 		Do("send CheckEnemyBossAssetbundleTest/inputNumber set_text 4", "tap CheckEnemyBossAssetbundleTest/loadButton");
 		CheckEnemyBossAssetbundleTest check = Get<CheckEnemyBossAssetbundleTest>("CheckEnemyBossAssetbundleTest");
 		Assert.Equal(4, check.motions.Count);
@@ -156,6 +160,10 @@ public class DebugSceneTests : GameTest
 		Import("/enemies/enemy_0001.bin", "/enemies/enemy_0004.bin");
 		Engine.Run(0.5f);
 		Do("send CheckEnemyAssetbundleTest/inputCategory set_text enemies", "send CheckEnemyAssetbundleTest/inputName set_text enemy");
+		// Next before any boss is shown loads the first enemy and throws nothing.
+		Do("tap CheckEnemyAssetbundleTest/nextButton");
+		Assert.Equal("zako1", Get<UISprite>("CheckEnemyAssetbundleTest/enemy_sprite").spriteName);
+		Assert.Empty(Engine.Errors);
 		Do("send CheckEnemyAssetbundleTest/inputNumber set_text 1", "tap CheckEnemyAssetbundleTest/loadButton");
 		UISprite zako = Get<UISprite>("CheckEnemyAssetbundleTest/enemy_sprite");
 		Assert.True(zako.gameObject.activeSelf);
