@@ -40,6 +40,27 @@ public class PlayerSelectViewController : ViewController {
 
 	private void Update() {
 		if (isFlickEnabled == false) return;
+		// The back key only opens the return-to-title alert while the screen is unlocked and no
+		// popup or alert is showing, so it cannot stack alerts.
+		if (confirmButton.isEnabled && Input.GetKey(KeyCode.Escape) && root.popup.isOpened == false && root.alert.isOpened == false) {
+			lockButtons();
+			root.alert.ShowAlert(
+				AlertType.NORMAL,
+				string.Empty,
+				"タイトルに戻りますか？",
+				() => {
+					root.alert.HideAlert(() => {
+						root.navigation.PushViewController("TitleScene");
+					});
+				},
+				() => {
+					root.alert.HideAlert(() => {
+						unlockButtons();
+					});
+				}
+			);
+		}
+
 		if (Input.touchCount == 0) return;
 
 		Touch touch = Input.touches[0];
@@ -81,27 +102,6 @@ public class PlayerSelectViewController : ViewController {
 			break;
 		default:
 			break;
-		}
-
-		// The back key only opens the return-to-title alert while the screen is unlocked and no
-		// popup or alert is showing, so it cannot stack alerts.
-		if (confirmButton.isEnabled && Input.GetKey(KeyCode.Escape) && root.popup.isOpened == false && root.alert.isOpened == false) {
-			lockButtons();
-			root.alert.ShowAlert(
-				AlertType.NORMAL,
-				string.Empty,
-				"タイトルに戻りますか？",
-				() => {
-					root.alert.HideAlert(() => {
-						root.navigation.PushViewController("TitleScene");
-					});
-				},
-				() => {
-					root.alert.HideAlert(() => {
-						unlockButtons();
-					});
-				}
-			);
 		}
 	}
 

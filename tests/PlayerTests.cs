@@ -52,6 +52,10 @@ public class PlayerTests : GameTest
 		Begin();
 		Do("tap startButton");
 		WaitFor(() => Root.navigation.currentSceneName == "RegisterScene" && Root.navigation.backButtonEnabled);
+		// The back key, with no finger on the screen, asks whether to go back to the title; no gives the screen back.
+		Do("key escape");
+		Assert.Contains("タイトルに戻りますか？", Shell.Show());
+		Do("tap AlertManager/normal/cancelButton", "wait 1");
 		Do("tap playerSelect/confirmButton");
 		Assert.Contains("あらしで妖刀を探す", Shell.Show());
 		Do("tap AlertManager/normal/confirmButton", "wait 1");
