@@ -40,11 +40,14 @@ public class ThreadManager : MonoBehaviour
     private List<Job> jobList = new List<Job>();
     private List<System.Action> queueList = new List<System.Action>();
     private System.Object syncObj = new System.Object();
+    // Set while a worker is in its loop; it is cleared under syncObj as the worker leaves.
+    private bool isRunning;
 
     void Awake()
     {
-        // The worker exits as soon as the list is empty, so RequestWork restarts it when it is no
-        // longer alive.
+        // The worker exits as soon as the list is empty, so RequestWork restarts it when it has
+        // left its loop.
+        isRunning = true;
         thread = new Thread(threadWork);
         thread.Start();
     }
@@ -60,9 +63,16 @@ public class ThreadManager : MonoBehaviour
         // Only one callback runs per frame; three finished jobs take three frames to deliver.
         if (queueList.Count > 0)
         {
-            System.Action actBuff = queueList[0];
+            System.Action actBuff;
+            lock (syncObj)
+            {
+                actBuff = queueList[0];
+            }
             actBuff();
-            queueList.Remove(actBuff);
+            lock (syncObj)
+            {
+                queueList.Remove(actBuff);
+            }
         }
     }
 
@@ -93,26 +103,37 @@ public class ThreadManager : MonoBehaviour
                 {
                     job.Action();
                     job.IsEnd = true;
-                    if (job.Callback != null)
-                    {
-                        // The callback is deferred so it runs inside Update on the main thread
-                        // rather than on the worker.
-                        queueList.Add(() =>
-                        {
-                            job.Callback(job);
-                            job = null;
-                        });
-                    }
+                    // The job leaves the list under the same lock as its callback is queued, so
+                    // the callback cannot clear job before it is removed.
                     lock (syncObj)
                     {
+                        if (job.Callback != null)
+                        {
+                            // The callback is deferred so it runs inside Update on the main thread
+                            // rather than on the worker.
+                            queueList.Add(() =>
+                            {
+                                job.Callback(job);
+                                job = null;
+                            });
+                        }
                         jobList.Remove(job);
                     }
                 }
             }
             else
             {
-                // Leaving the loop ends the thread; it is not reused.
-                break;
+                // Leaving the loop ends the thread; it is not reused. The list is looked at again
+                // under the lock, so a job requested meanwhile either is taken here or starts a new
+                // worker.
+                lock (syncObj)
+                {
+                    if (jobList.Count == 0)
+                    {
+                        isRunning = false;
+                        break;
+                    }
+                }
             }
         }
     }
@@ -123,12 +144,13 @@ public class ThreadManager : MonoBehaviour
         {
             Job job = new Job(action, callback);
             jobList.Add(job);
-        }
 
-        if (!thread.IsAlive)
-        {
-            thread = new Thread(threadWork);
-            thread.Start();
+            if (!isRunning)
+            {
+                isRunning = true;
+                thread = new Thread(threadWork);
+                thread.Start();
+            }
         }
     }
 }
